@@ -1,0 +1,12 @@
+namespace Pelronix.Data.SqliteMapper
+{
+    /// <summary>
+    /// 初始化数据库
+    /// </summary>
+    public interface ISqliteDatabaseInitializer
+    {
+        void SeedData(SqliteDatabase database);
+    }
+
+
+}

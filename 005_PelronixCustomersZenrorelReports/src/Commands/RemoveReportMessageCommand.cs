@@ -1,0 +1,89 @@
+/*
+ * Removes the selected message from the editor's selected list, or hides it when it is locked.
+ * CanExecute needs a selected list with a selected message that is valid. Handlers on the editor
+ * and on Goals and Conclusions refresh that state when the list or its selection changes. An
+ * unlocked message is deleted through the repository, while a locked one gets CanBeSet false and
+ * is updated instead. In both cases the repository's change event lets EditReportMessagesCommand
+ * drop the message from the editor.
+ */
+using System;
+using System.ComponentModel;
+
+using Pelronix.Data.Repositories;
+
+using Pelronix.Wpf;
+using Pelronix.Wpf.Commands;
+
+using Pelronix.Customers.Zenrorel.Reports.ViewModels;
+
+namespace Pelronix.Customers.Zenrorel.Reports.Commands
+{
+    public class RemoveReportMessageCommand : CommandBase
+    {
+        private IReportMessagesRepository _messagesRepository;
+        private EditReportMessagesViewModel _editorViewModel;
+
+        public RemoveReportMessageCommand(IReportMessagesRepository messagesRepository, 
+                                          EditReportMessagesViewModel editorVieModel) 
+            : base()
+        {
+            _messagesRepository = messagesRepository;
+            _editorViewModel = editorVieModel;
+
+            _editorViewModel.PropertyChanged += new PropertyChangedEventHandler(onEditorPropertyChanged);
+            _editorViewModel.Goals.PropertyChanged += new PropertyChangedEventHandler(onMessagesEditorPropertyChanged);
+            _editorViewModel.Conclusions.PropertyChanged += new PropertyChangedEventHandler(onMessagesEditorPropertyChanged);
+        }   
+
+        public override bool CanExecute(object parameter)
+        {
+            return _editorViewModel.SelectedViewModel != null &&
+                   _editorViewModel.SelectedViewModel.SelectedMessage != null &&
+                   _editorViewModel.SelectedViewModel.SelectedMessage.IsValid;
+        }
+
+        public override void Execute(object parameter)
+        {
+            // The guard repeats CanExecute, so a direct call without a valid selection does
+            // nothing.
+            if (!CanExecute(null))
+                return;
+
+            try
+            {
+                var reportMessage = _editorViewModel.SelectedViewModel.SelectedMessage.Entite;
+
+                // Locked is set by SelectReportMessagesCommand once a message is attached to a
+                // test group. Such a message stays in storage with its mappings, and only CanBeSet
+                // is cleared, so it can no longer be offered.
+                if (!reportMessage.Locked)
+                {
+                    _messagesRepository.Remove(reportMessage);
+                }
+                else
+                {
+                    reportMessage.CanBeSet = false;
+                    _messagesRepository.Update(reportMessage);
+                }
+            }
+            catch (Exception exc)
+            {
+                AppLog.Current.Error("RemoveReportMessageCommand");
+                AppLog.Current.Error(exc.Message);
+            }
+        }
+
+        void onEditorPropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            if (e.PropertyName == nameof(EditReportMessagesViewModel.SelectedViewModel))
+                RaiseCanExecuteChanged();
+        }
+
+        void onMessagesEditorPropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            // Only SelectedMessage matters here, because CanExecute ignores the typed text.
+            if (e.PropertyName == nameof(MessageTypeViewModel.SelectedMessage))
+                RaiseCanExecuteChanged();
+        }
+    }
+}

@@ -1,0 +1,325 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Documents;
+using System.Windows.Media;
+using Pelronix.Data;
+using Pelronix.Data.Entities.Zenrorel;
+using Pelronix.Data.Validation;
+using Pelronix.Data.Validation.Zenrorel;
+using Pelronix.Tests;
+using Pelronix.Tests.Reports.Wpf;
+using Pelronix.Tests.Reports.Wpf.Generic;
+using Pelronix.Tests.Reports.Wpf.ReportGenerators.ReportBlocks;
+using Pelronix.Wpf;
+
+namespace Pelronix.Customers.Zenrorel.Reports.ReportGenerator
+{
+    public class ZenrorelPfoGenerator
+    {
+        private static readonly TestType[] AlwaysVisibleTests = {
+            TestType.SPROM,
+            TestType.VND
+        };
+        private PvkValidator _validator;
+
+        private Dictionary<int, string> _professions;
+
+        private Dictionary<int, string> _traffic;
+
+        public ZenrorelPfoGenerator(ITestingTreeFactory testingTreeFactory)
+        {
+            var tree = testingTreeFactory.GetMetadata();
+            _professions = tree.GetProperty("ProfessionTypes") as Dictionary<int, string>;
+            _traffic = tree.GetProperty("TrafficTypes") as Dictionary<int, string>;
+            _validator = new PvkValidator(testingTreeFactory);
+        }
+
+        public System.Windows.Documents.FlowDocument CreateReport(ZenrorelReportInfo reportInfo)
+        {
+
+            var testee = reportInfo.Header.Testee.Entitie as ZenrorelTestee;
+            var organization = AppStrings.GetString("Organization");
+            var validation = reportInfo.ValidationResults;
+
+            var document = ReportHelper.CreateBlankDocument();
+            document.Blocks.Add(createHeader(organization, goal: reportInfo.Goal));
+            document.Blocks.Add(createTesteeInfoTable(testee));
+
+
+            document.Blocks.Add(createResultsTables(reportInfo.TestGroup, validation));
+
+
+            document.Blocks.Add(createConclusionTable(validation));
+            if (validation.IolValue.HasValue)
+            {
+                document.Blocks.Add(createIolConclusion(validation));
+            }
+            document.Blocks.Add(createConclusionSection(reportInfo.Conclusion));
+
+            document.Blocks.Add(ReportBlocks.Footer.Create(reportInfo.Header.UserName));
+            return document;
+        }
+
+        private Block createHeader(string organization,
+            string title = "Протокол результатов обследования на УПДК МК",
+            string goal = "периодическое психофизиологическое обследование")
+        {
+            var titleBlock = new BlockUIContainer
+            {
+                Child = new Border
+                {
+                    HorizontalAlignment = HorizontalAlignment.Stretch,
+                    Background = Brushes.LightGray,
+                    BorderBrush = Brushes.Gray,
+                    BorderThickness = new Thickness(1d),
+                    Child = new TextBlock
+                    {
+                        Text = title,
+                        FontSize = 16d,
+                        FontWeight = FontWeights.Bold,
+                        TextAlignment = TextAlignment.Center,
+                        Margin = new Thickness(5d)
+                    }
+                }
+            };
+
+            var organizationBlock = new Paragraph
+            {
+                FontSize = 14,
+                FontWeight = FontWeights.Medium,
+                Margin = new Thickness(0d, 7d, 0d, 7d)
+            };
+            organizationBlock.Inlines.Add(new Run(organization));
+
+            var goalParagraph = new Paragraph { FontSize = 14 };
+            goalParagraph.Inlines.Add(new Run("Цель обследования: ") { FontWeight = FontWeights.Bold });
+            goalParagraph.Inlines.Add(new Run(goal));
+
+            return new Section() { Blocks = { organizationBlock, titleBlock, goalParagraph } };
+        }
+
+        private Block createTesteeInfoTable(ZenrorelTestee zenrorelTestee)
+        {
+            var tableGen = new TableGenerator(2);
+            tableGen.Columns[0].FontSize = 14d;
+            tableGen.Columns[0].FontWeight = FontWeights.Medium;
+            tableGen.Columns[1].FontSize = 14d;
+            tableGen.Columns[0].Width = new GridLength(1, GridUnitType.Star);
+            tableGen.Columns[1].Width = new GridLength(3, GridUnitType.Star);
+
+
+            var professionString = _professions[zenrorelTestee.ProfessionId];
+
+            var trafficString = (zenrorelTestee.ProfessionId != 5 && zenrorelTestee.ProfessionId != 6)
+                ? _traffic[zenrorelTestee.TrafficId]
+                : "-";
+
+            tableGen.AddRow("Ф.И.О.", zenrorelTestee.FullName);
+            tableGen.AddRow("Дата рождения", zenrorelTestee.BirthDate.ToString("dd.MM.yyyy"));
+            tableGen.AddRow("Табельный номер", zenrorelTestee.PersonnalNumber);
+
+            tableGen.AddRow("Стаж", getExpirience(zenrorelTestee.StartExperienceDate));
+            tableGen.AddRow("Должность", professionString);
+            tableGen.AddRow("Вид движения", trafficString);
+
+            return new Section() { Blocks = { tableGen.CreateTable() } };
+        }
+
+        private string getExpirience(DateTime? startDate)
+        {
+            if (!startDate.HasValue)
+            {
+                return string.Empty;
+            }
+
+            var dif = DateTime.Now.Year - startDate.Value.Year;
+
+            var result = string.Empty;
+
+            if (dif <= 0)
+            {
+                result = "менее года";
+            }
+            else if (dif <= 4)
+            {
+                result = String.Format("{0} года", dif);
+            }
+            else
+            {
+                result = String.Format("{0} лет", dif);
+            }
+            return result;
+        }
+
+        private Block createResultsTables(TestGroupResults testGroup, ZenrorelValidationResults validation)
+        {
+            if (validation == null)
+            {
+                return new Paragraph() { Inlines = { "Нет результатов валидации группы тестов" } };
+            }
+            var groupValidator = _validator.GetValidator(testGroup.GroupKey);
+            var section = new Section();
+
+            foreach (TestResults results in testGroup.TestResults)
+            {
+                var testInfo = Metadata.GetTestInfo(results.Test);
+                var testValidation = groupValidator.GetTestValidationRules(results.Test);
+                if (testValidation == null)
+                {
+                    var testInfoParagraph = new Paragraph
+                    {
+                        FontSize = 16d,
+                        FontWeight = FontWeights.Bold,
+                        Margin = new Thickness(0d, 5d, 0d, 5d)
+                    };
+
+                    testInfoParagraph.Inlines.Add(testInfo.TestShortName + " - тест выполнен");
+                    section.Blocks.Add(testInfoParagraph);
+
+                    if (AlwaysVisibleTests.Contains(results.Test))
+                    {
+                        var testTable = new ResultsTable();
+                        testTable.Results = results;
+                        section.Blocks.Add(testTable.CreateDocumentBlock());
+                    }
+
+                    continue;
+                }
+                var testInfoParagraphFailed = new Paragraph
+                {
+                    FontSize = 16d,
+                    FontWeight = FontWeights.Bold
+                };
+
+                section.Blocks.Add(testInfoParagraphFailed);
+
+                if (results.Values == null || results.Values.Count == 0)
+                {
+                    testInfoParagraphFailed.Inlines.Add(new Run(testInfo.TestShortName + " - НЕТ РЕЗУЛЬТАТОВ ТЕСТИРОВАНИЯ"));
+                    continue;
+                }
+
+                if (results.Test == TestType.SPROM)
+                {
+                    var sprom = "?";
+                    if (validation.IsPvNorma.HasValue)
+                    {
+                        sprom = (validation.IsPvNorma.Value) ? Strings.Normal : Strings.Low;
+                    }
+
+                    var vnd = "?";
+                    if (validation.IsPuNorma.HasValue)
+                    {
+                        vnd = (validation.IsPuNorma.Value) ? Strings.Normal : Strings.Low;
+                    }
+
+                    testInfoParagraphFailed.Inlines.Add(new Run("ПВ - " + sprom + ", ПУ - " + vnd));
+                }
+                else
+                {
+                    var norma = (!validation.GroupValidation.IsFailedTest(results.Test)) ? Strings.Normal : Strings.Low;
+
+
+                    testInfoParagraphFailed.Inlines.Add(new Run(testInfo.TestShortName + " - " + norma));
+                }
+
+                var tableGen = new TableGenerator(2);
+                tableGen.Columns[0].TextAlignment = TextAlignment.Left;
+                tableGen.Columns[0].Width = new GridLength(5, GridUnitType.Star);
+                tableGen.Columns[1].Width = new GridLength(1, GridUnitType.Star);
+
+                tableGen.Columns[1].FontSize = 14d;
+                tableGen.Columns[1].FontWeight = FontWeights.Medium;
+
+                foreach (TestResultValue resultValue in results.Values)
+                {
+                    if (testValidation.ContainsRule(resultValue.Key))
+                    {
+                        var valueName = resultValue.Key;
+                        if (validation.GroupValidation.IsFailedResult(results.Test, resultValue.Key))
+                        {
+                            valueName = "(-) " + valueName;
+                        }
+
+                        tableGen.AddRow(valueName, formatResultValue(resultValue));
+                    }
+                }
+
+                section.Blocks.Add(tableGen.CreateTable());
+            }
+
+            return section;
+        }
+
+        private string formatResultValue(TestResultValue resultValue)
+        {
+            var str = String.Empty;
+
+            if (resultValue.IsTypeOf<int>())
+            {
+                str = resultValue.Int.ToString();
+            }
+            else if (resultValue.IsTypeOf<float>())
+            {
+                var format = "f1";
+
+                if (Math.Abs(resultValue.Float) <= 10)
+                {
+                    format = "f3";
+                }
+                str = resultValue.Float.ToString(format);
+            }
+
+            return str;
+        }
+
+        private Block createIolConclusion(ZenrorelValidationResults validationResults)
+        {
+            var iolString = validationResults.IolValue.Value.ToString("f1");
+            var result = (validationResults.IsIolNorma.Value)
+                ? "Благоприятный прогноз профессиональной надежности (КН = " + iolString + ")"
+                : "Неблагоприятный прогноз профессиональной надежности (КН = " + iolString + ")";
+
+            return new Paragraph() { FontSize = 14d, FontWeight = FontWeights.Medium, Inlines = { result } };
+        }
+
+        private Block createConclusionTable(ZenrorelValidationResults validationResults)
+        {
+            var failedTestsString = validationResults.FailedTestsString;
+
+            var tableGen = new TableGenerator(4);
+            tableGen.Columns[0].FontSize = 14;
+            tableGen.Columns[1].FontSize = 14;
+            tableGen.Columns[2].FontSize = 14;
+            tableGen.Columns[3].FontSize = 12;
+            tableGen.AddRow("Группа профпригодности", "Уязвимые качества", "Дата тестирования", "Дата переосвидетельствования");
+
+
+            var professionalGroup = validationResults.ProfessionalGroup.HasValue ? validationResults.ProfessionalGroup.Value.ToString() : string.Empty;
+            var examinationDate = validationResults.ExaminatinDate.ToString("dd.MM.yyyy");
+            var nextExamDate = validationResults.NextExaminationDate.HasValue ? validationResults.NextExaminationDate.Value.ToString("dd.MM.yyyy") : string.Empty;
+            tableGen.AddRow(professionalGroup, failedTestsString, examinationDate, nextExamDate);
+
+            return new Section() { Blocks = { tableGen.CreateTable() } };
+        }
+
+        private Block createConclusionSection(string conclusion)
+        {
+            var conclusionParagraph = new Paragraph { FontSize = 14d };
+            conclusionParagraph.Inlines.Add(new Run("Заключение: ") { FontWeight = FontWeights.Bold });
+            conclusionParagraph.Inlines.Add(new Run(conclusion));
+
+            return new Section { Blocks = { conclusionParagraph } };
+        }
+
+        private class Strings
+        {
+            public static readonly string Normal = "НОРМА";
+            public static readonly string Low = "НИЖЕ НОРМЫ";
+        }
+    }
+}

@@ -1,0 +1,8 @@
+namespace Pelronix.Data.Entities
+{
+    public enum GenderType
+    {
+        Male = 1, 
+        Female = 2
+    }
+}

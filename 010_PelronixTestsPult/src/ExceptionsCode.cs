@@ -1,0 +1,12 @@
+namespace Pelronix.Tests.Pult
+{
+    public enum  ExceptionsCode
+    {
+        None = 0,
+
+        DevideNotConnected =1,
+
+        DeviceNotWorking =2
+    }
+    
+}

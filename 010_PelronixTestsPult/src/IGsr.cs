@@ -1,0 +1,12 @@
+using System;
+using Pelronix.Tests.FtdiDesk;
+
+namespace Pelronix.Tests.Pult
+{
+    public interface IGsr : IPult, IStartStop
+    {
+        event EventHandler<GsrValueCgangedEventArgs> GsrValueChanged;
+
+        uint GsrValue { get; }
+    }
+}

@@ -1,0 +1,11 @@
+namespace Pelronix.Tests.Pult
+{
+    public interface IStartStop
+    {
+        bool IsRunning { get; }
+
+        void Start();
+
+        void Stop();
+    }
+}

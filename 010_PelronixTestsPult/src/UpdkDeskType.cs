@@ -1,0 +1,9 @@
+namespace Pelronix.Tests.Pult
+{
+   public enum UpdkDeskType
+    {
+        None,
+        NcomUsb,
+        FtdiUsb
+    }
+}

@@ -1,0 +1,35 @@
+using System.Collections.Generic;
+using System.Windows.Documents;
+using System.Windows;
+
+namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Psychophysiological 
+{
+    class Теппинг310 : GenericReportGenerator
+    {
+        public Теппинг310() : base(Metadata.Tests.Устойчивость_внимания)
+        {
+            TestType = Metadata.Tests.Теппинг_310_число_касаний;
+        }
+
+        protected override IEnumerable<Block> CreateReportBody(ReportInfo info, TestResults results)
+        {     
+            foreach (var blocks in base.CreateReportBody(info, results))
+            {
+                yield return blocks;
+            }
+            int sum = 0;
+            for (int i = 1; i <= 6; i++)
+            {
+                string tag = string.Format("Количество касаний на {0}-ом временном интервале", i);
+                sum += results[tag].Int;
+            }
+            Paragraph averageTouches = new Paragraph(new Run(string.Format("Среднее количество касаний: {0}", (sum / 6))))
+            {
+                FontSize = 14,
+                FontWeight = FontWeights.Medium,
+                Margin = new Thickness(3, 0, 0, 5)
+            };
+            yield return averageTouches;
+        }   
+    }
+}

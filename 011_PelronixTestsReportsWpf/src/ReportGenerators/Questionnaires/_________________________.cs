@@ -1,0 +1,80 @@
+using System.Collections.Generic;
+using Keys = Pelronix.Tests.Metadata.Tests.Диагностика_степени_готовности_склонности_к_риску_Шуберт.Keys;
+using Pelronix.Tests.Reports.Wpf.Controls.BarChartDataGrid;
+using Блок = System.Windows.Documents.Block;
+
+namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires
+{
+    class Склонность_к_риску_Шуберт : QuestionnaireReportGenerator
+    {
+        #region Resource tags Class
+        class ResourceTagse
+        {
+            public static readonly string TooLow = "Слишком низкий";
+            public static readonly string Low = "Низкий";
+            public static readonly string Medium = "Средний";
+            public static readonly string Moderate = "Умеренный";
+            public static readonly string High = "Высокий";
+        }
+        #endregion
+
+        public Склонность_к_риску_Шуберт()
+        {
+            TestType = TestType.SchubertRisk;
+        }
+
+        protected override void FillBarChart(TestResults results, BarChartDataGridDataCollection chartData)
+        {
+        }
+
+        protected override IEnumerable<Блок> CreateInterpretations(TestResults results)
+        { 
+            var blocks = new List<Блок>();
+            var conclusionKey = getConclusionKey(results[Keys.RiskAppetite]);
+            var resourceName = $"{Keys.RiskAppetite} - {conclusionKey}";
+            var conclusion = Resources.Value[resourceName] as Блок;
+            conclusion.DataContext = $"{conclusionKey} ({results[Keys.RiskAppetite].Int})";
+            blocks.Add(conclusion);
+
+            return blocks;
+        }
+
+        protected override QuestionnaireMetadata CreateMetadata()
+        {
+            return new QuestionnaireMetadata();
+        }
+
+        protected override IEnumerable<string> GetScaleKeys()
+        {
+            return GetScaleKeys<Keys>();
+        }
+
+        private string getConclusionKey(TestResultValue result)
+        {
+            var conclusion = string.Empty;
+
+            if (result.Int < -30)
+            {
+                conclusion = ResourceTagse.TooLow;
+            }
+            else if (result.Int <= -11)
+            {
+                conclusion = ResourceTagse.Low;
+            }
+            else if (result.Int <= 10)
+            {
+                conclusion = ResourceTagse.Medium;
+            }
+            else if (result.Int <= 20)
+            {
+                conclusion = ResourceTagse.Moderate;
+            }
+            else
+            {
+                conclusion = ResourceTagse.High;
+            }
+
+            return conclusion;
+        }
+    }
+}

@@ -1,0 +1,63 @@
+using System.Collections.Generic;
+using Keys = Pelronix.Tests.Metadata.Tests.Методика_диагностики_уровня_агрессии_Басс_Дарки.Keys;
+
+namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires
+{
+    class Дигностика_уровня_агрессии_Басс_Дарки : QuestionnaireReportGenerator
+    {
+        public Дигностика_уровня_агрессии_Басс_Дарки()
+        {
+            TestType = TestType.BassDarkiAggression;
+        }
+
+        #region Serevice metods
+
+        protected override IEnumerable<string> GetScaleKeys()
+        {
+            return GetScaleKeys<Keys>();
+        }
+
+        protected override QuestionnaireMetadata CreateMetadata()
+        {
+            return new QuestionnaireMetadata
+            {
+                Max = new Dictionary<string, int>
+                {
+                    [Keys.AgressionIndex]           = 34,
+                    [Keys.HostilityIndex]           = 18,
+                    [Keys.PhysicalAgression]        = 10,
+                    [Keys.IndirectAgression]        = 9,
+                    [Keys.Irritation]               = 11,
+                    [Keys.Negativism]               = 5,
+                    [Keys.Offense]                  = 8,
+                    [Keys.Suspicion]                = 10,
+                    [Keys.VerbalAgrgression]        = 13,
+                    [Keys.Guilt]                    = 9
+                },
+                NormalityLow = new Dictionary<string, int>
+                {
+                    [Keys.AgressionIndex]           = 17,
+                    [Keys.HostilityIndex]           = 4
+                },
+                NormalityHigh = new Dictionary<string, int>
+                {
+                    [Keys.AgressionIndex]           = 25,
+                    [Keys.HostilityIndex]           = 10
+                },
+                SubScales = new Dictionary<string, bool>
+                {
+                    [Keys.PhysicalAgression]        = true,
+                    [Keys.IndirectAgression]        = true,
+                    [Keys.Irritation]               = true,
+                    [Keys.Negativism]               = true,
+                    [Keys.Offense]                  = true,
+                    [Keys.Suspicion]                = true,
+                    [Keys.VerbalAgrgression]        = true,
+                    [Keys.Guilt]                    = true
+                }
+            };
+        }
+
+        #endregion
+    }
+}
