@@ -38,9 +38,36 @@ namespace Pelronix.Data.Repositories.Sqlite
             return this._database.GetById<TTestee>(id);
         }
 
+        public void Add(Testee item)
+        {
+            this._database.Insert((TTestee)item);
+            this.DataChanged?.Invoke(this, new RepositoryDataChangedEventArgs(item, RepositoryDataChangedOperation.Add));
+        }
+
+        public void Update(Testee item)
+        {
+            this._database.Update((TTestee)item);
+            this.DataChanged?.Invoke(this, new RepositoryDataChangedEventArgs(item, RepositoryDataChangedOperation.Update));
+        }
+
         public void Remove(Testee item)
         {
             throw new InvalidOperationException();
+        }
+
+        void IRepository.Add(object entitie)
+        {
+            this.Add(entitie as Testee);
+        }
+
+        void IRepository.Update(object entitie)
+        {
+            this.Update(entitie as Testee);
+        }
+
+        void IRepository.Remove(object entitie)
+        {
+            this.Remove(entitie as Testee);
         }
     }
 }

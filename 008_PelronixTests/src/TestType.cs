@@ -1,5 +1,6 @@
 namespace Pelronix.Tests {
 	public enum TestType {
+        Undefined = 0,
         Готовность_к_тестированию_ЭПФС = 1,
         Оценка_склонности_к_риску_ОСР = 2,
         Распределение_внимания_РВ = 3,

@@ -18,7 +18,7 @@ namespace Pelronix.Data.Repositories
 
     public enum RepositoryDataChangedOperation
     { 
-        Create,
+        Add,
         Update,
         Remove
     }

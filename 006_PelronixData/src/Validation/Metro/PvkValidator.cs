@@ -43,7 +43,7 @@ namespace Pelronix.Data.Validation.Metro
         private void updateProfessionalGroup(TestGroupResults groupResults, TestGroupValidationResults validationResults, MetroTestee testee, bool isClosed)
         {
             string groupKey = validationResults.GroupKey;
-            int failedTestCount = validationResults.FailedTests.Where(r => r.Test != TestType.TestIdentificator).Count();
+            int failedTestCount = validationResults.FailedTests.Where(r => r.Test != TestType.Готовность_к_тестированию_ЭПФС).Count();
             if (groupKey != "A2" && !isClosed)
             {
                 validationResults.ProfessionalGroup = null;
@@ -55,10 +55,10 @@ namespace Pelronix.Data.Validation.Metro
                 validationResults.ProfessionalGroup = null;
                 validationResults.NextExaminationDate = null;
                 validationResults.Conclusion = string.Empty;
-                bool isTestIdentificator = groupResults.TestResults.Any(t => t.Test == TestType.TestIdentificator);
-                bool isTestIdentificator_FailedTest = validationResults.IsFailedTest(TestType.TestIdentificator);
-                bool isTestKU = groupResults.TestResults.Any(t => t.Test == TestType.TestKU);
-                bool isTestKU_FailedTest = validationResults.IsFailedTest(TestType.TestKU);
+                bool isTestIdentificator = groupResults.TestResults.Any(t => t.Test == TestType.Готовность_к_тестированию_ЭПФС);
+                bool isTestIdentificator_FailedTest = validationResults.IsFailedTest(TestType.Готовность_к_тестированию_ЭПФС);
+                bool isTestKU = groupResults.TestResults.Any(t => t.Test == TestType.Концентрация_внимания_КВ);
+                bool isTestKU_FailedTest = validationResults.IsFailedTest(TestType.Концентрация_внимания_КВ);
 
                 if (isTestIdentificator && isTestKU && !isTestIdentificator_FailedTest && !isTestKU_FailedTest)
                     validationResults.Conclusion = "Достаточные функциональные возможности организма";
@@ -94,24 +94,24 @@ namespace Pelronix.Data.Validation.Metro
         #region Helpers
         private void createValidationRules()
         {
-            var test_1_3_5 = new TestValidation(TestType.TestIdentificator)
+            var test_1_3_5 = new TestValidation(TestType.Готовность_к_тестированию_ЭПФС)
                 .AddRule("Общее количество ошибок", 4, "<=");
 
-            var test_1_4_2 = new TestValidation(TestType.TestKU)
+            var test_1_4_2 = new TestValidation(TestType.Концентрация_внимания_КВ)
                 .AddRule("Количество просмотренных строк", 30, ">=")
                 .AddRule("Допущено ошибок", 5, "<=");
 
-            var test_1_4_3 = new TestValidation(TestType.TestPBP)
+            var test_1_4_3 = new TestValidation(TestType.Оценка_бдительности_ОБ)
                 .AddRule("Среднеарифметическое время реагирования на красные сигналы", 0.78, "<=")
                 .AddRule("Количество пропусков сигналов с предупреждением", 1, "<=")
                 .AddRule("Показатель бдительности", 0.13, "<=")
                 .AddRule("Общее количество пропусков", 3, "<=")
                 .AddRule("Общее количество неправильных нажатий", 4, "<=");
 
-            var test_1_5_0 = new TestValidation(TestType.TestIP)
+            var test_1_5_0 = new TestValidation(TestType.Оценка_глазомера_ОГ)
                 .AddRule("Средний процент соотношения линий", 16, "<=");
 
-            var test_1_5_1 = new TestValidation(TestType.TestPN)
+            var test_1_5_1 = new TestValidation(TestType.Эмоциональная_устойчивость_ЭУ)
                 .AddRule("Количество ошибок без помехи (N1)", 3, "<=")
                 .AddRule("Количество пропусков без помехи", 2, "<=")
                 .AddRule("Среднеарифметическое время реагирования без помехи (ВР1)", 1.35, "<=")
@@ -121,7 +121,7 @@ namespace Pelronix.Data.Validation.Metro
                 .AddRule("Разница среднеарифметических времен реагирования (ВР2 - ВР1)", 0.35, "<=")
                 .AddRule("Разница количества ошибок с помехой и без помехи (N2 - N1)", 4, "<=");
 
-            var test_1_5_2 = new TestValidation(TestType.TestOI)
+            var test_1_5_2 = new TestValidation(TestType.Распределение_внимания_РВ)
                 .AddRule("Среднее время реагирования в задании №1", 0.65, "<=")
                 .AddRule("Количество правильных ответов на зрительные стимулы в задании №1", 17, ">=")
                 .AddRule("Разница средних времен реагирования между заданием №2 и заданием №1", 0.19, "<=")
@@ -131,10 +131,10 @@ namespace Pelronix.Data.Validation.Metro
                 .AddRule("Количество реагирований при отсутствии сигнала в задании № 1 на зрительные стимулы", 5, "<=")
                 .AddRule("Количество реагирований при отсутствии сигнала в задании № 2 на зрительные стимулы", 5, "<=");
 
-            var test_2_2 = new TestValidation(TestType.TestSRI)
+            var test_2_2 = new TestValidation(TestType.Оценка_склонности_к_риску_ОСР)
                 .AddRule("Количество баллов", 7, "<=");
 
-            var test_2_3 = new TestValidation(TestType.TestSPZ)
+            var test_2_3 = new TestValidation(TestType.Уровень_восприятия_скорости_и_расстояния_УВСР)
                 .AddRule("Количество точных попаданий", 6, ">=");
 
             _groupRules.Add(new TestGroupValidation("A1")

@@ -8,9 +8,9 @@ namespace Pelronix.Data.Validation.Zenrorel
     {
         public static bool ContainsIOL(TestGroupResults groupResults)
         {
-            return groupResults.TestResults.Any(t => t.Test == TestType.ZDMH) &&
-                   groupResults.TestResults.Any(t => t.Test == TestType.Multiplil) &&
-                   groupResults.TestResults.Any(t => t.Test == TestType.Neselil);
+            return groupResults.TestResults.Any(t => t.Test == TestType.Аддикция_и_аддиктивное_поведение) &&
+                   groupResults.TestResults.Any(t => t.Test == TestType.Адаптивность) &&
+                   groupResults.TestResults.Any(t => t.Test == TestType.Тест_Уровень_субъективного_контроля_УСК);
         }
 
         public static bool IsNorma(double value)
@@ -22,19 +22,19 @@ namespace Pelronix.Data.Validation.Zenrorel
         {
             try
             {
-                var zdmh = groupResults.TestResults.FirstOrDefault(t => t.Test == TestType.ZDMH);
+                var zdmh = groupResults.TestResults.FirstOrDefault(t => t.Test == TestType.Аддикция_и_аддиктивное_поведение);
 
                 double up = calculateUP(zdmh);
                 double sv = calculateSV(zdmh);
 
-                var multiplil = groupResults.TestResults.FirstOrDefault(t => t.Test == TestType.Multiplil);
+                var multiplil = groupResults.TestResults.FirstOrDefault(t => t.Test == TestType.Адаптивность);
 
                 double aS = calculateAS(multiplil);
                 double nPU = calculateNPU(multiplil);
                 double kOT = calculateKOT(multiplil);
                 double mN = calculateMN(multiplil);
 
-                var neselil = groupResults.TestResults.FirstOrDefault(t => t.Test == TestType.Neselil);
+                var neselil = groupResults.TestResults.FirstOrDefault(t => t.Test == TestType.Тест_Уровень_субъективного_контроля_УСК);
 
                 double io = calculateIO(neselil);
                 double iD = calculateID(neselil);

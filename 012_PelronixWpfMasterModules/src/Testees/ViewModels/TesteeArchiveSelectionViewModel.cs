@@ -72,7 +72,7 @@ namespace Pelronix.Wpf.Master.Modules.Testees.ViewModels
         private void onTesteesReposiotryDataChanged(object sender, RepositoryDataChangedEventArgs e)
         {
             Testee testee = e.Entity as Testee;
-            if (e.Operation == RepositoryDataChangedOperation.Removed || !testee.Removed)
+            if (e.Operation == RepositoryDataChangedOperation.Remove || !testee.Removed)
             {
                 RemoveTestee(e.Entity as Testee);
             }
