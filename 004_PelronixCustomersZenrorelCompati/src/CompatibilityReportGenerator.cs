@@ -17,7 +17,7 @@ namespace Pelronix.Customers.Zenrorel.Compatibility
             _reportGenerator = ReportGeneratorFactory.Create(factory);
         }
 
-        public TestType TestType => TestType.CP;
+        public TestType TestType => TestType.Опрос_совместимости;
 
         public FlowDocument CreateReport(ReportInfo headerInfo, TestResults results)
         {

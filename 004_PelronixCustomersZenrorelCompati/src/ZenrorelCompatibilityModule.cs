@@ -21,7 +21,7 @@ namespace Pelronix.Customers.Zenrorel.Compatibility
     public class ZenrorelCompatibilityModule : CompatibilityModule
     {
         private TestingTreeGroupNode _cpGroup = new TestingTreeGroupNode("CP", "Опрос совместимости")
-            .AddTest(TestType.CP, true)
+            .AddTest(TestType.Опрос_совместимости, true)
             .AddTest(TestType.Tk, true);
 
         public ZenrorelCompatibilityModule(AppManager appManager, MasterConfiguration masterConfiguration) 
@@ -53,7 +53,7 @@ namespace Pelronix.Customers.Zenrorel.Compatibility
             var parametersFactory = containerProvider.Resolve<ITestsParametersFactory>();
             var parametersGenerator = containerProvider.Resolve<ZenrorelTestParametersGenerator>();
 
-            parametersFactory.Register(TestType.CP, parametersGenerator);
+            parametersFactory.Register(TestType.Опрос_совместимости, parametersGenerator);
         }
 
         protected override void InitializeTestingTreeHook(IContainerProvider containerProvider)

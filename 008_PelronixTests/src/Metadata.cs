@@ -1377,6 +1377,360 @@ namespace Pelronix.Tests
                     public static readonly string Степень_выраженности_аддикции = "Степень выраженности аддикции (СВ)";
                 }
             }
+
+            public class Тест_словесных_ассоциаций : TestMetadata
+            {
+                public Тест_словесных_ассоциаций()
+                {
+                }
+            }
+
+            public class Социометрический_опрос : TestMetadata
+            {
+                public Социометрический_опрос()
+                {
+                    UseExternalDevices = false;
+                }
+            }
+
+            #region Тесты заказчика (Зенрорел)
+            // Ключи результатов этих тестов код не читает; название задано там, где его дают комментарии дерева тестирования
+
+            public class ReactVnim2303 : TestMetadata
+            {
+                public ReactVnim2303()
+                {
+                }
+            }
+
+            public class PsyMin1Tab440 : TestMetadata
+            {
+                public PsyMin1Tab440()
+                {
+                }
+            }
+
+            public class PsyMin1Tab432 : TestMetadata
+            {
+                public PsyMin1Tab432()
+                {
+                }
+            }
+
+            public class Psyh231 : TestMetadata
+            {
+                public Psyh231()
+                {
+                    TestName = "Самочувствие";
+                }
+            }
+
+            public class Reveality2305 : TestMetadata
+            {
+                public Reveality2305()
+                {
+                }
+            }
+
+            public class Memory : TestMetadata
+            {
+                public Memory()
+                {
+                }
+            }
+
+            public class Memory1 : TestMetadata
+            {
+                public Memory1()
+                {
+                    TestName = "Память";
+                }
+            }
+
+            public class Memory2309 : TestMetadata
+            {
+                public Memory2309()
+                {
+                }
+            }
+
+            public class Internal : TestMetadata
+            {
+                public Internal()
+                {
+                }
+            }
+
+            public class VnimDistrib2304 : TestMetadata
+            {
+                public VnimDistrib2304()
+                {
+                }
+            }
+
+            public class Neuro : TestMetadata
+            {
+                public Neuro()
+                {
+                }
+            }
+
+            public class Coord : TestMetadata
+            {
+                public Coord()
+                {
+                }
+            }
+
+            public class Sigma : TestMetadata
+            {
+                public Sigma()
+                {
+                }
+            }
+
+            public class ReakZv : TestMetadata
+            {
+                public ReakZv()
+                {
+                }
+            }
+
+            public class ReakSv : TestMetadata
+            {
+                public ReakSv()
+                {
+                }
+            }
+
+            public class Attent : TestMetadata
+            {
+                public Attent()
+                {
+                }
+            }
+
+            public class Attention : TestMetadata
+            {
+                public Attention()
+                {
+                }
+            }
+
+            public class Attention2307 : TestMetadata
+            {
+                public Attention2307()
+                {
+                }
+            }
+
+            public class Reserv : TestMetadata
+            {
+                public Reserv()
+                {
+                }
+            }
+
+            public class ItModified : TestMetadata
+            {
+                public ItModified()
+                {
+                }
+            }
+
+            public class MasterSchulte : TestMetadata
+            {
+                public MasterSchulte()
+                {
+                }
+            }
+
+            public class Schulte : TestMetadata
+            {
+                public Schulte()
+                {
+                }
+            }
+
+            public class ProfIndex272 : TestMetadata
+            {
+                public ProfIndex272()
+                {
+                    TestName = "Профиль индивидуальных особенностей (272)";
+                }
+            }
+
+            public class ProfQuality272 : TestMetadata
+            {
+                public ProfQuality272()
+                {
+                }
+            }
+
+            public class PsyMin1 : TestMetadata
+            {
+                public PsyMin1()
+                {
+                }
+            }
+
+            public class FunctStability2304 : TestMetadata
+            {
+                public FunctStability2304()
+                {
+                }
+            }
+
+            public class SelfEsteem : TestMetadata
+            {
+                public SelfEsteem()
+                {
+                    TestName = "Самооценка";
+                }
+            }
+
+            public class React : TestMetadata
+            {
+                public React()
+                {
+                    TestName = "Психомоторная реакция";
+                }
+            }
+
+            public class Vnim : TestMetadata
+            {
+                public Vnim()
+                {
+                    TestName = "Внимательность";
+                }
+            }
+
+            public class Feeling1 : TestMetadata
+            {
+                public Feeling1()
+                {
+                    TestName = "Ощущения";
+                }
+            }
+
+            public class Respirer : TestMetadata
+            {
+                public Respirer()
+                {
+                    TestName = "Дыхание";
+                }
+            }
+
+            public class Perception : TestMetadata
+            {
+                public Perception()
+                {
+                    TestName = "Перцепция";
+                }
+            }
+
+            public class SimplePsychomotor : TestMetadata
+            {
+                public SimplePsychomotor()
+                {
+                    TestName = "Динамо";
+                }
+            }
+
+            public class ExternalEnvir : TestMetadata
+            {
+                public ExternalEnvir()
+                {
+                    TestName = "Окружение";
+                }
+            }
+
+            public class FcLevel : TestMetadata
+            {
+                public FcLevel()
+                {
+                    TestName = "Градации физического и функционального состояния";
+                }
+            }
+
+            public class Ecg : TestMetadata
+            {
+                public Ecg()
+                {
+                    TestName = "ЭКГ";
+                }
+            }
+
+            public class Rosenberg : TestMetadata
+            {
+                public Rosenberg()
+                {
+                    TestName = "Шкала ригидности";
+                }
+            }
+
+            public class Agressiv : TestMetadata
+            {
+                public Agressiv()
+                {
+                    TestName = "Уровень агрессивности";
+                }
+            }
+
+            public class FinalSurvey : TestMetadata
+            {
+                public FinalSurvey()
+                {
+                    UseExternalDevices = false;
+                }
+            }
+
+            public class SelfAssessmentSurvey : TestMetadata
+            {
+                public SelfAssessmentSurvey()
+                {
+                    UseExternalDevices = false;
+                }
+            }
+
+            public class InternalSurvey : TestMetadata
+            {
+                public InternalSurvey()
+                {
+                    UseExternalDevices = false;
+                }
+            }
+
+            public class ExternalSurvey : TestMetadata
+            {
+                public ExternalSurvey()
+                {
+                    UseExternalDevices = false;
+                }
+            }
+
+            public class Oxigen : TestMetadata
+            {
+                public Oxigen()
+                {
+                }
+            }
+
+            public class Tk : TestMetadata
+            {
+                public Tk()
+                {
+                }
+            }
+
+            public class VND : TestMetadata
+            {
+                public VND()
+                {
+                }
+            }
+
+            #endregion
         }
 
         private static readonly Dictionary<TestType, string> _shortNames = new Dictionary<TestType, string>
@@ -1424,7 +1778,10 @@ namespace Pelronix.Tests
 
         private static Dictionary<TestType, TestMetadata> _testsInfo = new Dictionary<TestType, TestMetadata>();
 
-        private static Func<TestType, string> _testNameFactory = t => t.ToString();
+        private static readonly Dictionary<TestType, string> _testNames = new Dictionary<TestType, string>();
+
+        private static Func<TestType, string> _testNameFactory = t =>
+            _testNames.ContainsKey(t) ? _testNames[t] : t.ToString();
         private static Func<TestType, string> _testShortNameFactory = t =>
             _shortNames.ContainsKey(t) ? _shortNames[t] : _testNameFactory(t);
 
@@ -1439,6 +1796,8 @@ namespace Pelronix.Tests
                     var meta = Activator.CreateInstance(t) as TestMetadata;
                     meta.TestType = names[t.Name];
                     meta.ResultKeys = getResultKeys(t);
+                    if (meta.TestName != null)
+                        _testNames[meta.TestType] = meta.TestName;
                     _testsInfo[meta.TestType] = meta;
                 }
             }

@@ -21,7 +21,7 @@ namespace Pelronix.Customers.Zenrorel.Reports.ReportGenerator
     public class ZenrorelPfoGenerator
     {
         private static readonly TestType[] AlwaysVisibleTests = {
-            TestType.SPROM,
+            TestType.Переключение_внимания_и_помехоустойчивость_ПВПУ,
             TestType.VND
         };
         private PvkValidator _validator;
@@ -203,7 +203,7 @@ namespace Pelronix.Customers.Zenrorel.Reports.ReportGenerator
                     continue;
                 }
 
-                if (results.Test == TestType.SPROM)
+                if (results.Test == TestType.Переключение_внимания_и_помехоустойчивость_ПВПУ)
                 {
                     var sprom = "?";
                     if (validation.IsPvNorma.HasValue)
