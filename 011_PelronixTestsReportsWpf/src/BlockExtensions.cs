@@ -1,4 +1,3 @@
-using Prism.Modularity;
 using System.Collections.Generic;
 using System.Windows.Documents;
 

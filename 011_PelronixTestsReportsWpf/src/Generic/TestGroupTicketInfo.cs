@@ -6,14 +6,14 @@ namespace Pelronix.Tests.Reports.Wpf.Generic
     {
         public string Title { get; set; } = "ТАЛОН ПСИХОФИЗИОЛОГИЧЕСКОГО ОБСЛЕДОВАНИЯ";
         public string Goal { get; set; } = "периодическое психофизиологическое обследование";
-        public string FullName { get; set; } = "Бубулька Б.Б.";
-        public string Profession { get; set; } = "Нажиматель педальки";
-        public string Traffic { get; set; } = "Ползучие самокаты";
+        public string FullName { get; set; }
+        public string Profession { get; set; }
+        public string Traffic { get; set; }
         public string AssignedGroup { get; set; } = "Нет";
-        public string UserName { get; set; } = "Шлёп Нога Пяткова";
+        public string UserName { get; set; }
         public string FailedTests { get; set; }
-        public string Conclusion { get; set; } = "продолжать заключать";
-        public string Organization { get; set; } = "Общество зеленых мандаринов";
+        public string Conclusion { get; set; }
+        public string Organization { get; set; }
 
         public DateTime? ExaminationDate { get; set; }
         public DateTime? NextExamination { get; set; }

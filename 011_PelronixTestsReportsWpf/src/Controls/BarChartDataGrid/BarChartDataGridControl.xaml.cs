@@ -12,5 +12,17 @@ namespace Pelronix.Tests.Reports.Wpf.Controls.BarChartDataGrid
         {
             InitializeComponent();
         }
+
+        public static readonly DependencyProperty ItemsSourceProperty =
+            DependencyProperty.Register(nameof(ItemsSource), typeof(BarChartDataGridDataCollection), typeof(BarChartDataGridControl));
+
+        /// <summary>
+        /// Строки гистограммы
+        /// </summary>
+        public BarChartDataGridDataCollection ItemsSource
+        {
+            get { return (BarChartDataGridDataCollection)GetValue(ItemsSourceProperty); }
+            set { SetValue(ItemsSourceProperty, value); }
+        }
     }
 }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Documents;
-using Pelronix.Tests.Metadata;
 using Pelronix.Tests.ResultParsers.Compatibility;
 using System.Windows;
 using System.Windows.Media;
@@ -13,7 +12,7 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Compatibility
     {
         private ITesteeNameFactory _testeeNameFactory;
         public CompatibilityReportGenerator(ITesteeNameFactory testeeNameFactory)
-            : base(Metadata.Tests.Скрининговый_опрос)
+            : base(TestType.Опрос_совместимости)
         {
             _testeeNameFactory = testeeNameFactory;
         }
@@ -28,6 +27,7 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Compatibility
                     FontSize = 14,
                     FontWeight = FontWeights.Medium
                 };
+                yield break;
             }
             var table = createTable();
             Brush rowColor = Brushes.White;
@@ -51,9 +51,9 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Compatibility
             var toString = new Func<PollResult, PollResult, string>((value, cellValue) => value == cellValue ? "Да" : "");
             var row = new TableRow() { FontWeight = FontWeights.Normal, Background = background };
             row.Cells.Add(createTableCell(rowInfo.FullName, TextAlignment.Left, ZeroThickness));
-            row.Cells.Add(createTableCell(toString(rowInfo.Answer.AnswerValue, PollResult.Positive), TextAlignment.Center, ZeroThickness));
-            row.Cells.Add(createTableCell(toString(rowInfo.Answer.AnswerValue, PollResult.Negative), TextAlignment.Center, ZeroThickness));
-            row.Cells.Add(createTableCell(toString(rowInfo.Answer.AnswerValue, PollResult.DontMatter), TextAlignment.Center, ZeroThickness));
+            row.Cells.Add(createTableCell(toString(rowInfo.Answer.AnswerValue, PollResult.Agree), TextAlignment.Center, ZeroThickness));
+            row.Cells.Add(createTableCell(toString(rowInfo.Answer.AnswerValue, PollResult.Disagree), TextAlignment.Center, ZeroThickness));
+            row.Cells.Add(createTableCell(toString(rowInfo.Answer.AnswerValue, PollResult.NoMatter), TextAlignment.Center, ZeroThickness));
             table.RowGroups[0].Rows.Add(row);
         }
 

@@ -7,9 +7,9 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Psychophysiological
 {
     class ГЭД1 : GenericReportGenerator
     {
-        public ГЭД1() : base(TestType.SimpleReaction)
+        public ГЭД1() : base(TestType.Простая_двигательная_реакция_ПДР)
         {
-            TestType = TestType.Ged1;
+            TestType = TestType.Готовность_к_экстренному_действию_ГЭД;
         }
 
         protected override IEnumerable<Block> CreateReportBody(ReportInfo info, TestResults results)
@@ -41,7 +41,7 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Psychophysiological
     {
         public ГЭД1М()
         {
-            TestType = TestType.Ged1M;
+            TestType = TestType.Готовность_к_экстренным_действиям_ГЭД_1М;
         }
     }
 }

@@ -8,9 +8,9 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Psychophysiological
 {
     class ГЭД2 : GenericReportGenerator
     {
-        public ГЭД2() : base(TestType.SimpleReaction)
+        public ГЭД2() : base(TestType.Простая_двигательная_реакция_ПДР)
         {
-            TestType = TestType.Ged2;
+            TestType = TestType.Готовность_к_экстренному_действию_2_ГЭД_2;
         }
 
         protected override IEnumerable<Block> CreateReportBody(ReportInfo info, TestResults results)
@@ -59,7 +59,7 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Psychophysiological
     {
         public ГЭД2М()
         {
-            TestType = TestType.Ged2M;
+            TestType = TestType.Готовность_к_экстренным_действиям_ГЭД_2М;
         }
     }
 }

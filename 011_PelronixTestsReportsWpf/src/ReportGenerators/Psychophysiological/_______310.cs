@@ -6,9 +6,9 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Psychophysiological
 {
     class Теппинг310 : GenericReportGenerator
     {
-        public Теппинг310() : base(Metadata.Tests.Устойчивость_внимания)
+        public Теппинг310() : base(TestType.Оценка_устойчивости_внимания_УВ)
         {
-            TestType = Metadata.Tests.Теппинг_310_число_касаний;
+            TestType = TestType.Теппинг_тест_310_ТЕП_310;
         }
 
         protected override IEnumerable<Block> CreateReportBody(ReportInfo info, TestResults results)

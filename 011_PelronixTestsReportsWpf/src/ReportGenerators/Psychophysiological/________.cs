@@ -8,7 +8,7 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Psychophysiological
     {
         public Оценка_глазомера_ОГ() : base()
         {
-            TestType = Metadata.Tests.Оценка_глазомера;
+            TestType = TestType.Оценка_глазомера_ОГ;
         }
 
         protected override Block CreateErrorsTable(TestResults results)

@@ -8,9 +8,9 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Psychophysiological
     class ТеппингТест : GenericReportGenerator
     {
         public ТеппингТест()
-            : base(Metadata.Tests.Устойчивость_внимания)
+            : base(TestType.Оценка_устойчивости_внимания_УВ)
         {
-            TestType = Metadata.Tests.ТеппингТест_таблица;
+            TestType = TestType.Теппинг_тест;
         }
 
         protected override IEnumerable<Block> CreateReportBody(ReportInfo info, TestResults results)

@@ -16,7 +16,7 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Psychophysiological
 
         public Концентрация_внимания_КВ()
         {
-            TestType = TestType.ConcentrationOfAttention;
+            TestType = TestType.Концентрация_внимания_КВ;
         }
 
         protected override Block CreateErrorsTable(TestResults results)

@@ -9,9 +9,9 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Psychophysiological
 {
     class Переключение_внимания_ПВПУ : GenericReportGenerator
     {
-        public Переключение_внимания_ПВПУ() : base(Metadata.Tests.Устойчивость_внимания)
+        public Переключение_внимания_ПВПУ() : base(TestType.Оценка_устойчивости_внимания_УВ)
         {
-            TestType = Metadata.Tests.Переключение_внимания_и_помехоустойчивость_ПВПУ_таблица;
+            TestType = TestType.Переключение_внимания_и_помехоустойчивость_ПВПУ;
         }
 
         protected override IEnumerable<Block> CreateReportBody(ReportInfo info, TestResults results)
@@ -23,7 +23,7 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Psychophysiological
 
         private Block resultsTable(TestResults results)
         {
-            var values = new TestResults();
+            var values = new TestResults(results.Test);
             values.AddValue(results[Metadata.Tests.Переключение_внимания_и_помехоустойчивость_ПВПУ.Keys.Result1]);
             values.AddValue(results[Metadata.Tests.Переключение_внимания_и_помехоустойчивость_ПВПУ.Keys.Result2]);
             values.AddValue(results[Metadata.Tests.Переключение_внимания_и_помехоустойчивость_ПВПУ.Keys.Result3]);
@@ -80,7 +80,7 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Psychophysiological
                 {
                     var colval = new PvPuPressTable.ColumnCellValue();
                     colval.Number = int.Parse(separated[i]);
-                    colval.Color = separated[i + 1].Trim() == "Красное" ? PvPuPressTable.Color.Red : PvPuPressTable.Color.White;
+                    colval.Color = separated[i + 1].Trim() == "Красное" ? PvPuPressTable.Color.Red : PvPuPressTable.Color.Black;
                     values.Add(colval);
                 }
             }

@@ -10,9 +10,9 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Psychophysiological
     class Оценка_устойчивости_внимания_УВ : GenericReportGenerator
     {
         public Оценка_устойчивости_внимания_УВ()
-            : base(Metadata.Tests.Устойчивость_внимания)
+            : base(TestType.Оценка_устойчивости_внимания_УВ)
         {
-            TestType = Metadata.Tests.Оценка_устойчивости_внимания;
+            TestType = TestType.Оценка_устойчивости_внимания_УВ;
         }
 
         protected override IEnumerable<Block> CreateReportBody(ReportInfo info, TestResults results)

@@ -1,6 +1,3 @@
-using Pelronix.Tests.Metadata;
-using Pelronix.Tests.Metadata.Database;
-using Pelronix.Tests.Reports.Wpf.ReportHelpers;
 using Pelronix.Tests.Reports.Wpf.Controls.BarChartDataGrid;
 
 namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires

@@ -36,7 +36,7 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires
 
     public MMPI()
     {
-      TestType = TestType.MMPITest;
+      TestType = TestType.Тест_MMPI_Березина;
 
       _estimationScalesInterpretations = new List<Func<TestResults, Section>>()
       {

@@ -22,7 +22,7 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires
 
     public QSort()
     {
-      TestType = TestType.QSort;
+      TestType = TestType.Q_Сортировка;
     }
 
     protected override QuestionnaireMetadata CreateMetadata()

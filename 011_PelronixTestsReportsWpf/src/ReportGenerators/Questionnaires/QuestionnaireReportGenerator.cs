@@ -1,8 +1,6 @@
 using System.Reflection;
 using System.Windows.Documents;
-using Pelronix.Tests.Metadata;
 using Pelronix.Tests.Reports.Wpf.Controls.BarChartDataGrid;
-using Pelronix.Tests.Reports.Wpf.Resources;
 using Pelronix.Tests.Reports.Wpf.ViewModels;
 using Pelronix.Tests.Reports.Wpf.Views;
 

@@ -1,15 +1,9 @@
 using System.Collections.Generic;
-using Pelronix.Tests.Metadata;
-using Pelronix.Tests.Metadata.Database;
 using System.Linq;
 using System.Windows.Documents;
 using System.Windows.Media;
-using Pelronix.Tests.Metadata.Tests;
-using Pelronix.Tests.Metadata.Test;
-using Pelronix.Tests.Reports.Wpf.ReportHelpers;
 using Pelronix.Tests.Reports.Wpf.ReportGenerators;
 using Pelronix.Tests.Reports.Wpf.ViewModels;
-using Microsoft.Practices.ServiceLocation;
 
 namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires
 {
@@ -17,12 +11,12 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires
     {
         public УСК()
         {
-            TestType = TestType.УСК;
+            TestType = TestType.Тест_Уровень_субъективного_контроля_УСК;
         }
 
         protected override IEnumerable<string> GetScaleKeys()
         {
-            return GetScaleKeys<Metadata.Tests.Тест_Уровень_субъективного_контроля_УСК.Keys>().Where(k => k != Metadata.Tests.Тест_Уровень_субъективного_контроля_УСК.Keys.Selfreflection);
+            return GetScaleKeys<Pelronix.Tests.Metadata.Tests.Тест_Уровень_субъективного_контроля_УСК.Keys>().Where(k => k != Pelronix.Tests.Metadata.Tests.Тест_Уровень_субъективного_контроля_УСК.Keys.Selfreflection);
         }
 
         protected override IEnumerable<Block> CreateInterpretations(TestResults results)
@@ -32,7 +26,7 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires
                 yield return b;
             }
 
-            var selfValues = results[Metadata.Tests.Тест_Уровень_субъективного_контроля_УСК.Keys.Selfreflection];
+            var selfValues = results[Pelronix.Tests.Metadata.Tests.Тест_Уровень_субъективного_контроля_УСК.Keys.Selfreflection];
             if (selfValues != null && selfValues.Int >= 15)
             {
                 yield return Resources.Value["Warning"] as Block;
@@ -48,35 +42,35 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires
                 Max =
                     new Dictionary<string, int>
                     {
-                        { Metadata.Tests.Тест_Уровень_субъективного_контроля_УСК.Keys.General_internality_Stens, 9 },
-                        { Metadata.Tests.Тест_Уровень_субъективного_контроля_УСК.Keys.Internality_in_arhievement_field_Stens, 9 },
-                        { Metadata.Tests.Тест_Уровень_субъективного_контроля_УСК.Keys.Internality_in_a_situation_of_failure_Stens, 9 },
-                        { Metadata.Tests.Тест_Уровень_субъективного_контроля_УСК.Keys.Internality_in_family_relations_Stens, 9 },
-                        { Metadata.Tests.Тест_Уровень_субъективного_контроля_УСК.Keys.Internality_in_industrial_relations_Stens, 9 },
-                        { Metadata.Tests.Тест_Уровень_субъективного_контроля_УСК.Keys.Internality_in_interpersonal_relations_Stens, 9 },
-                        { Metadata.Tests.Тест_Уровень_субъективного_контроля_УСК.Keys.Health_internality_Stens, 9 },
+                        { Pelronix.Tests.Metadata.Tests.Тест_Уровень_субъективного_контроля_УСК.Keys.General_internality_Stens, 9 },
+                        { Pelronix.Tests.Metadata.Tests.Тест_Уровень_субъективного_контроля_УСК.Keys.Internality_in_arhievement_field_Stens, 9 },
+                        { Pelronix.Tests.Metadata.Tests.Тест_Уровень_субъективного_контроля_УСК.Keys.Internality_in_a_situation_of_failure_Stens, 9 },
+                        { Pelronix.Tests.Metadata.Tests.Тест_Уровень_субъективного_контроля_УСК.Keys.Internality_in_family_relations_Stens, 9 },
+                        { Pelronix.Tests.Metadata.Tests.Тест_Уровень_субъективного_контроля_УСК.Keys.Internality_in_industrial_relations_Stens, 9 },
+                        { Pelronix.Tests.Metadata.Tests.Тест_Уровень_субъективного_контроля_УСК.Keys.Internality_in_interpersonal_relations_Stens, 9 },
+                        { Pelronix.Tests.Metadata.Tests.Тест_Уровень_субъективного_контроля_УСК.Keys.Health_internality_Stens, 9 },
                     },
                 NormalityLow =
                     new Dictionary<string, int>()
                     {
-                        { Metadata.Tests.Тест_Уровень_субъективного_контроля_УСК.Keys.General_internality_Stens, 3 },
-                        { Metadata.Tests.Тест_Уровень_субъективного_контроля_УСК.Keys.Internality_in_arhievement_field_Stens, 3 },
-                        { Metadata.Tests.Тест_Уровень_субъективного_контроля_УСК.Keys.Internality_in_a_situation_of_failure_Stens, 3 },
-                        { Metadata.Tests.Тест_Уровень_субъективного_контроля_УСК.Keys.Internality_in_family_relations_Stens, 3 },
-                        { Metadata.Tests.Тест_Уровень_субъективного_контроля_УСК.Keys.Internality_in_industrial_relations_Stens, 3 },
-                        { Metadata.Tests.Тест_Уровень_субъективного_контроля_УСК.Keys.Internality_in_interpersonal_relations_Stens, 3 },
-                        { Metadata.Tests.Тест_Уровень_субъективного_контроля_УСК.Keys.Health_internality_Stens, 3 }
+                        { Pelronix.Tests.Metadata.Tests.Тест_Уровень_субъективного_контроля_УСК.Keys.General_internality_Stens, 3 },
+                        { Pelronix.Tests.Metadata.Tests.Тест_Уровень_субъективного_контроля_УСК.Keys.Internality_in_arhievement_field_Stens, 3 },
+                        { Pelronix.Tests.Metadata.Tests.Тест_Уровень_субъективного_контроля_УСК.Keys.Internality_in_a_situation_of_failure_Stens, 3 },
+                        { Pelronix.Tests.Metadata.Tests.Тест_Уровень_субъективного_контроля_УСК.Keys.Internality_in_family_relations_Stens, 3 },
+                        { Pelronix.Tests.Metadata.Tests.Тест_Уровень_субъективного_контроля_УСК.Keys.Internality_in_industrial_relations_Stens, 3 },
+                        { Pelronix.Tests.Metadata.Tests.Тест_Уровень_субъективного_контроля_УСК.Keys.Internality_in_interpersonal_relations_Stens, 3 },
+                        { Pelronix.Tests.Metadata.Tests.Тест_Уровень_субъективного_контроля_УСК.Keys.Health_internality_Stens, 3 }
                     },
                 NormalityHigh =
                     new Dictionary<string, int>()
                     {
-                        { Metadata.Tests.Тест_Уровень_субъективного_контроля_УСК.Keys.General_internality_Stens, 5 },
-                        { Metadata.Tests.Тест_Уровень_субъективного_контроля_УСК.Keys.Internality_in_arhievement_field_Stens, 5 },
-                        { Metadata.Tests.Тест_Уровень_субъективного_контроля_УСК.Keys.Internality_in_a_situation_of_failure_Stens, 5 },
-                        { Metadata.Tests.Тест_Уровень_субъективного_контроля_УСК.Keys.Internality_in_family_relations_Stens, 5 },
-                        { Metadata.Tests.Тест_Уровень_субъективного_контроля_УСК.Keys.Internality_in_industrial_relations_Stens, 5 },
-                        { Metadata.Tests.Тест_Уровень_субъективного_контроля_УСК.Keys.Internality_in_interpersonal_relations_Stens, 5 },
-                        { Metadata.Tests.Тест_Уровень_субъективного_контроля_УСК.Keys.Health_internality_Stens, 6 }
+                        { Pelronix.Tests.Metadata.Tests.Тест_Уровень_субъективного_контроля_УСК.Keys.General_internality_Stens, 5 },
+                        { Pelronix.Tests.Metadata.Tests.Тест_Уровень_субъективного_контроля_УСК.Keys.Internality_in_arhievement_field_Stens, 5 },
+                        { Pelronix.Tests.Metadata.Tests.Тест_Уровень_субъективного_контроля_УСК.Keys.Internality_in_a_situation_of_failure_Stens, 5 },
+                        { Pelronix.Tests.Metadata.Tests.Тест_Уровень_субъективного_контроля_УСК.Keys.Internality_in_family_relations_Stens, 5 },
+                        { Pelronix.Tests.Metadata.Tests.Тест_Уровень_субъективного_контроля_УСК.Keys.Internality_in_industrial_relations_Stens, 5 },
+                        { Pelronix.Tests.Metadata.Tests.Тест_Уровень_субъективного_контроля_УСК.Keys.Internality_in_interpersonal_relations_Stens, 5 },
+                        { Pelronix.Tests.Metadata.Tests.Тест_Уровень_субъективного_контроля_УСК.Keys.Health_internality_Stens, 6 }
                     },
                 NormalityAliases =
                     new Dictionary<string, string>

@@ -22,7 +22,7 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires
 
     public САН()
     {
-      TestType = TestType.САН;
+      TestType = TestType.Опросник_САН;
     }
 
     protected override QuestionnaireMetadata CreateMetadata()

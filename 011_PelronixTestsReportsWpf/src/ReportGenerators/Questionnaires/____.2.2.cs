@@ -1,7 +1,5 @@
 namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires;
-
-using Pelronix.Tests.Metadata;
-using Pelronix.Tests.Metadata.Tests.Комплексная_оценка_психологического_состояния_КОПС;
+using static Pelronix.Tests.Metadata.Tests.Комплексная_оценка_психологического_состояния_КОПС;
 using Pelronix.Tests.Reports.Wpf.Controls.BarChartDataGrid;
 
 internal class КОПС : QuestionnaireReportGenerator

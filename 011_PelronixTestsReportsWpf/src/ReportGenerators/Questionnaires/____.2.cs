@@ -51,7 +51,7 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires
 
         public Лири()
         {
-            TestType = Metadata.TestType.Leary;
+            TestType = TestType.Тест_Лири;
             _keysDictionary = createKeysDictionary();
         }
 

@@ -1,14 +1,13 @@
 namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires;
 
 using System.Windows;
-using Pelronix.Tests.Metadata;
-using Pelronix.Tests.Metadata.Tests.Методика_ДОРС;
+using static Pelronix.Tests.Metadata.Tests.Методика_ДОРС;
 
 internal class ДОРС : QuestionnaireReportGenerator
 {
     public ДОРС()
     {
-        TestType = TestType.Самооценка_работоспособности_методика_ДОРС;
+        TestType = TestType.Методика_ДОРС;
     }
     protected override IEnumerable<string> GetScaleKeys()
     {

@@ -9,7 +9,7 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires
   {
     public Зунг()
     {
-      TestType = TestType.Зунг;
+      TestType = TestType.Тест_Зунга;
     }
 
     protected override QuestionnaireMetadata CreateMetadata()

@@ -8,7 +8,6 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Documents;
 using Pelronix.Tests.Reports.Wpf.Controls.BarChartDataGrid;
-using Pelronix.Tests.Reports.Wpf.Properties;
 using Pelronix.Tests.Reports.Wpf.ViewModels;
 
 namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires
@@ -27,7 +26,7 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires
 
         public Рокич()
         {
-            TestType = Metadata.TestType.Rokeach;
+            TestType = TestType.Ценностные_ориентации_Рокич;
         }
 
         protected override IEnumerable<string> GetScaleKeys() => GetScaleKeys<ScaleKyes>();

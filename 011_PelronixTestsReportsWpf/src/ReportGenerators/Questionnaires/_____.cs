@@ -13,8 +13,6 @@ using Pelronix.Tests.Reports.Wpf.Controls.BarChartDataGrid;
 using System.Windows.Documents;
 using System.Windows;
 using Pelronix.Tests.Reports.Wpf.ViewModels;
-using Pelronix.Tests.Reports.Wpf.Properties;
-using Pelronix.Tests.Metadata.AbstractParts;
 
 namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires
 {
@@ -52,7 +50,7 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires
 
         public Люшер()
         {
-            TestType = Metadata.TestType.Luscher;
+            TestType = TestType.Тест_Люшера;
         }
 
         protected override QuestionnaireMetadata CreateMetadata() => new QuestionnaireMetadata();

@@ -1,13 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Documents;
-using Pelronix.Tests.Metadata;
-using Pelronix.Tests.Metadata.Database;
-using Pelronix.Tests.Reports.Wpf.ReportHelpers;
 using Pelronix.Tests.Reports.Wpf.ViewModels;
-using Microsoft.Practices.ServiceLocation;
-using Pelronix.Tests.Metadata.Tests;
-using Pelronix.Tests.Metadata.Helpers;
 using Pelronix.Tests.Reports.Wpf.Controls.BarChartDataGrid;
 
 namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires
@@ -19,7 +13,7 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires
         
         public Шмишек()
         {
-            TestType = TestType.Шмишек;
+            TestType = TestType.Тип_акцентуации_личности_Шмишека_Леонгарда;
         }
 
         protected override IEnumerable<string> GetScaleKeys()

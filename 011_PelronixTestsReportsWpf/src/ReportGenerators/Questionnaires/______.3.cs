@@ -1,11 +1,6 @@
 using System.Collections.Generic;
-using Pelronix.Tests.Metadata;
-using Pelronix.Tests.Metadata.Database;
 using System.Windows.Documents;
-using Pelronix.Tests.Reports.Wpf.ReportHelpers;
 using Pelronix.Tests.Reports.Wpf.ReportGenerators;
-using Microsoft.Practices.ServiceLocation;
-using Pelronix.Tests.Metadata.Tests;
 
 namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires
 {
@@ -13,7 +8,7 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires
     {
         public Тейлор()
         {
-            TestType = TestType.Тейлор;
+            TestType = TestType.Тест_уровня_тревожности_Тейлор;
         }
 
         protected override IEnumerable<string> GetScaleKeys()

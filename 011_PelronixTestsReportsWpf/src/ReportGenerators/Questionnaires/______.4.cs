@@ -15,7 +15,7 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires
 
         public СМОЛ()
         {
-            TestType = TestType.Smol;
+            TestType = TestType.Сокращенный_многопрофильный_опросник_личности_СМОЛ;
         }
 
         #region Overrides
@@ -76,7 +76,7 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires
             AddInterpretationBlock(Keys.S8, results, blocks);
             AddInterpretationBlock(Keys.S9, results, blocks);
 
-            if (blocks.Count == 0)
+            if (blocks.All(b => b == null))
             {
                 blocks.Add(Resources.Value[NoResultsTag] as Блок);
             }

@@ -9,7 +9,7 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires
   {
     public Айзенк()
     {
-      TestType = TestType.ОпросникЭйзенка;
+      TestType = TestType.Тест_Айзенка_EPQ;
     }
 
     protected override QuestionnaireMetadata CreateMetadata()

@@ -39,7 +39,7 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires
 
     public Кеттелл()
     {
-      TestType = TestType.Кеттелл;
+      TestType = TestType.Тест_Кетелла;
     }
 
     protected override QuestionnaireMetadata CreateMetadata()

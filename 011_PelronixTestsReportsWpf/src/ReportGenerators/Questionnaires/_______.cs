@@ -10,7 +10,7 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires
 
     public Голланд()
     {
-      TestType = TestType.Голланд;
+      TestType = TestType.Опроснок_профессиональных_предпочтений_Голланд;
     }
 
     protected override IEnumerable<string> GetScaleKeys()

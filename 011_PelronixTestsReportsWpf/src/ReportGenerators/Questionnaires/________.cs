@@ -1,14 +1,12 @@
 namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires;
-
-using Pelronix.Tests.Metadata;
-using Pelronix.Tests.Metadata.Tests.Методика_Аналогии;
+using static Pelronix.Tests.Metadata.Tests.Методика_Аналогии;
 using Pelronix.Tests.Reports.Wpf.Controls.BarChartDataGrid;
 
 internal class Аналогии : QuestionnaireReportGenerator
 {
     public Аналогии()
     {
-        TestType = TestType.Аналогии;
+        TestType = TestType.Методика_Аналогии;
     }
 
     protected override void FillBarChart(TestResults results, BarChartDataGridDataCollection chartData)

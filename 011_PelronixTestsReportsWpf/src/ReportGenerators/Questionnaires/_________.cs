@@ -1,14 +1,12 @@
 namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires;
-
-using Pelronix.Tests.Metadata;
-using Pelronix.Tests.Metadata.Tests.Диагностики_мотивации_к_достижению_успеха_Элерса_МДУ;
+using static Pelronix.Tests.Metadata.Tests.Диагностики_мотивации_к_достижению_успеха_Элерса_МДУ;
 using Pelronix.Tests.Reports.Wpf.Controls.BarChartDataGrid;
 
 internal class МДУ_Элерс : QuestionnaireReportGenerator
 {
     public МДУ_Элерс()
     {
-        TestType = TestType.Диагностика_мотивации_к_достижению_успеха_Элерса_МДУ;
+        TestType = TestType.Диагностики_мотивации_к_достижению_успеха_Элерса_МДУ;
     }
     protected override void FillBarChart(TestResults results, BarChartDataGridDataCollection chartData)
     {

@@ -1,10 +1,5 @@
 using System.Collections.Generic;
-using Pelronix.Tests.Metadata;
-using Pelronix.Tests.Metadata.Database;
 using System.Windows.Documents;
-using Pelronix.Tests.Reports.Wpf.ReportHelpers;
-using Microsoft.Practices.ServiceLocation;
-using Pelronix.Tests.Metadata.Tests;
 
 namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires
 {
@@ -12,7 +7,7 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires
     {
         public Спилбергер()
         {
-            TestType = TestType.Спилбергер;
+            TestType = TestType.Тест_Спилберга;
         }
 
         protected override IEnumerable<string> GetScaleKeys()

@@ -1,11 +1,6 @@
 using System.Collections.Generic;
-using Pelronix.Tests.Metadata;
-using Pelronix.Tests.Metadata.Database;
 using System.Linq;
 using System.Windows.Documents;
-using Pelronix.Tests.Reports.Wpf.ReportHelpers;
-using Microsoft.Practices.ServiceLocation;
-using Pelronix.Tests.Metadata.Tests;
 
 namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires
 {
@@ -15,7 +10,7 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires
 
         public Тест_Томаса()
         {
-            TestType = TestType.Тест_Томаса;
+            TestType = TestType.Тест_Томаса_Конфликтность;
         }
 
         protected override IEnumerable<string> GetScaleKeys()
@@ -36,11 +31,11 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires
                 Max =
                     new Dictionary<string, int>
                     {
-                        { Metadata.Tests.Тест_Томаса_Конфликтность.Keys.Rivalry, 12 },
-                        { Metadata.Tests.Тест_Томаса_Конфликтность.Keys.Cooperation, 12 },
-                        { Metadata.Tests.Тест_Томаса_Конфликтность.Keys.Compromise, 12 },
-                        { Metadata.Tests.Тест_Томаса_Конфликтность.Keys.Avoidance, 12 },
-                        { Metadata.Tests.Тест_Томаса_Конфликтность.Keys.Adaptation, 12 },
+                        { Pelronix.Tests.Metadata.Tests.Тест_Томаса_Конфликтность.Keys.Rivalry, 12 },
+                        { Pelronix.Tests.Metadata.Tests.Тест_Томаса_Конфликтность.Keys.Cooperation, 12 },
+                        { Pelronix.Tests.Metadata.Tests.Тест_Томаса_Конфликтность.Keys.Compromise, 12 },
+                        { Pelronix.Tests.Metadata.Tests.Тест_Томаса_Конфликтность.Keys.Avoidance, 12 },
+                        { Pelronix.Tests.Metadata.Tests.Тест_Томаса_Конфликтность.Keys.Adaptation, 12 },
                     },
                 NormalityLow =
                     new Dictionary<string, int>

@@ -10,7 +10,6 @@ using System.Windows.Markup;
 using System.Windows.Media;
 using System.Windows.Documents;
 using Pelronix.Tests.Reports.Wpf.Controls.BarChartDataGrid;
-using Pelronix.Tests.Metadata.Tests;
 
 namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires
 {
@@ -25,7 +24,7 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires
 
         public Оценка_нервно_психической_устойчивости_НПУ()
         {
-            TestType = TestType.NervousSystemMentalStability;
+            TestType = TestType.Оценка_нервно_психической_устойчивости_НПУ;
         }
 
         protected override IEnumerable<string> GetScaleKeys() => GetScaleKeys<Pelronix.Tests.Metadata.Tests.Оценка_нервно_психической_устойчивости_НПУ.Keys>();

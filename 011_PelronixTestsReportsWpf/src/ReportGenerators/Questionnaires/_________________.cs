@@ -1,10 +1,6 @@
 using System.Collections.Generic;
-using Pelronix.Tests.Metadata;
-using Pelronix.Tests.Metadata.Database;
 using System.Linq;
 using System.Windows.Documents;
-using Pelronix.Tests.Metadata.Tests;
-using Pelronix.Tests.Reports.Wpf.ReportHelpers;
 using Pelronix.Tests.Reports.Wpf.Controls.BarChartDataGrid;
 
 namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires
@@ -15,7 +11,7 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires
 
         public Стиль_руководства()
         {
-            TestType = TestType.Стиль_руководства;
+            TestType = TestType.Тест_Стиль_руководства_СР;
         }
 
         protected override QuestionnaireMetadata CreateMetadata()

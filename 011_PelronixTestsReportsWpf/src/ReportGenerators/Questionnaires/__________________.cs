@@ -1,14 +1,12 @@
 namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires;
-
-using Pelronix.Tests.Metadata;
-using Pelronix.Tests.Metadata.Tests.Опросник_Личностный_профиль_ЛП;
+using static Pelronix.Tests.Metadata.Tests.Опросник_Личностный_профиль_ЛП;
 using Pelronix.Tests.Reports.Wpf.Controls.BarChartDataGrid;
 
 internal class Личностный_профиль : QuestionnaireReportGenerator
 {
     public Личностный_профиль()
     {
-        TestType = TestType.Личностный_профиль;
+        TestType = TestType.Опросник_Личностный_профиль_ЛП;
     }
     protected override IEnumerable<string> GetScaleKeys()
     {

@@ -17,7 +17,7 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires
 
     public Избегание_неудач_Элерс()
     {
-      TestType = TestType.ИзбеганиеНеудачЭлерс;
+      TestType = TestType.Диагностики_мотивации_к_избеганию_неудач_Элерса_МИН;
     }
 
     protected override QuestionnaireMetadata CreateMetadata()

@@ -7,7 +7,7 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires
     {
         public Индекс_жизненного_стиля()
         {
-            TestType = TestType.LifeStyle;
+            TestType = TestType.Тест_опросник_Индекс_жизненного_стиля_ИЖС;
         }
 
         protected override IEnumerable<string> GetScaleKeys()

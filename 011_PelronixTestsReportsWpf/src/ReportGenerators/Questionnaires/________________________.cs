@@ -5,9 +5,7 @@
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Documents;
-using Pelronix.Tests.Metadata.Tests;
 using Pelronix.Tests.Reports.Wpf.Controls.BarChartDataGrid;
-using Pelronix.Tests.Reports.Wpf.Properties;
 using Pelronix.Tests.Reports.Wpf.ViewModels;
 
 namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires
@@ -16,7 +14,7 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires
     {
         public Потребность_в_достижении()
         {
-            TestType = TestType.MotiveOfAchievement;
+            TestType = TestType.Тест_Потребность_в_достижении_ПД;
         }
 
         protected override QuestionnaireMetadata CreateMetadata() => new QuestionnaireMetadata();

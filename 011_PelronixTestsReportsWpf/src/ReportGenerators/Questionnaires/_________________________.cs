@@ -20,7 +20,7 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires
 
         public Склонность_к_риску_Шуберт()
         {
-            TestType = TestType.SchubertRisk;
+            TestType = TestType.Диагностика_степени_готовности_склонности_к_риску_Шуберт;
         }
 
         protected override void FillBarChart(TestResults results, BarChartDataGridDataCollection chartData)

@@ -1,10 +1,6 @@
 using System.Collections.Generic;
-using Pelronix.Tests.Metadata;
-using Pelronix.Tests.Metadata.Database;
 using System.Windows.Controls;
 using System.Windows.Documents;
-using Pelronix.Tests.Metadata.Tests;
-using Pelronix.Tests.Reports.Wpf.ReportHelpers;
 using Pelronix.Tests.Reports.Wpf.Controls.BarChartDataGrid;
 using Pelronix.Tests.Reports.Wpf.Controls.SmirnovChart;
 
@@ -24,7 +20,7 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires
 
         protected override IEnumerable<string> GetScaleKeys()
         {
-            return GetScaleKeys<Metadata.Tests.Структура_темперамента_Смирнов.Keys>();
+            return GetScaleKeys<Pelronix.Tests.Metadata.Tests.Структура_темперамента_Смирнов.Keys>();
         }
 
         protected override void FillBarChart(TestResults results, BarChartDataGridDataCollection chartData)
@@ -40,16 +36,17 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires
             yield return getScale2(results);
             yield return getScale3(results);
             yield return getScale4(results);
+            yield return getScale5(results);
         }
 
         private Block getChartSection(TestResults results)
         {
             var chartVm = new SmirnovChartViewModel();
-            chartVm.Extraversion = results[Metadata.Tests.Структура_темперамента_Смирнов.Keys.Extraversion_Introversion_Level].Int;
-            chartVm.Rigidity = results[Metadata.Tests.Структура_темперамента_Смирнов.Keys.Rigidity_Plasticity_Level].Int;
-            chartVm.Emotional = results[Metadata.Tests.Структура_темперамента_Смирнов.Keys.Emotional_excitability_Poise_Level].Int;
-            chartVm.Reaction = results[Metadata.Tests.Структура_темперамента_Смирнов.Keys.Reaction_tempo_Level].Int;
-            chartVm.Activity = results[Metadata.Tests.Структура_темперамента_Смирнов.Keys.Activity_Level].Int;
+            chartVm.Extraversion = results[Pelronix.Tests.Metadata.Tests.Структура_темперамента_Смирнов.Keys.Extraversion_Introversion_Level].Int;
+            chartVm.Rigidity = results[Pelronix.Tests.Metadata.Tests.Структура_темперамента_Смирнов.Keys.Rigidity_Plasticity_Level].Int;
+            chartVm.Emotional = results[Pelronix.Tests.Metadata.Tests.Структура_темперамента_Смирнов.Keys.Emotional_excitability_Poise_Level].Int;
+            chartVm.Reaction = results[Pelronix.Tests.Metadata.Tests.Структура_темперамента_Смирнов.Keys.Reaction_tempo_Level].Int;
+            chartVm.Activity = results[Pelronix.Tests.Metadata.Tests.Структура_темперамента_Смирнов.Keys.Activity_Level].Int;
             var chartSection = Resources.Value["SmirnovChartSection"] as Section;
             chartSection.DataContext = chartVm;
             return chartSection;
@@ -57,7 +54,7 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires
 
         private Block getSincerity(TestResults results)
         {
-            var sincerityValue = results[Metadata.Tests.Структура_темперамента_Смирнов.Keys.Sincerity];
+            var sincerityValue = results[Pelronix.Tests.Metadata.Tests.Структура_темперамента_Смирнов.Keys.Sincerity];
             Section sincerityConclusion = null;
             if (sincerityValue.Int <= 7)
             {
@@ -77,40 +74,40 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires
 
         private Block getScale1(TestResults results)
         {
-            var value1 = results[Metadata.Tests.Структура_темперамента_Смирнов.Keys.Extraversion_Introversion];
-            var value2 = results[Metadata.Tests.Структура_темперамента_Смирнов.Keys.Extraversion_Introversion_Level];
+            var value1 = results[Pelronix.Tests.Metadata.Tests.Структура_темперамента_Смирнов.Keys.Extraversion_Introversion];
+            var value2 = results[Pelronix.Tests.Metadata.Tests.Структура_темперамента_Смирнов.Keys.Extraversion_Introversion_Level];
             var scaleTitle = (value2.Int > 0) ? "Интроверсия" : "Экстраверсия";
             return createConclusionBlock(scaleTitle, value2.Int, value1.Int, 27);
         }
 
         private Block getScale2(TestResults results)
         {
-            var value1 = results[Metadata.Tests.Структура_темперамента_Смирнов.Keys.Rigidity_Plasticity];
-            var value2 = results[Metadata.Tests.Структура_темперамента_Смирнов.Keys.Rigidity_Plasticity_Level];
+            var value1 = results[Pelronix.Tests.Metadata.Tests.Структура_темперамента_Смирнов.Keys.Rigidity_Plasticity];
+            var value2 = results[Pelronix.Tests.Metadata.Tests.Структура_темперамента_Смирнов.Keys.Rigidity_Plasticity_Level];
             var scaleTitle = (value2.Int > 0) ? "Пластичность" : "Ригидность";
             return createConclusionBlock(scaleTitle, value2.Int, value1.Int, 25);
         }
 
         private Block getScale3(TestResults results)
         {
-            var value1 = results[Metadata.Tests.Структура_темперамента_Смирнов.Keys.Emotional_excitability_Poise];
-            var value2 = results[Metadata.Tests.Структура_темперамента_Смирнов.Keys.Emotional_excitability_Poise_Level];
+            var value1 = results[Pelronix.Tests.Metadata.Tests.Структура_темперамента_Смирнов.Keys.Emotional_excitability_Poise];
+            var value2 = results[Pelronix.Tests.Metadata.Tests.Структура_темперамента_Смирнов.Keys.Emotional_excitability_Poise_Level];
             var scaleTitle = (value2.Int > 0) ? "Эмоциональная устойчивость" : "Эмоциональная возбудимость";
             return createConclusionBlock(scaleTitle, value2.Int, value1.Int, 20);
         }
 
         private Block getScale4(TestResults results)
         {
-            var value1 = results[Metadata.Tests.Структура_темперамента_Смирнов.Keys.Reaction_tempo];
-            var value2 = results[Metadata.Tests.Структура_темперамента_Смирнов.Keys.Reaction_tempo_Level];
+            var value1 = results[Pelronix.Tests.Metadata.Tests.Структура_темперамента_Смирнов.Keys.Reaction_tempo];
+            var value2 = results[Pelronix.Tests.Metadata.Tests.Структура_темперамента_Смирнов.Keys.Reaction_tempo_Level];
             var scaleTitle = (value2.Int > 0) ? "Медлительность" : "Быстрота реакции";
             return createConclusionBlock(scaleTitle, value2.Int, value1.Int, 22);
         }
 
         private Block getScale5(TestResults results)
         {
-            var value1 = results[Metadata.Tests.Структура_темперамента_Смирнов.Keys.Activity];
-            var value2 = results[Metadata.Tests.Структура_темперамента_Смирнов.Keys.Activity_Level];
+            var value1 = results[Pelronix.Tests.Metadata.Tests.Структура_темперамента_Смирнов.Keys.Activity];
+            var value2 = results[Pelronix.Tests.Metadata.Tests.Структура_темперамента_Смирнов.Keys.Activity_Level];
             var scaleTitle = (value2.Int > 0) ? "Пассивность" : "Активность";
             return createConclusionBlock(scaleTitle, value2.Int, value1.Int, 26);
         }

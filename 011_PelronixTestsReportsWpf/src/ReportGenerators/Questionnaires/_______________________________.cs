@@ -1,13 +1,11 @@
 namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires;
-
-using Pelronix.Tests.Metadata;
-using Pelronix.Tests.Metadata.Tests.Тест_антиципационной_состоятельности_АС;
+using static Pelronix.Tests.Metadata.Tests.Тест_антиципационной_состоятельности_АС;
 
 internal class Антиципационная_состоятельность : QuestionnaireReportGenerator
 {
     public Антиципационная_состоятельность()
     {
-        TestType = TestType.Антиципационная_состоятельность;
+        TestType = TestType.Тест_антиципационной_состоятельности_АС;
     }
     protected override IEnumerable<string> GetScaleKeys()
     {

@@ -1,13 +1,11 @@
 namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires;
-
-using Pelronix.Tests.Metadata;
-using Pelronix.Tests.Metadata.Tests.Тест_опросник_Склонность_к_зависимому_поведению_ЗП;
+using static Pelronix.Tests.Metadata.Tests.Тест_опросник_Склонность_к_зависимому_поведению_ЗП;
 
 internal class Склонность_к_зависимому_поведению : QuestionnaireReportGenerator
 {
     public Склонность_к_зависимому_поведению()
     {
-        TestType = TestType.Склонность_к_зависимому_поведению;
+        TestType = TestType.Тест_опросник_Склонность_к_зависимому_поведению_ЗП;
     }
     protected override IEnumerable<string> GetScaleKeys()
     {

@@ -7,7 +7,7 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires
     {
         public Исследование_волевой_саморегуляции()
         {
-            TestType = TestType.WillfulSelfRegulationResearch;
+            TestType = TestType.Тест_опросник_на_исследование_волевой_саморегуляции_ИВС;
         }
 
         protected override IEnumerable<string> GetScaleKeys()

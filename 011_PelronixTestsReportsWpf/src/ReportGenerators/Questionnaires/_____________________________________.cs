@@ -7,7 +7,7 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires
     {
         public Дигностика_уровня_агрессии_Басс_Дарки()
         {
-            TestType = TestType.BassDarkiAggression;
+            TestType = TestType.Методика_диагностики_уровня_агрессии_Басс_Дарки;
         }
 
         #region Serevice metods

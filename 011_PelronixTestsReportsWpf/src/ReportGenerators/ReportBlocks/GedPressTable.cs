@@ -132,7 +132,7 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.ReportBlocks
       if (_hasResistanceColumn())
       {
         table.Columns.Add(new TableColumn());
-        headerRow.Cells.Add(createTextCell("Сопротивдение, кОм", FontWeights.Bold));
+        headerRow.Cells.Add(createTextCell("Сопротивление, кОм", FontWeights.Bold));
       }
 
       var headerRowGroup = new TableRowGroup();
