@@ -18,6 +18,10 @@ namespace Pelronix.Data.SqliteMapper
         private Dictionary<Type, IPropertyConverter> _convertersDictionary = new Dictionary<Type, IPropertyConverter>()
         {
             { typeof(int), new IntConverter() },
+            { typeof(long), new LongConverter() },
+            { typeof(short), new ShortConverter() },
+            { typeof(float), new FloatConverter() },
+            { typeof(double), new DoubleConverter() },
             { typeof(string), new StringConverter() },
             { typeof(DateTime), new DateTimeConverter() },
             { typeof(bool), new BoolConverter() },
@@ -59,6 +63,34 @@ namespace Pelronix.Data.SqliteMapper
             public string Convert(object value) => value.ToString();
 
             public object ConvertBack(object dbValue) => (int)(long)dbValue;
+        }
+
+        private class LongConverter : IPropertyConverter
+        {
+            public string Convert(object value) => value.ToString();
+
+            public object ConvertBack(object dbValue) => (long)dbValue;
+        }
+
+        private class ShortConverter : IPropertyConverter
+        {
+            public string Convert(object value) => value.ToString();
+
+            public object ConvertBack(object dbValue) => (short)(long)dbValue;
+        }
+
+        private class FloatConverter : IPropertyConverter
+        {
+            public string Convert(object value) => ((float)value).ToString("R", CultureInfo.InvariantCulture);
+
+            public object ConvertBack(object dbValue) => (float)System.Convert.ToDouble(dbValue);
+        }
+
+        private class DoubleConverter : IPropertyConverter
+        {
+            public string Convert(object value) => ((double)value).ToString("R", CultureInfo.InvariantCulture);
+
+            public object ConvertBack(object dbValue) => System.Convert.ToDouble(dbValue);
         }
 
         private class StringConverter : IPropertyConverter

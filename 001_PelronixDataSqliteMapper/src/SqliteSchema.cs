@@ -142,27 +142,13 @@ namespace Pelronix.Data.SqliteMapper
                                     table.ForeignKeys.Any(fk => fk.ForeignTable == foreignTable.Name);
 
             var orderedList = new List<SqliteTable>();
-            foreach (var table in tables)
+            var restTables = tables.ToList();
+            while (restTables.Count > 0)
             {
-                int? firstDependTable = null;
-                for (int i = orderedList.Count - 1; i >= 0; i--)
-                {
-                    if (dependsOn(orderedList[i], table))
-                    {
-                        firstDependTable = i;
-                    }
-                }
-
-                if (firstDependTable == null)
-                {
-                    orderedList.Add(table);
-                }
-                else
-                {
-                    orderedList.Insert(firstDependTable.Value, table);
-                }
-
-
+                // следующей берется таблица, не зависящая от оставшихся; при цикле - первая (его найдет hasCycles)
+                var table = restTables.FirstOrDefault(t => !restTables.Any(other => other != t && dependsOn(t, other))) ?? restTables[0];
+                restTables.Remove(table);
+                orderedList.Add(table);
             }
             return orderedList.ToArray();
         }

@@ -117,6 +117,12 @@ namespace Pelronix.Data.Repositories.Sqlite
 
         void IRepository.Update(object entitie)
         {
+            if (entitie is ReportMessageMapping)
+            {
+                this._database.Update(entitie as ReportMessageMapping);
+                this.DataChanged?.Invoke(this, new RepositoryDataChangedEventArgs(entitie, RepositoryDataChangedOperation.Update));
+                return;
+            }
             this.Update(entitie as ReportMessage);
         }
     }

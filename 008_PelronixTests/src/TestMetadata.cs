@@ -39,7 +39,9 @@ namespace Pelronix.Tests {
                 }
                 foreach (var v in results.Values) {
                     var header = (ValueHeader*) cur;
-                    header->Id = (byte) tinfo.GetResultKeyId(v.Key);
+                    var id = tinfo.GetResultKeyId(v.Key);
+                    if (id < 0 || SizeOf(v) > ushort.MaxValue) throw new System.ArgumentOutOfRangeException(v.Key);
+                    header->Id = (byte) id;
                     header->DataType = (byte) v.ValueType;
                     header->DataSize = (ushort) SizeOf(v);
                     cur += sizeof(ValueHeader);

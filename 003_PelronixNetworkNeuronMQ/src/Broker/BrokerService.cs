@@ -47,7 +47,9 @@ namespace Pelronix.Network.NeuronMQ.Broker
 
         void IMessageBrokerServiceContract.PostMessage(Message message)
         {
-            var sessionInfo = _sessionsInfo.First(s => s.SessionId ==
+            SessionInfo sessionInfo;
+            lock (_syncRoot)
+                sessionInfo = _sessionsInfo.First(s => s.SessionId ==
                                                         OperationContext.Current.SessionId);
 
             if (string.IsNullOrEmpty(message.From))
@@ -120,7 +122,8 @@ namespace Pelronix.Network.NeuronMQ.Broker
 
         private SessionInfo getSessionInfo()
         {
-            return _sessionsInfo
+            lock (_syncRoot)
+                return _sessionsInfo
                 .FirstOrDefault(i => i.SessionId == OperationContext.Current.SessionId);
         }
         private void removeSessionInfo(SessionInfo info)

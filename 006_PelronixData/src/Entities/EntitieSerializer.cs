@@ -4,6 +4,7 @@ using System.Text.Json;
 using System.Text.Json.Serialization;
 using Pelronix.Tests;
 using Pelronix.Data.Entities.AutoPro;
+using Pelronix.Data.Entities.Metro;
 using Pelronix.Data.Entities.Zenrorel;
 
 namespace Pelronix.Data.Entities
@@ -35,9 +36,13 @@ namespace Pelronix.Data.Entities
             RegisterEntitie<TestResults>();
             RegisterEntitie<Photo>();
             RegisterEntitie<StorageInfo>();
+            RegisterEntitie<ReportMessage>();
+            RegisterEntitie<ReportMessageMapping>();
+            RegisterEntitie<TesteePinPair>();
 
             RegisterEntitie<ZenrorelTestee>();
             RegisterEntitie<AutoProTestee>();
+            RegisterEntitie<MetroTestee>();
         }
 
         public static void RegisterEntitie<TEntitie>() where TEntitie : class

@@ -31,11 +31,10 @@ namespace Pelronix.Data.Repositories
         }
         private static void cleanupFolder(string backupFolder)
         {
-            var fails = Directory.GetFiles(backupFolder, "*.db").OrderBy(f => f).ToArray();
-            var photosFiles = fails.Where(f => f.Contains("Photos")).ToArray();
-            var otherFiles = fails.Except(photosFiles).ToArray();
-            deleteFiles(photosFiles, 5);
-            deleteFiles(otherFiles, 5);
+            // у каждой БД (имя до "-yyyy-MM-dd") остаются 5 самых новых копий
+            var fails = Directory.GetFiles(backupFolder, "*.db").OrderByDescending(f => f).ToArray();
+            foreach (var dbFiles in fails.GroupBy(f => f.Substring(0, Math.Max(0, f.Length - "-yyyy-MM-dd.db".Length))))
+                deleteFiles(dbFiles.ToArray(), 5);
         }
         private static void deleteFiles(string[] files, int reminingFiles)
         {

@@ -33,7 +33,7 @@ namespace Pelronix.Tests.ResultParsers.Compatibility
             var answers = results.Values.FirstOrDefault(v => v.Key == "Compatibility");
             if (answers != null && !string.IsNullOrEmpty(answers.String))
             {
-                var pollResults = answers.String.Split(';');
+                var pollResults = answers.String.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
                 foreach (var str in  pollResults)
                 {
                     result.AddRange(parseResultString(str));
