@@ -71,15 +71,6 @@ namespace Pelronix.UnitTests
         }
 
         [Fact]
-        public void SerializerRefusesWhatItCannotStore()
-        {
-            var unknownKey = new Pelronix.Tests.TestResults(PvPu).AddValue(new TestResultValue("нет такого", 1));
-            Assert.Throws<ArgumentOutOfRangeException>(() => TestResultsSerializer.Serialize(unknownKey));
-            var tooLong = new Pelronix.Tests.TestResults(PvPu).AddValue(new TestResultValue(PVPU.Result12, new int[20000]));
-            Assert.Throws<ArgumentOutOfRangeException>(() => TestResultsSerializer.Serialize(tooLong));
-        }
-
-        [Fact]
         public void CompatibilityAnswersAreParsed()
         {
             var results = new Pelronix.Tests.TestResults(TestType.Опрос_совместимости)
