@@ -36,7 +36,9 @@ namespace Pelronix.Customers.Zenrorel.Master.DataNode
 
         public Message GetFirst(MessageDirection direction)
         {
-            var entitie = _database.Get<MessageEntitie>($"Direction = {(int)direction} order by ROWID limit 1").FirstOrDefault();
+            MessageEntitie entitie;
+            lock (_syncRoot)
+                entitie = _database.Get<MessageEntitie>($"Direction = {(int)direction} order by ROWID limit 1").FirstOrDefault();
             if (entitie != null)
             {
                 return entitie.ToMessage();
@@ -46,7 +48,9 @@ namespace Pelronix.Customers.Zenrorel.Master.DataNode
 
         public Message GetFirstFrom(string from, MessageDirection direction)
         {
-            var entitie = _database.Get<MessageEntitie>($"Direction = {(int)direction} and FromAddress = '{from?.Replace("'", "''")}' order by ROWID limit 1").FirstOrDefault();
+            MessageEntitie entitie;
+            lock (_syncRoot)
+                entitie = _database.Get<MessageEntitie>($"Direction = {(int)direction} and FromAddress = '{from?.Replace("'", "''")}' order by ROWID limit 1").FirstOrDefault();
             if (entitie != null)
             {
                 return entitie.ToMessage();
@@ -56,7 +60,9 @@ namespace Pelronix.Customers.Zenrorel.Master.DataNode
 
         public Message GetFirstTo(string to, MessageDirection direction)
         {
-			var entitie = _database.Get<MessageEntitie>($"Direction = {(int)direction} and ToAddress = '{to?.Replace("'", "''")}' order by ROWID limit 1").FirstOrDefault();
+			MessageEntitie entitie;
+			lock (_syncRoot)
+			    entitie = _database.Get<MessageEntitie>($"Direction = {(int)direction} and ToAddress = '{to?.Replace("'", "''")}' order by ROWID limit 1").FirstOrDefault();
 			if (entitie != null)
 			{
 				return entitie.ToMessage();

@@ -89,7 +89,8 @@ namespace Pelronix.Network.NeuronMQ.Broker
             lock (_syncRoot)
             {
                 var sessionInfo = getSessionInfo();
-                removeSessionInfo(sessionInfo);
+                if (sessionInfo is object)
+                    removeSessionInfo(sessionInfo);
             }
         }
         #endregion Implementation of IMessageBrokerServiceContract 

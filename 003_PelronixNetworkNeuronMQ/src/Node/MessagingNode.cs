@@ -67,6 +67,7 @@ namespace Pelronix.Network.NeuronMQ.Node
             if (!_disposed)
             {
                 _cancellationSource.Cancel();
+                (_messagesExchangePolitic as PeriodicMessageExchangePolitic)?.Stop();
                 _disposed = true;
             }
         }
