@@ -4,6 +4,7 @@ using Pelronix.Data.Entities;
 using Pelronix.Data.Repositories;
 using Pelronix.Network.NeuronMQ;
 using Pelronix.Network.NeuronMQ.Node;
+using Pelronix.Wpf;
 
 namespace Pelronix.Customers.Zenrorel.Master.DataNode
 {
@@ -65,7 +66,11 @@ namespace Pelronix.Customers.Zenrorel.Master.DataNode
                     {
                         apply(message);
                     }
-                    catch (Exception) { }
+                    catch (Exception ex)
+                    {
+                        AppLog.Current.Error("DataSource.applyIncomingMessages");
+                        AppLog.Current.Error(ex.Message);
+                    }
                     _node.MessageQueue.RemoveFirst(MessageDirection.Incoming);
                 }
             }
