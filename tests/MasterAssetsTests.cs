@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Windows.Input;
 using Pelronix.Data;
 using Pelronix.Data.Entities;
 using Pelronix.Data.Entities.Zenrorel;
@@ -8,6 +9,7 @@ using Pelronix.Data.Repositories.Sqlite;
 using Pelronix.Data.Repositories.Sqlite.Zenrorel;
 using Pelronix.Tests;
 using Pelronix.Wpf.Master.Assets;
+using Pelronix.Wpf.Master.Assets.Interactions;
 using Pelronix.Wpf.Master.Assets.ViewModels;
 using Xunit;
 
@@ -54,6 +56,27 @@ namespace Pelronix.UnitTests
 
             Assert.Equal("Other.db", new MasterConfiguration(file).DataConnection);
             Assert.Contains("ServiceIp=\"127.0.0.1:27040\"", File.ReadAllText(file));
+        }
+
+        [Fact]
+        public void SettingsDialogAcceptsOnlyDbFileName()
+        {
+            var configuration = new MasterConfiguration(Path.Combine(newFolder(), "Master.config"));
+            var interaction = new ChangeSettingsInteraction();
+            interaction.InteractionData.SetupData(configuration);
+            ICommand accept = interaction.AcceptCommand;
+            Assert.True(accept.CanExecute(null));
+
+            foreach (var wrong in new[] { "Data", "", "../Data.db" })
+            {
+                interaction.InteractionData.DataConnection = wrong;
+                Assert.False(accept.CanExecute(null));
+            }
+
+            interaction.InteractionData.DataConnection = "New.db";
+            Assert.True(accept.CanExecute(null));
+            interaction.InteractionData.UpdateConfiguration(configuration);
+            Assert.Equal("New.db", configuration.DataConnection);
         }
 
         [Fact]
