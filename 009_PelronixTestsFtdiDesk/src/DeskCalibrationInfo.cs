@@ -39,7 +39,7 @@ namespace Pelronix.Tests.FtdiDesk
         {
             var deviceInfo = new DeskCalibrationInfo()
             {
-                SerialNumber = Encoding.ASCII.GetString(info.SerialNumber),
+                SerialNumber = Encoding.ASCII.GetString(info.SerialNumber).TrimEnd('\0'),
                 XMin = info.XMin,
                 XMax = info.XMax,
                 YMin = info.YMin,
@@ -60,7 +60,7 @@ namespace Pelronix.Tests.FtdiDesk
             var uci = new UCI1()
             {
                 VersionTag = 826884949,
-                SerialNumber = Encoding.ASCII.GetBytes(serial),
+                SerialNumber = Encoding.ASCII.GetBytes(serial.PadRight(UCI1.SERIAL_NUMBER_LENGTH, '\0')),
                 XMin = info.XMin,
                 XMax = info.XMax,
                 YMin = info.YMin,
@@ -75,6 +75,19 @@ namespace Pelronix.Tests.FtdiDesk
         internal static int GetBinarySize()
         {
             return Marshal.SizeOf<UCI1>();
+        }
+
+        internal static unsafe byte[] Serialize(DeskCalibrationInfo info)
+        {
+            var uci = ToStructure(info);
+            var buffer = new byte[GetBinarySize()];
+
+            fixed (byte* pBuffer = buffer)
+            {
+                Marshal.StructureToPtr(uci, (IntPtr)pBuffer, false);
+            }
+
+            return buffer;
         }
 
         internal static unsafe DeskCalibrationInfo Deserialize(byte[] buffer)

@@ -105,7 +105,15 @@ namespace Pelronix.Tests.FtdiDesk
             if (IsConnected) { return; }
 
             _deskSerial.Open(deviceInfo);
-            CalibrationInfo = _deskFlash.ReadCalibrationInfo();
+            try
+            {
+                CalibrationInfo = _deskFlash.ReadCalibrationInfo();
+            }
+            catch
+            {
+                _deskSerial.Close();
+                throw;
+            }
             IsConnected = true;
         }
         public void Close()
@@ -122,7 +130,7 @@ namespace Pelronix.Tests.FtdiDesk
 
         public static IEnumerable<FtdiInfo> GetDevices()
         {
-            return Ft232R.GetDevices();
+            return DeskSerial.GetDevices();
         }
 
         public void SetLed(bool led)

@@ -173,6 +173,10 @@ namespace Pelronix.Tests.FtdiDesk
                     {
                         throwInvalidStatus("Data write failed", status);
                     }
+                    if (bytes == 0)
+                    {
+                        throw new TimeoutException("Data write timeout");
+                    }
                     written += bytes;
                 }
             }
