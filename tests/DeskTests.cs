@@ -28,6 +28,7 @@ namespace Pelronix.UnitTests
 
         public static void Run(Action test)
         {
+            ThreadPool.SetMinThreads(16, 16); // the desk's poll loops block pool threads
             var previous = SynchronizationContext.Current;
             SynchronizationContext.SetSynchronizationContext(new DispatcherContext());
             SetPresent(1); SetButtons(0); SetProbe(0); SetAdc(2048, 2048, 1000, 500);

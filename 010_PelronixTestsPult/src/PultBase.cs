@@ -4,7 +4,7 @@ using System.Windows.Threading;
 using Pelronix.Wpf;
 
 namespace Pelronix.Tests.Pult {
-    public abstract class PultBase : UsbDevice, IPult {
+    public abstract class PultBase : UsbDevice, IPult, IStartStop {
         private readonly DispatcherTimer _timer = new DispatcherTimer(DispatcherPriority.Render);
 
         protected const int DataPacketSize = 0x8;

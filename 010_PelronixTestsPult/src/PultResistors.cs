@@ -24,6 +24,7 @@ namespace Pelronix.Tests.Pult {
                 Check.OperationRequirements(value.Length == _resistorsValuesUndefined.Length, "ResistorsValues");
 
                 if (!NotifyOnChange) {
+                    _resistorsValues = value;
                     OnResistorsValuesChanged(value);
                     return;
                 }

@@ -45,7 +45,8 @@ typedef struct {
 } eeprom_t;
 
 static pthread_mutex_t mu = PTHREAD_MUTEX_INITIALIZER;
-static int present = 1, opened, inited, handle;
+static int present = 1, opened, inited;
+static uintptr_t handle = 0x1000; /* a new handle for every open */
 static uint32_t baud = 9600;
 static uint8_t parity;
 static eeprom_t eeprom = { 5, 0x0403, 0x6001, 1, 90 };
@@ -246,7 +247,7 @@ static void boot_feed(uint8_t b)
 
 static int check(void *h)
 {
-    if (h != &handle || !opened) return FT_INVALID_HANDLE;
+    if ((uintptr_t)h != handle || !opened) return FT_INVALID_HANDLE;
     return present ? FT_OK : FT_IO_ERROR;
 }
 
@@ -264,7 +265,7 @@ uint32_t FT_GetDeviceInfoList(node_t *dest, uint32_t *num) LOCKED(
         dest->LocId = 0x21;
         memcpy(dest->SerialNumber, serial, 16);
         memcpy(dest->Description, description, 64);
-        dest->ftHandle = opened ? (uint64_t)(uintptr_t)&handle : 0;
+        dest->ftHandle = opened ? handle : 0;
     }
     st = FT_OK)
 
@@ -272,14 +273,14 @@ uint32_t FT_Open(int index, void **h) LOCKED(
     st = !present || index != 0 ? FT_DEVICE_NOT_FOUND : opened ? FT_DEVICE_NOT_OPENED : FT_OK;
     if (st == FT_OK) {
         opened = 1;
-        *h = &handle;
+        *h = (void *)++handle;
         baud = 9600;
         parity = 0;
         rxlen = cmdlen = synced = 0;
         bstate = B_CMD;
     })
 
-uint32_t FT_Close(void *h) LOCKED(st = h == &handle && opened ? FT_OK : FT_INVALID_HANDLE; if (st == FT_OK) opened = 0)
+uint32_t FT_Close(void *h) LOCKED(st = (uintptr_t)h == handle && opened ? FT_OK : FT_INVALID_HANDLE; if (st == FT_OK) opened = 0)
 
 static void copy_string(char *dst, const char *src, int size)
 {

@@ -1,0 +1,11 @@
+using System;
+
+namespace Pelronix.Tests.Pult
+{
+    public interface IPult : IDisposable
+    {
+        event EventHandler<DisconnectedEventArgs> Disconnected;
+
+        IDataTransport Transport { get; }
+    }
+}
