@@ -23,14 +23,14 @@ namespace Pelronix.Wpf.Master.Modules.Testees
         /// </summary>
         /// <param name="testee">Испытуемый.</param>
         /// <param name="testingPlan">План тестирования.</param>
-        void InitializeData(Testee testee, TestingPlan testingPlan);
+        void InitializeData(Testee testee, Data.TestingPlan testingPlan);
 
         /// <summary>
         /// Сохраняет результаты тестирования в базу данных.
         /// </summary>
         /// <param name="testee">Испытуемый.</param>
         /// <param name="testResults">Результаты последней тестовой группы.</param>
-        void SaveResults(Testee testee, TestResults testResults);
+        void SaveResults(Testee testee, Pelronix.Tests.TestResults testResults);
 
         /// <summary>
         /// Обрабатывает завершение тестирования.

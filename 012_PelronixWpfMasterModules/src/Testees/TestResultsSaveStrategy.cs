@@ -25,7 +25,7 @@ namespace Pelronix.Wpf.Master.Modules.Testees
             _autorizationManager = autorizationManager;
         }
 
-        public void InitializeData(Testee testee, TestingPlan testingPlan)
+        public void InitializeData(Testee testee, Data.TestingPlan testingPlan)
         {
             _resultsDictionary[testee.Id] = new TestingProgressInfo
             {

@@ -36,9 +36,9 @@ namespace Pelronix.Wpf.Master.Modules.Testees.Commands
 
         public override void Execute(object parameter)
         {
-            // Clears any testee left in the controller so the editor starts with no data;
-            // SourcePhoto is not reset here.
+            // Clears any testee and photo left in the controller so the editor starts with no data.
             _editorController.SourceData = null;
+            _editorController.SourcePhoto = null;
 
             ShowTesteeEditorInteraction interaction = new ShowTesteeEditorInteraction();
             interaction.EditorMode = EditorMode.Add;

@@ -119,14 +119,8 @@ namespace Pelronix.Wpf.Master.Modules.Testees.ViewModels
                 string[] fullNameParts = testee.FullName.Split(' ').Where(p => !string.IsNullOrWhiteSpace(p)).ToArray();
 
                 LastName = fullNameParts[0];
-                if (fullNameParts.Length > 1)
-                {
-                    FirstName = fullNameParts[1];
-                }
-                if (fullNameParts.Length == 3)
-                {
-                    Patronymic = fullNameParts[2];
-                }
+                FirstName = fullNameParts.Length > 1 ? fullNameParts[1] : string.Empty;
+                Patronymic = string.Join(" ", fullNameParts.Skip(2));
 
                 BirthDate = testee.BirthDate;
                 Gender = testee.Gender;
@@ -139,7 +133,7 @@ namespace Pelronix.Wpf.Master.Modules.Testees.ViewModels
         /// <param name="testee">Обновляемый испытуемый</param>
         public void UpdateEntitie(Testee testee)
         {
-            testee.FullName = LastName.Trim() + " " + FirstName.Trim() + " " + Patronymic.Trim();
+            testee.FullName = (LastName.Trim() + " " + FirstName.Trim() + " " + Patronymic?.Trim()).TrimEnd();
             testee.BirthDate = BirthDate;
             testee.Gender = Gender;
         }

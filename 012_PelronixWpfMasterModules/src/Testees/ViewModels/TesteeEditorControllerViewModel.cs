@@ -179,8 +179,6 @@ namespace Pelronix.Wpf.Master.Modules.Testees.ViewModels
 
             // Новому испытуемому - EditorMode.New или уже имеющемуся – EditorMode.Edit
             EditorMode = (testee == null) ? EditorMode.New : EditorMode.Edit;
-
-            _sourceData = testee;
         }
 
         /// <summary>
