@@ -131,9 +131,7 @@ namespace Pelronix.Customers.Zenrorel.Master
                 node = _testingTree.GetNode("Empty");
             }
 
-            onNodePreview(testee, node);
-
-            return node;
+            return onNodePreview(testee, node);
         }
 
         public void SetCustomGroups(IEnumerable<TestingTreeGroupNode> customGroups)
@@ -146,7 +144,7 @@ namespace Pelronix.Customers.Zenrorel.Master
 
         public event System.EventHandler<TestingTreeFactoryHookPreviewArgs> NodePreview;
 
-        private void onNodePreview(Testee testee, TestingTreeGroupNode sourceNode)
+        private TestingTreeGroupNode onNodePreview(Testee testee, TestingTreeGroupNode sourceNode)
         {
             var args = new TestingTreeFactoryHookPreviewArgs(testee, sourceNode);
 
@@ -155,6 +153,12 @@ namespace Pelronix.Customers.Zenrorel.Master
             if (args.CustomGroupKeys != null && args.CustomGroupKeys.Length > 0)
             {
                 var customNode = _testingTree.GetNode(CustomKey);
+
+                // Узел дерева общий для всех испытуемых: динамические группы получает его копия
+                var sharedNode = sourceNode;
+                sourceNode = new TestingTreeGroupNode(sharedNode.Key, sharedNode.Title).AddNodes(sharedNode.Nodes);
+                foreach (var test in sharedNode.Tests)
+                    sourceNode.AddTest(test.Test, test.IsOptional);
 
                 foreach (var key in args.CustomGroupKeys)
                 {
@@ -166,6 +170,8 @@ namespace Pelronix.Customers.Zenrorel.Master
                 }
 
             }
+
+            return sourceNode;
         }
 
         private TestingTree createTestingTree()
