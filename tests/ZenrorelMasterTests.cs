@@ -11,6 +11,8 @@ using Pelronix.Data.Repositories.Sqlite;
 using Pelronix.Data.Repositories.Sqlite.Zenrorel;
 using Pelronix.Tests;
 using Pelronix.Wpf.Master.Assets;
+using Pelronix.Wpf.Master.Modules.Administration.Commands;
+using Pelronix.Wpf.Master.Modules.Administration.ViewModels;
 using Pelronix.Wpf.Master.Modules.Testees.ViewModels;
 using Xunit;
 
@@ -233,6 +235,32 @@ namespace Pelronix.UnitTests
             Assert.Empty(archive.Testees);
             register.SelectedTestee = worker;
             Assert.Equal(worker.Id, register.GetSelectedTesteeShortInfo().Entitie.Id);
+        }
+        [Fact]
+        public void UsersAreAddedAndDeactivatedButNotTheSignedInOne()
+        {
+            var users = new UsersRepository(openDatabase().Data);
+            var autorization = new AutorizationManager(users);
+            autorization.SignIn("Администратор", "123");
+            var list = new UserSelectionViewModel(users);
+            var status = new ChangeUserStatusCommand(autorization, list, users);
+
+            var editor = new UserProfileEditorViewModel();
+            Assert.Equal("Не задано имя пользователя", editor.LastError);
+            editor.FullName = " Психолог ";
+            editor.Password = "1";
+            Assert.False(editor.HasErrors);
+            users.Add(editor.SourceData);
+
+            list.SelectedUser = list.Users.Single(u => u.FullName == "Администратор");
+            Assert.False(status.CanExecute(null));
+            list.SelectedUser = list.Users.Single(u => u.FullName == "Психолог");
+            Assert.Equal(UserRoles.Psycho, list.SelectedUser.Role);
+            status.Execute(null);
+
+            Assert.True(users.GetById(list.SelectedUser.Id).Removed);
+            Assert.Equal(2, list.Users.Count);
+            Assert.False(autorization.SignIn("Психолог", "1"));
         }
     }
 }
