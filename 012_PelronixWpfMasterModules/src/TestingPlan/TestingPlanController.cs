@@ -88,6 +88,7 @@ namespace Pelronix.Wpf.Master.Modules.TestingPlan
     /// </summary>
     public void Clear()
     {
+      TesteeInfo = null;
       _viewModels.TesteeInfo.SourceData = null;
       _viewModels.Tests.Clear();
       _viewModels.TestsTree.Clear();

@@ -4,6 +4,8 @@ using System.Windows;
 using Prism.Ioc;
 using Pelronix.Data;
 using Pelronix.Data.Repositories;
+using Pelronix.Network.Local.Master;
+using Pelronix.Rutoken.Common;
 using Pelronix.Wpf.Commands;
 using Pelronix.Wpf.Interactions;
 using Pelronix.Wpf.Master.Assets;
@@ -54,6 +56,9 @@ namespace Pelronix.Wpf.Master
                 .RegisterInstance(InteractionService.Current)
                 .RegisterSingleton<IAutorizationManager, AutorizationManager>()
                 .RegisterSingleton<ITestsParametersFactory, TestsParametersFactory>()
+                .RegisterSingleton<RutokenMonitor>()
+                // Создается при первом обращении (модуль LocalNetwork, поток UI): события рабочих мест приходят в поток UI.
+                .RegisterSingleton<UpdkService>()
                 .RegisterSingleton<ShellViewModel>()
                 .RegisterSingleton<NavigationController>();
 

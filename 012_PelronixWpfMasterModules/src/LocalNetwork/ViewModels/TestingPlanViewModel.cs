@@ -11,7 +11,7 @@ namespace Pelronix.Wpf.Master.Modules.LocalNetwork.ViewModels
     public class TestingPlanViewModel : BindableBase
     {
         //// Поля
-        private TestingPlan _sourceData;
+        private Data.TestingPlan _sourceData;
         private IEnumerable<TestGroupViewModel> _testsGroups;
         private int _uniqueTestsCount;
 
@@ -19,7 +19,7 @@ namespace Pelronix.Wpf.Master.Modules.LocalNetwork.ViewModels
         public TestingPlanViewModel() { }
 
         //// Свойства
-        public TestingPlan SourceData { get => _sourceData; set => SetProperty(ref _sourceData, value); }
+        public Data.TestingPlan SourceData { get => _sourceData; set => SetProperty(ref _sourceData, value); }
         public IEnumerable<TestGroupViewModel> TestsGroups { get => _testsGroups; private set => SetProperty(ref _testsGroups, value); }
         public int UniqueTestsCount { get => _uniqueTestsCount; private set => SetProperty(ref _uniqueTestsCount, value); }
 
@@ -103,6 +103,7 @@ namespace Pelronix.Wpf.Master.Modules.LocalNetwork.ViewModels
 
             //// Свойства
             public TestRun SourceData { get; }
+            public string Title => Metadata.GetTestName(SourceData.TestType);
             public bool IsComplete { get => _isComplete; set => SetProperty(ref _isComplete, value); }
         }
         public class TestGroupViewModel : BindableBase

@@ -83,7 +83,7 @@ namespace Pelronix.Wpf.Master.Modules.LocalNetwork.ViewModels
 			private set => SetProperty(ref _errorMessage, value);
 		}
 
-		public void RunTesting(TesteeShortInfo testee, TestingPlan testingPlan)
+		public void RunTesting(TesteeShortInfo testee, Data.TestingPlan testingPlan)
 		{
 			TesteeInfo.SourceData = testee;
 			TestingPlan.SourceData = testingPlan;
@@ -140,7 +140,7 @@ namespace Pelronix.Wpf.Master.Modules.LocalNetwork.ViewModels
 
         public class TestingPlanCompleteEventArgs : EventArgsBase
         {
-            public TestingPlanCompleteEventArgs(TesteeShortInfo testee, TestingPlan testingPlan, TestType? errorTest = null) :
+            public TestingPlanCompleteEventArgs(TesteeShortInfo testee, Data.TestingPlan testingPlan, TestType? errorTest = null) :
 				base(testee)
             {
 				TestingPlan = testingPlan;
@@ -148,7 +148,7 @@ namespace Pelronix.Wpf.Master.Modules.LocalNetwork.ViewModels
             }
 
 			public TestType? ErrorTest { get; }
-			public TestingPlan TestingPlan { get; }
+			public Data.TestingPlan TestingPlan { get; }
         }
 
         public class TestStartedEventArgs : EventArgsBase

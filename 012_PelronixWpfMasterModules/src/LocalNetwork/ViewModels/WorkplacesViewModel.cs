@@ -34,7 +34,11 @@ namespace Pelronix.Wpf.Master.Modules.LocalNetwork.ViewModels
 		{
             var workplace = _workplaces.FirstOrDefault(w => w.Address == testingInfo.Workplace.Address);
 
-			workplace.TesteeInfo.FullName = "Run testing";
+			if (workplace == null)
+			{
+				AppLog.Current.Error("Testing not started, workplace is gone: " + testingInfo.Workplace.Address);
+				return;
+			}
 
 			workplace.RunTesting(testingInfo.Testee, testingInfo.TestingPlan);
 
@@ -84,6 +88,8 @@ namespace Pelronix.Wpf.Master.Modules.LocalNetwork.ViewModels
 
 			if (workplace != null)
 			{
+				bool isBusy = workplace.IsBusy;
+
 				workplace.ClientProxy = null;
                 workplace.BreakTesting();
 
@@ -91,7 +97,7 @@ namespace Pelronix.Wpf.Master.Modules.LocalNetwork.ViewModels
 
 				_workplaces.Remove(workplace);
 
-				raiseWorplaceDisconnectEvent(workplace);
+				raiseWorplaceDisconnectEvent(workplace, isBusy);
 
 				WorkplacesCollectionView.Refresh();
 
@@ -99,13 +105,14 @@ namespace Pelronix.Wpf.Master.Modules.LocalNetwork.ViewModels
 			}
 		}
 
-		void raiseWorplaceDisconnectEvent(WorkplaceViewModel workplace)
+		void raiseWorplaceDisconnectEvent(WorkplaceViewModel workplace, bool isBusy)
 		{
 			var eventData = new WorkplaceDisconnectedEventData();
 
 			eventData.Workplace = workplace.GetWorkplaceInfo();
 
-			if (workplace.TesteeInfo.SourceData != null)
+			// The testee stays shown after the plan; only one under test here is reported
+			if (isBusy && workplace.TesteeInfo.SourceData != null)
 			{
 				eventData.Testee = workplace.TesteeInfo.SourceData.Entitie;
 			}
