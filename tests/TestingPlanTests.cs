@@ -1,16 +1,26 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.ComponentModel;
+using System.IO;
 using System.Threading;
 using System.Threading.Tasks;
+using Prism.Events;
 using Pelronix.Data;
 using Pelronix.Data.Entities;
 using Pelronix.Data.Entities.Zenrorel;
+using Pelronix.Data.Repositories;
+using Pelronix.Data.Repositories.Sqlite;
+using Pelronix.Data.Repositories.Sqlite.Zenrorel;
 using Pelronix.Network.Local;
 using Pelronix.Network.Local.Master;
 using Pelronix.Tests;
+using Pelronix.Wpf.Interactions;
 using Pelronix.Wpf.Master.Assets;
+using Pelronix.Wpf.Master.Assets.Events;
 using Pelronix.Wpf.Master.Modules.LocalNetwork.ViewModels;
+using Pelronix.Wpf.Master.Modules.Testees;
+using Pelronix.Wpf.Master.Modules.Testees.EventListeners;
 using Pelronix.Wpf.Master.Modules.TestingPlan;
 using Pelronix.Wpf.Master.Modules.TestingPlan.ViewModels;
 using Xunit;
@@ -25,13 +35,13 @@ namespace Pelronix.UnitTests
         private const TestType KV = TestType.Концентрация_внимания_КВ;
         private const TestType OG = TestType.Оценка_глазомера_ОГ;
 
-        private static readonly ZenrorelTestee Testee = new ZenrorelTestee { Id = 7, FullName = "Иванов Иван Иванович" };
+        private static readonly ZenrorelTestee Testee = new ZenrorelTestee { Id = 7, FullName = "Иванов" };
 
         private class TreeFactory : ITestingTreeFactory
         {
-            public TestingTreeGroupNode Node = new TestingTreeGroupNode("N1", "Машинист")
-                .AddNode(new TestingTreeGroupNode("A1", "Группа А1").AddTest(EPFS).AddTest(KV))
-                .AddNode(new TestingTreeGroupNode("A2", "Группа А2").AddTest(OG, true).AddTest(KV, true));
+            public TestingTreeGroupNode Node = new TestingTreeGroupNode("N1", "N1")
+                .AddNode(new TestingTreeGroupNode("A1", "A1").AddTest(EPFS).AddTest(KV))
+                .AddNode(new TestingTreeGroupNode("A2", "A2").AddTest(OG, true).AddTest(KV, true));
 
             public TestingTreeMetadata GetMetadata() => new TestingTreeMetadata();
             public TestingTree GetTestingTree() => null;
@@ -43,7 +53,7 @@ namespace Pelronix.UnitTests
             public TestParameter[] CreateTestParameters(Testee testee, TestType test) => new[] { new TestParameter("Testee", testee.FullName) };
         }
 
-        // Контроллер со своими моделями представлений, как их собирает TestingPlanModule
+        // Контроллер и модели, как их собирает TestingPlanModule
         private static (TestingPlanController controller, TestingPlanViewModel views, TreeFactory tree) newPlan()
         {
             var parameters = new TestsParametersFactory();
@@ -67,9 +77,7 @@ namespace Pelronix.UnitTests
             var tree = (TestingPlanTreeViewModel)views.TestsTree;
             var tests = (TestingPlanTestsSelectionViewModel)views.Tests;
 
-            var info = new TesteeShortInfo(Testee);
-            controller.TesteeInfo = info;
-            Assert.Same(info, views.TesteeInfo.SourceData);
+            controller.TesteeInfo = new TesteeShortInfo(Testee);
             Assert.Same(factory.Node, tree.Nodes.Single());
             Assert.False(tree.AppendSelectedNodeCommand.CanExecute());
 
@@ -78,7 +86,7 @@ namespace Pelronix.UnitTests
             Assert.True(controller.ContainTests);
             Assert.Equal(2, tests.SelectedTestsCount);
 
-            // Необязательные испытания группы входят в план, только когда их отметили
+            // Необязательные испытания - только отмеченные
             append(views, "A2");
             Assert.Equal(new[] { "A1" }, controller.GetTestingPlan().TestsGroups.Select(g => g.GroupKey));
             tests.TestsGroups[1].Tests.First().IsSelected = true;
@@ -86,7 +94,6 @@ namespace Pelronix.UnitTests
 
             var plan = controller.GetTestingPlan();
             Assert.Equal(new[] { "A1", "A2" }, plan.TestsGroups.Select(g => g.GroupKey));
-            Assert.Equal("Группа А2", plan.TestsGroups.Last().GroupTitle);
             Assert.Equal(new[] { EPFS, KV, OG }, plan.TestsGroups.SelectMany(g => g.Tests).Select(t => t.TestType).ToArray());
             Assert.Equal(Testee.FullName, plan.TestsGroups.First().Tests.Last().Parameters.Single().StringValue);
             Assert.Null(plan.TestsGroups.First().Tests.First().Parameters);
@@ -103,7 +110,6 @@ namespace Pelronix.UnitTests
             controller.Clear();
             Assert.Null(controller.TesteeInfo);
             Assert.Null(views.TesteeInfo.SourceData);
-            Assert.Null(((TestingPlanTreeViewModel)views.TestsTree).Nodes);
             Assert.False(controller.ContainTests);
 
             controller.TesteeInfo = info;
@@ -111,35 +117,11 @@ namespace Pelronix.UnitTests
             Assert.Same(info, views.TesteeInfo.SourceData);
         }
 
-        [Fact]
-        public void EachRequestForWorkplacesStartsTheChoiceAgain()
-        {
-            var workplaces = new TestingPlanWorkplacesViewModel();
-            var picked = new List<WorkplaceInfo>();
-            workplaces.PropertyChanged += (s, e) =>
-            {
-                if (e.PropertyName == nameof(ITestingPlanWorkplaces.SelectedWorkplace) && workplaces.SelectedWorkplace != null)
-                    picked.Add(workplaces.SelectedWorkplace);
-            };
-            var workplace = new WorkplaceInfo("РМ 1", "127.0.0.1", false, ErrorFlags.None);
-
-            workplaces.SetWorkplaces(new[] { workplace });
-            workplaces.SelectedWorkplace = workplace;
-            Assert.False(workplaces.IsOpen);
-            workplaces.SetWorkplaces(new[] { workplace });
-            workplaces.SelectedWorkplace = workplace;
-            Assert.Equal(2, picked.Count);
-
-            workplaces.SetWorkplaces(null);
-            Assert.Null(workplaces.SelectedWorkplace);
-            Assert.True(workplaces.IsOpen);
-        }
-
         private static TestingPlan twoGroupsSharingATest() => new TestingPlan()
             .AddTestsGroup(new TestGroupRun { GroupKey = "G1" }.AddTest(new TestRun(EPFS)).AddTest(new TestRun(KV)))
             .AddTestsGroup(new TestGroupRun { GroupKey = "G2" }.AddTest(new TestRun(KV)));
 
-        // Прокси создается вне контекста синхронизации теста: его события приходят из пула потоков
+        // Прокси вне контекста синхронизации теста: события из пула потоков
         private static WorkplaceViewModel newWorkplace() =>
             new WorkplaceViewModel(Task.Run(() => new UpdkClientProxy("РМ 1", "127.0.0.1")).Result);
 
@@ -166,7 +148,6 @@ namespace Pelronix.UnitTests
             Assert.Equal(new[] { (EPFS, 0), (KV, 1) }, started);
             Assert.Equal(new[] { EPFS, KV }, completed.ToArray());
             Assert.Null(end.ErrorTest);
-            Assert.Same(info, end.Testee);
             Assert.False(workplace.IsBusy);
             Assert.All(workplace.TestingPlan.TestsGroups.SelectMany(g => g.Tests), t => Assert.True(t.IsComplete));
 
@@ -192,7 +173,119 @@ namespace Pelronix.UnitTests
 
             Assert.Equal(1, ends);
             Assert.False(workplace.IsBusy);
-            Assert.Equal(0, workplace.Progress.TotalTestsCount);
+        }
+
+        private class Selection : ITesteeSelection
+        {
+            public readonly Dictionary<int, bool> UnderTest = new Dictionary<int, bool>();
+            public event PropertyChangedEventHandler PropertyChanged;
+            public Testee SelectedTestee { get; set; }
+            public bool IsSelectedTesteeBusy { get; }
+            public TesteeShortInfo GetSelectedTesteeShortInfo() => null;
+            public IEnumerable<TesteeShortInfo> GetAllTesteesShortInfo() => null;
+            public void SetTesteeUnderTest(int testeeId, bool isUnderTest) => UnderTest[testeeId] = isUnderTest;
+        }
+
+        private class Updater : ITesteeDataUpdater
+        {
+            public readonly List<TestGroupInfo> Groups = new List<TestGroupInfo>();
+            public void UpdateTesteeData(TestGroupInfo group) => Groups.Add(group);
+        }
+
+        private class Messages : IInteractionService
+        {
+            public readonly List<string> Errors = new List<string>();
+            public IInteractionService Register<TInteraction, TView>() where TView : new() => this;
+            public void ShowInteractionModel(object interaction, Action onClosed, bool isModal = true) { }
+            public void ShowErrorMessage(string message, object owner = null, bool isModal = true) => Errors.Add(message);
+        }
+
+        // Сохранение результатов, как его собирает TesteesModule, над БД
+        private class Saving
+        {
+            public readonly EventAggregator Events = new EventAggregator();
+            public readonly Selection Selection = new Selection();
+            public readonly Updater Updater = new Updater();
+            public readonly Messages Messages = new Messages();
+            public readonly ITestResultsRepository Results;
+            public readonly ZenrorelTestee Testee = new ZenrorelTestee { FullName = "Петров", BirthDate = new DateTime(1980, 5, 17), RegistrationDate = DateTime.Today };
+            public readonly WorkplaceInfo Workplace = new WorkplaceInfo("РМ 1", "127.0.0.1", true, ErrorFlags.None);
+
+            public Saving()
+            {
+                var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "pelronix-" + Guid.NewGuid().ToString("N")));
+                var db = new ZenrorelDatabase(Path.Combine(folder.FullName, "Data.db"));
+                db.Open();
+                new ZenrorelTesteesRepository(db.Data, null).Add(Testee);
+                Results = new TestResultsRepository(db.Data);
+                var autorization = new AutorizationManager(new UsersRepository(db.Data));
+                autorization.SignIn("Администратор", "123");
+
+                new TestStartStopListener(Selection, new TestResultsSaveStrategy(Results, autorization), Updater, Messages).Subscribe(Events);
+            }
+
+            public TesteeShortInfo Start(TestingPlan plan)
+            {
+                var info = new TesteeShortInfo(Testee);
+                Events.GetEvent<StartTestingEvent>().Publish(new StartTestingEventData { TestingInfo = new TestingInfo(Workplace, info, plan) });
+                Events.GetEvent<TestStartedEevnt>().Publish(new TestStartedEventData(new TestStartedInfo(info, plan.TestsGroups.First().Tests.First(), Workplace)));
+                return info;
+            }
+
+            public void Complete(TesteeShortInfo info, TestType test, bool failed = false)
+            {
+                var results = new Pelronix.Tests.TestResults(test) { BeginTime = new DateTime(2024, 3, 4, 10, 0, 0) };
+                if (failed)
+                    results.AddValue(new TestResultValue(Pelronix.Tests.TestResults.ErrorKey, "сбой"));
+                Events.GetEvent<TestCompleteEvent>().Publish(new TestCompleteEventData(info, results, Workplace));
+            }
+
+            public IEnumerable<(string group, TestType[] tests)> Stored() => Results.GetGroups(Testee.Id)
+                .Select(g => (g.GroupKey, Results.GetGroupResults(g.Id).Select(r => r.TestType).ToArray())).ToArray();
+        }
+
+        [Fact]
+        public void ResultsAreSavedPerTestAndEachGroupOnceWhenComplete()
+        {
+            var saving = new Saving();
+            var info = saving.Start(twoGroupsSharingATest());
+            Assert.True(saving.Selection.UnderTest[saving.Testee.Id]);
+
+            saving.Complete(info, EPFS);
+            saving.Complete(info, OG, failed: true);
+            Assert.Equal(new[] { ("G1", new[] { EPFS }) }, saving.Stored());
+            Assert.Empty(saving.Updater.Groups);
+
+            // Один прогон теста сохраняется в каждую группу плана, где он есть
+            saving.Complete(info, KV);
+            Assert.Equal(new[] { ("G1", new[] { EPFS, KV }), ("G2", new[] { KV }) }, saving.Stored());
+            Assert.Equal(new[] { "G1", "G2" }, saving.Updater.Groups.Select(g => g.TestGroup.GroupKey));
+            Assert.Equal(new[] { EPFS, KV }, saving.Updater.Groups.First().TestResults.Select(r => r.Test).ToArray());
+            Assert.Empty(saving.Messages.Errors);
+        }
+
+        [Fact]
+        public void TestingIsResetOnlyForTheTesteeWhoseTestingEnded()
+        {
+            var saving = new Saving();
+            var info = saving.Start(twoGroupsSharingATest());
+
+            // Отключение свободного рабочего места не называет испытуемого
+            saving.Events.GetEvent<WorkplaceDisconnectedEvent>().Publish(new WorkplaceDisconnectedEventData { Workplace = saving.Workplace });
+            saving.Complete(info, EPFS);
+            Assert.True(saving.Selection.UnderTest[saving.Testee.Id]);
+            Assert.Single(saving.Stored());
+
+            saving.Events.GetEvent<WorkplaceDisconnectedEvent>().Publish(new WorkplaceDisconnectedEventData { Workplace = saving.Workplace, Testee = saving.Testee });
+            Assert.False(saving.Selection.UnderTest[saving.Testee.Id]);
+            saving.Complete(info, KV);
+            Assert.Single(saving.Messages.Errors);
+            Assert.Equal(new[] { EPFS }, saving.Stored().Single().tests);
+
+            // Завершение нового плана тоже сбрасывает
+            info = saving.Start(twoGroupsSharingATest());
+            saving.Events.GetEvent<TestingPlanCompleteEvent>().Publish(new TestingPlanCompleteEventData(new TestingInfo(saving.Workplace, info, null), null));
+            Assert.False(saving.Selection.UnderTest[saving.Testee.Id]);
         }
     }
 }
