@@ -5,7 +5,6 @@ using Pelronix.Tests.Reports.Wpf;
 using Pelronix.Wpf.Commands;
 using Pelronix.Wpf.Interactions;
 using Pelronix.Wpf.Master.Modules.Reports;
-using Pelronix.Wpf.Master.Modules.Reports.Commands;
 using Pelronix.Wpf.Master.Modules.Reports.ViewModels;
 using Pelronix.Wpf.Master.Modules.Reports.Views;
 

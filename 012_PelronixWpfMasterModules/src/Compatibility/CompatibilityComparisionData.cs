@@ -42,7 +42,7 @@ namespace Pelronix.Wpf.Master.Modules.Compatibility
         /// <summary>
         /// Результаты теста Лири
         /// </summary>
-        public TestResults Leary { get; set; }
+        public Pelronix.Tests.TestResults Leary { get; set; }
 
         /// <summary>
         /// Результаты опроса
