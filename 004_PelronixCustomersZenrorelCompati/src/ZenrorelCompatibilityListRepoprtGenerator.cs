@@ -9,6 +9,7 @@ using Pelronix.Data.Entities.Zenrorel;
 using Pelronix.Tests.Reports.Wpf;
 using Pelronix.Tests.Reports.Wpf.Generic;
 using Pelronix.Tests.Reports.Wpf.ReportGenerators;
+using ReportBlocks = Pelronix.Tests.Reports.Wpf.ReportGenerators.ReportBlocks;
 using Pelronix.Wpf;
 using Pelronix.Wpf.Master.Assets;
 using Pelronix.Wpf.Master.Modules.Compatibility;

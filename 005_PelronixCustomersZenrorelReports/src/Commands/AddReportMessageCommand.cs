@@ -83,7 +83,7 @@ namespace Pelronix.Customers.Zenrorel.Reports.Commands
         /// </summary>
         void onMessagesEditorPropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            if (e.PropertyName == nameof(MessageTypeViewModel.EnteredText))
+            if (e.PropertyName == nameof(EditMessagesViewModel.EnteredText))
                 RaiseCanExecuteChanged();
         }
     }

@@ -82,7 +82,7 @@ namespace Pelronix.Customers.Zenrorel.Reports.Commands
         void onMessagesEditorPropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             // Only SelectedMessage matters here, because CanExecute ignores the typed text.
-            if (e.PropertyName == nameof(MessageTypeViewModel.SelectedMessage))
+            if (e.PropertyName == nameof(EditMessagesViewModel.SelectedMessage))
                 RaiseCanExecuteChanged();
         }
     }

@@ -60,7 +60,7 @@ namespace Pelronix.Customers.Zenrorel.Reports.ReportGenerator
             }
             document.Blocks.Add(createConclusionSection(reportInfo.Conclusion));
 
-            document.Blocks.Add(ReportBlocks.Footer.Create(reportInfo.Header.UserName));
+            document.Blocks.Add(Footer.Create(reportInfo.Header.UserName));
             return document;
         }
 

@@ -102,7 +102,7 @@ namespace Pelronix.Customers.Zenrorel.Reports.ReportGenerator
                 Header = headerInfo,
                 ValidationResults = validationResults,
                 TestGroup = results,
-                Goal = getReportMessage(messages, defaultGoal, ReportMessageType.AboutGoal),
+                Goal = getReportMessage(messages, defaultGoal, ReportMessageType.Goal),
                 Conclusion = getReportMessage(messages, defaultConclusion, ReportMessageType.Conclusion)
             };
             return reportInfo;
