@@ -136,6 +136,7 @@ namespace Pelronix.Customers.Zenrorel.Compatibility
             if (!startDate.HasValue) return string.Empty;
 
             var year = System.DateTime.Now.Year - startDate.Value.Year;
+            if (System.DateTime.Now < startDate.Value.AddYears(year)) year--;
 
             string value = string.Empty;
 
@@ -143,7 +144,11 @@ namespace Pelronix.Customers.Zenrorel.Compatibility
             {
                 value = "менее года";
             }
-            else if (year <= 4)
+            else if (year % 10 == 1 && year % 100 != 11)
+            {
+                value = $"{year} год";
+            }
+            else if (year % 10 >= 2 && year % 10 <= 4 && (year % 100 < 12 || year % 100 > 14))
             {
                 value = $"{year} года";
             }

@@ -129,7 +129,7 @@ namespace Pelronix.Customers.Zenrorel.Compatibility
             var title = new TestParameter()
             {
                 Key = "Title",
-                StringValue = targetId == machinist ? "Машинисты" : "Помошники машинистов"
+                StringValue = targetId == machinist ? "Машинисты" : "Помощники машинистов"
             };
 
             var targets = _testeesRepository.Get(false)

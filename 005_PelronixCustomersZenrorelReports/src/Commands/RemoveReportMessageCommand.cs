@@ -8,6 +8,7 @@
  */
 using System;
 using System.ComponentModel;
+using System.Linq;
 
 using Pelronix.Data.Repositories;
 
@@ -51,7 +52,10 @@ namespace Pelronix.Customers.Zenrorel.Reports.Commands
 
             try
             {
-                var reportMessage = _editorViewModel.SelectedViewModel.SelectedMessage.Entite;
+                // The editor keeps the copies it loaded when first opened; the stored row tells
+                // whether the message has been locked since.
+                var selectedMessage = _editorViewModel.SelectedViewModel.SelectedMessage.Entite;
+                var reportMessage = _messagesRepository.GetMessages().FirstOrDefault(m => m.Id == selectedMessage.Id) ?? selectedMessage;
 
                 // Locked is set by SelectReportMessagesCommand once a message is attached to a
                 // test group. Such a message stays in storage with its mappings, and only CanBeSet

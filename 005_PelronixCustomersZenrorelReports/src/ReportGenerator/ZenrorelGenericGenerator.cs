@@ -133,8 +133,8 @@ namespace Pelronix.Customers.Zenrorel.Reports.ReportGenerator
             if (iol.HasValue)
             {
                 iolString = (IOL.IsNorma(iol.Value))
-                  ? String.Format("Благоприятный прогноз профессиональной надежности (КН = {0})", iol.Value)
-                  : String.Format("Неблагоприятный прогноз профессиональной надежности (КН = {0})", iol.Value);
+                  ? String.Format("Благоприятный прогноз профессиональной надежности (КН = {0:f1})", iol.Value)
+                  : String.Format("Неблагоприятный прогноз профессиональной надежности (КН = {0:f1})", iol.Value);
             }
 
             return new Paragraph() { FontSize = 14d, FontWeight = FontWeights.Medium, Inlines = { iolString } };

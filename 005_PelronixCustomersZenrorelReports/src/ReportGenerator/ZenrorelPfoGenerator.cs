@@ -53,8 +53,10 @@ namespace Pelronix.Customers.Zenrorel.Reports.ReportGenerator
             document.Blocks.Add(createResultsTables(reportInfo.TestGroup, validation));
 
 
-            document.Blocks.Add(createConclusionTable(validation));
-            if (validation.IolValue.HasValue)
+            // A group the validator cannot check has no validation results, and so no conclusion table.
+            if (validation != null)
+                document.Blocks.Add(createConclusionTable(validation));
+            if (validation?.IolValue.HasValue == true)
             {
                 document.Blocks.Add(createIolConclusion(validation));
             }
@@ -137,6 +139,7 @@ namespace Pelronix.Customers.Zenrorel.Reports.ReportGenerator
             }
 
             var dif = DateTime.Now.Year - startDate.Value.Year;
+            if (DateTime.Now < startDate.Value.AddYears(dif)) dif--;
 
             var result = string.Empty;
 
@@ -144,7 +147,11 @@ namespace Pelronix.Customers.Zenrorel.Reports.ReportGenerator
             {
                 result = "менее года";
             }
-            else if (dif <= 4)
+            else if (dif % 10 == 1 && dif % 100 != 11)
+            {
+                result = String.Format("{0} год", dif);
+            }
+            else if (dif % 10 >= 2 && dif % 10 <= 4 && (dif % 100 < 12 || dif % 100 > 14))
             {
                 result = String.Format("{0} года", dif);
             }

@@ -35,7 +35,7 @@ namespace Pelronix.Customers.Zenrorel.Reports.ReportGenerator
 
             var testee = reportInfo.Header.Testee.Entitie as ZenrorelTestee;
             var validation = reportInfo.ValidationResults;
-            var professionalGroup = (validation.ProfessionalGroup.HasValue) ? validation.ProfessionalGroup.Value.ToString() : "-";
+            var professionalGroup = (validation?.ProfessionalGroup.HasValue == true) ? validation.ProfessionalGroup.Value.ToString() : "-";
 
             var professionString = _professions[testee.ProfessionId];
 
@@ -51,9 +51,9 @@ namespace Pelronix.Customers.Zenrorel.Reports.ReportGenerator
                 ExaminationDate = reportInfo.TestGroup.TestingDate,
                 Profession = professionString,
                 Traffic = trafficString,
-                FailedTests = validation.FailedTestsString,
+                FailedTests = validation?.FailedTestsString,
                 AssignedGroup = professionalGroup,
-                NextExamination = validation.NextExaminationDate,
+                NextExamination = validation?.NextExaminationDate,
                 Goal = reportInfo.Goal,
                 Conclusion = reportInfo.Conclusion,
                 Organization = reportInfo.Header.OrganizationTitle,

@@ -85,6 +85,7 @@ namespace Pelronix.Customers.Zenrorel.Reports.ViewModels
             if (messageViewModel == null)
             {
                 messageViewModel = new MessageViewModel(entitie);
+                messageViewModel.PropertyChanged += onMessagePropertyChanged;
                 Messages.Add(messageViewModel);
             }
             messageViewModel.IsSelected = true;
