@@ -45,7 +45,7 @@ namespace Pelronix.Customers.Zenrorel.Reports.ReportGenerator
             }
 
             document.Blocks.Add(createConclusionSection(reportInfo.Conclusion));
-            document.Blocks.Add(ReportBlocks.Footer.Create(reportInfo.Header.UserName));
+            document.Blocks.Add(Footer.Create(reportInfo.Header.UserName));
             return document;
         }
 
@@ -133,8 +133,8 @@ namespace Pelronix.Customers.Zenrorel.Reports.ReportGenerator
             if (iol.HasValue)
             {
                 iolString = (IOL.IsNorma(iol.Value))
-                  ? String.Format("Благоприятный прогноз профессиональной надежности (КН = {0})", iol.Value)
-                  : String.Format("Неблагоприятный прогноз профессиональной надежности (КН = {0})", iol.Value);
+                  ? String.Format("Благоприятный прогноз профессиональной надежности (КН = {0:f1})", iol.Value)
+                  : String.Format("Неблагоприятный прогноз профессиональной надежности (КН = {0:f1})", iol.Value);
             }
 
             return new Paragraph() { FontSize = 14d, FontWeight = FontWeights.Medium, Inlines = { iolString } };
