@@ -94,6 +94,23 @@ namespace Pelronix.UnitTests
         });
 
         [Fact]
+        public void BlankDeskGivesDefaultValuesOnFirstOpen() => Desk.Run(() =>
+        {
+            using (var flasher = Gd32Flasher.Create(DeskLink.GetDevices().Single()))
+                flasher.EraseAsync(Gd32Bootloader.FLASH_DATA_PAGE, 1, null).Wait();
+            Desk.SetAdc(100, 300, 1000, 500);
+            var messages = new List<MessageReceivedEventArgs>();
+            using (var link = Desk.Open(messages))
+            {
+                Assert.Null(link.CalibrationInfo);
+                Assert.True(Desk.Until(() => messages.OfType<AdcReceivedEventArgs>().Any()));
+                var adc = messages.OfType<AdcReceivedEventArgs>().Last();
+                // uncalibrated: raw X and Y up to 255, skin resistance over the 510 kOhm divider
+                Assert.Equal(new int?[] { 100, 255, 510000 }, new[] { adc.X, adc.Y, adc.SkinResistance });
+            }
+        });
+
+        [Fact]
         public void CommandsAreAnsweredInTurn() => Desk.Run(() =>
         {
             var messages = new List<MessageReceivedEventArgs>();

@@ -59,7 +59,7 @@ namespace Pelronix.Tests.FtdiDesk
         private DeskSerial _deskSerial = new DeskSerial();
         private DeskFlash _deskFlash;
         private System.Threading.SynchronizationContext _syncContext;
-        private AdcConverter _adcConverter;
+        private AdcConverter _adcConverter = AdcConverter.Create(null);
         private DeskCalibrationInfo _calibrationInfo;
         private bool _isConnected;
 

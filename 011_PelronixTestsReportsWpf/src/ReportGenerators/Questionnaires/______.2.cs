@@ -84,7 +84,7 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires
             };
         }
 
-        static readonly string _skipType = "Интерпретация";
+        static readonly string _skipType = Pelronix.Tests.Metadata.Tests.Тип_акцентуации_личности_Шмишека_Леонгарда.Keys.Type11;
 
         protected override IEnumerable<Block> CreateInterpretations(TestResults results)
         {
