@@ -264,6 +264,7 @@ namespace Pelronix.UnitTests
         public class Child { [Key] public int Id { get; set; } [ForeignKey(nameof(Middle))] public int MiddleId { get; set; } public Middle Middle { get; set; } }
         public class Middle { [Key] public int Id { get; set; } [ForeignKey(nameof(Parent))] public int ParentId { get; set; } public Parent Parent { get; set; } }
         public class Loop { [Key] public int Id { get; set; } [ForeignKey(nameof(Back))] public int BackId { get; set; } public LoopBack Back { get; set; } }
+        public class Note { [Key, DatabaseGenerated(DatabaseGeneratedOption.Identity)] public long Id { get; set; } [Column(Order = 1)] public string Text { get; set; } }
         public class LoopBack { [Key] public int Id { get; set; } [ForeignKey(nameof(Loop))] public int LoopId { get; set; } public Loop Loop { get; set; } }
 
         [Fact]
@@ -292,6 +293,18 @@ namespace Pelronix.UnitTests
             Assert.Equal((10, 3, 11), (high.Id, low.Id, next.Id));
             var read = db.GetById<Parent>(3);
             Assert.Equal((1L << 40, 0.1, 2.5f, (short)-7), (read.Ticks, read.Ratio, read.Level, read.Code));
+        }
+
+        [Fact]
+        public void LongIdentityKeyAndColumnWithoutNameRoundTrip()
+        {
+            var db = new SqliteDatabase(new SqliteSchema(Path.Combine(newFolder(), "m.db")).AddEntitie<Note>());
+            db.Open();
+            var note = new Note { Text = "Запись" };
+            db.Insert(note);
+
+            Assert.Equal(1L, note.Id);
+            Assert.Equal("Запись", db.GetById<Note>(1).Text);
         }
 
         #endregion

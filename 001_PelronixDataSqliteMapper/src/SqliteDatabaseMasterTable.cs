@@ -76,7 +76,7 @@ namespace Pelronix.Data.SqliteMapper
         public void Update()
         {
             var list = new List<MasterTableRow>();
-            var command = _database.Connection.CreateCommand();
+            using var command = _database.Connection.CreateCommand();
             command.CommandText = $"select * from {SqliteName}";
 
             using (var reader = command.ExecuteReader())

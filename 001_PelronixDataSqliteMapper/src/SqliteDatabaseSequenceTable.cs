@@ -45,7 +45,7 @@ namespace Pelronix.Data.SqliteMapper
                 return;
             }
 
-            var command = _database.Connection.CreateCommand();
+            using var command = _database.Connection.CreateCommand();
             command.CommandText = $"select * from {SqliteName}";
 
             using (var reader = command.ExecuteReader())

@@ -219,7 +219,7 @@ namespace Pelronix.Data.SqliteMapper
             var attribute = info.GetCustomAttribute<ColumnAttribute>();
             if (attribute == null)
                 return info.Name;
-            return attribute.Name;
+            return attribute.Name ?? info.Name;
         }
 
         #endregion

@@ -9,7 +9,7 @@ namespace Pelronix.Data.Repositories.Sqlite
         public Database(string dbPath)
         {
             this.DataPath = dbPath;
-            this.PhotosPath = Path.GetDirectoryName(dbPath) + "\\" + Path.GetFileNameWithoutExtension(dbPath) + ".Photos.db";
+            this.PhotosPath = Path.Combine(Path.GetDirectoryName(dbPath), Path.GetFileNameWithoutExtension(dbPath) + ".Photos.db");
         }
 
         protected abstract SqliteSchema CreateDataSchema();
