@@ -42,6 +42,7 @@ namespace Pelronix.UnitTests
             Assert.Equal(255, info.GetResultKeyId(Pelronix.Tests.TestResults.ErrorKey));
             Assert.Equal(Pelronix.Tests.TestResults.ErrorKey, info.GetResultKeyById(Metadata.TestMetadata.ErrorId));
             Assert.Equal(-1, info.GetResultKeyId("нет такого"));
+            Assert.Equal(2, Metadata.GetTestInfo(TestType.Тест_опросник_Индекс_жизненного_стиля_ИЖС).GetResultKeyId("Регрессия"));
         }
 
         [Fact]
@@ -68,6 +69,8 @@ namespace Pelronix.UnitTests
             Assert.True(back.ContainsException);
             Assert.Throws<InvalidCastException>(() => back[PVPU.Result1].Float);
             Assert.Throws<ArgumentOutOfRangeException>(() => TestResultsSerializer.Deserialize(bytes.Take(bytes.Length - 1).ToArray()));
+            Assert.Throws<ArgumentOutOfRangeException>(() => TestResultsSerializer.Serialize(new Pelronix.Tests.TestResults(PvPu)
+                .AddValue(new TestResultValue(PVPU.Result12, new int[20000])).AddValue(new TestResultValue(PVPU.Result1, 5))));
         }
 
         [Fact]

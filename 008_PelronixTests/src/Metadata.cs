@@ -183,7 +183,7 @@ namespace Pelronix.Tests
                 {
                     public static readonly string Negation = "Отрицание";
                     public static readonly string Extrusion = "Вытеснение";
-                    public static readonly string Regression = "Самообладание";
+                    public static readonly string Regression = "Регрессия";
                     public static readonly string Compensation = "Компенсация";
                     public static readonly string Projection = "Проекция";
                     public static readonly string Replacement = "Замещение";

@@ -39,6 +39,7 @@ namespace Pelronix.Tests {
                 }
                 foreach (var v in results.Values) {
                     var header = (ValueHeader*) cur;
+                    if (SizeOf(v) > ushort.MaxValue) throw new System.ArgumentOutOfRangeException(v.Key);
                     header->Id = (byte) tinfo.GetResultKeyId(v.Key);
                     header->DataType = (byte) v.ValueType;
                     header->DataSize = (ushort) SizeOf(v);
