@@ -93,12 +93,13 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires
         }
       }
 
+      resultInterpretations.AddRange(getBaseScalesInterpretations(results));
       return resultInterpretations;
     }
 
     private IEnumerable<Section> getBaseScalesInterpretations(TestResults results)
     {
-      foreach (var result in results.Values.Where(r => IsEstimationResult(r) == false))
+      foreach (var result in results.Values.Where(r => IsBaseScale(r)))
       {
         string resultKey = getInterpretationKey(result);
         if (Resources.Value.Contains(resultKey))
