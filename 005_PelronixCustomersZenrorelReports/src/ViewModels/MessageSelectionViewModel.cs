@@ -63,6 +63,8 @@ namespace Pelronix.Customers.Zenrorel.Reports.ViewModels
         {
             MessageViewModel[] messages = entities.Select(e => new MessageViewModel(e)).ToArray();
 
+            foreach (var message in Messages)
+                message.PropertyChanged -= onMessagePropertyChanged;
             Messages.Clear();
             Messages.Add(UnselectMessage);
             Messages.AddRange(messages);

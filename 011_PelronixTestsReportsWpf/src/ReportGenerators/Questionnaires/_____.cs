@@ -71,6 +71,7 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires
             yield return getResultsSection("Индекс тревоги во втором выборе", results[ScaleKeys.Intensity2].Int.ToString());
             yield return getResultsSection("Пары", results[ScaleKeys.Pairs].String);
             yield return getResultsSection("Коэффициент вегетативного баланса", results[ScaleKeys.Coefficient].Float.ToString());
+            yield return getResultsSection("Индекс суммарного отклонения", results[ScaleKeys.Index].Raw.ToString());
 
             yield return getTitleSection("Интерпретация результатов");
             var pairsValue = results[ScaleKeys.Pairs].String;
