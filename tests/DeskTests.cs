@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Windows.Threading;
 using Pelronix.Tests.FtdiDesk;
 using Xunit;
@@ -17,6 +18,8 @@ namespace Pelronix.UnitTests
         [DllImport("FTD2XX.dll", EntryPoint = "desk_set_probe")] public static extern int SetProbe(int state);
         [DllImport("FTD2XX.dll", EntryPoint = "desk_set_adc")] public static extern int SetAdc(int x, int y, int sr1, int sr2);
         [DllImport("FTD2XX.dll", EntryPoint = "desk_set_present")] public static extern int SetPresent(int on);
+        /// <summary>1: the desk drops what it is sent; 2: the chip takes no bytes either (writes time out); 0: it answers.</summary>
+        [DllImport("FTD2XX.dll", EntryPoint = "desk_set_deaf")] public static extern int SetDeaf(int level);
 
         // Mono has no DispatcherSynchronizationContext: post to the dispatcher of the test's thread.
         class DispatcherContext : SynchronizationContext
@@ -31,7 +34,7 @@ namespace Pelronix.UnitTests
             ThreadPool.SetMinThreads(16, 16); // the desk's poll loops block pool threads
             var previous = SynchronizationContext.Current;
             SynchronizationContext.SetSynchronizationContext(new DispatcherContext());
-            SetPresent(1); SetButtons(0); SetProbe(0); SetAdc(2048, 2048, 1000, 500);
+            SetPresent(1); SetDeaf(0); SetButtons(0); SetProbe(0); SetAdc(2048, 2048, 1000, 500);
             try { test(); }
             finally { SynchronizationContext.SetSynchronizationContext(previous); }
         }
@@ -127,6 +130,60 @@ namespace Pelronix.UnitTests
                 Assert.Equal("2.5", messages.OfType<VersionReceivedEventArgs>().Single().Version);
                 Assert.Equal(42, messages.OfType<PingEventArgs>().Single().UserData);
                 Assert.Equal(ButtonType.Green, messages.OfType<ButtonsReceivedEventArgs>().Single().Buttons);
+            }
+        });
+
+        [Fact]
+        public void UnansweredCalibrationReadLeavesTheDeskFree() => Desk.Run(() =>
+        {
+            var info = DeskLink.GetDevices().Single();
+            Desk.SetDeaf(1);
+            using (var link = new DeskLink())
+                Assert.Throws<TimeoutException>(() => link.Open(info));
+            Desk.SetDeaf(0);
+            using (var link = Desk.Open(new List<MessageReceivedEventArgs>()))
+                Assert.True(link.IsConnected);
+        });
+
+        [Fact]
+        public void UnansweredCommandDoesNotHoldUpLaterOnes() => Desk.Run(() =>
+        {
+            var messages = new List<MessageReceivedEventArgs>();
+            using (var link = Desk.Open(messages))
+            {
+                Desk.SetDeaf(1);
+                Assert.Throws<TimeoutException>(() => link.WriteCalibrationInfo(new DeskCalibrationInfo()));
+                Desk.SetDeaf(0);
+                link.Ping(42);
+                Assert.True(Desk.Until(() => messages.OfType<PingEventArgs>().Any()));
+            }
+        });
+
+        [Fact]
+        public void StalledWriteDoesNotHoldUpLaterCommands() => Desk.Run(() =>
+        {
+            var messages = new List<MessageReceivedEventArgs>();
+            using (var link = Desk.Open(messages))
+            {
+                Desk.SetDeaf(2);
+                Assert.True(Task.Run(() => link.SetLed(true)).Wait(2000));
+                Desk.SetDeaf(0);
+                link.Ping(42);
+                Assert.True(Desk.Until(() => messages.OfType<PingEventArgs>().Any()));
+            }
+        });
+
+        [Fact]
+        public void LinkWithoutAContextRaisesItsMessages() => Desk.Run(() =>
+        {
+            SynchronizationContext.SetSynchronizationContext(null);
+            var pinged = new ManualResetEventSlim();
+            using (var link = new DeskLink())
+            {
+                link.MessageReceived += (s, e) => { if (e is PingEventArgs) pinged.Set(); };
+                link.Open(DeskLink.GetDevices().Single());
+                link.Ping(42);
+                Assert.True(pinged.Wait(2000));
             }
         });
 

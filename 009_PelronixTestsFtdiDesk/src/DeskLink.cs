@@ -175,6 +175,12 @@ namespace Pelronix.Tests.FtdiDesk
 
             convertAdcData(e);
 
+            if (_syncContext == null)
+            {
+                MessageReceived?.Invoke(this, e);
+                return;
+            }
+
             _syncContext.Post((_) =>
             {
                 MessageReceived?.Invoke(this, e);

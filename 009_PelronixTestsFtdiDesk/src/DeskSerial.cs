@@ -71,7 +71,15 @@ namespace Pelronix.Tests.FtdiDesk
             _tmtMessages.Clear();
 
             // открываем устройство
-            _ft232R.Open(deviceInfo);
+            try
+            {
+                _ft232R.Open(deviceInfo);
+            }
+            catch
+            {
+                _ft232R.Close();
+                throw;
+            }
 
             // запускаем мониторинг
             _cancellationSource = new CancellationTokenSource();
@@ -114,6 +122,7 @@ namespace Pelronix.Tests.FtdiDesk
                     }
                     catch (Exception)
                     {
+                        _tmtMessages.Clear();
                         return;
                     }
                 }
@@ -122,9 +131,20 @@ namespace Pelronix.Tests.FtdiDesk
 
         public MessageReceivedEventArgs SendSync(byte[] data, MessageType responseType, int timeout = 50)
         {
+            if (!_isOpen)
+                throw new InvalidOperationException("Device closed");
+
             var waiter = CreateResponseWaiter(responseType, timeout);
             Send(data, responseType);
-            return waiter();
+            var response = waiter();
+
+            lock (_syncRoot)
+            {
+                // ответа нет - снимаем сообщение с головы очереди и шлем следующее
+                if (response == null && _tmtMessages.Count > 0 && _tmtMessages.Peek().Data == data)
+                    tmtNextMessage(new MessageReceivedEventArgs(responseType));
+            }
+            return response;
         }
 
         public Func<MessageReceivedEventArgs> CreateResponseWaiter(MessageType message, int timeout = 50)
@@ -137,7 +157,14 @@ namespace Pelronix.Tests.FtdiDesk
                 if (e.Type == message)
                 {
                     response = e;
-                    waitEvent.Set();
+                    try
+                    {
+                        waitEvent.Set();
+                    }
+                    catch (ObjectDisposedException)
+                    {
+                        // ожидание уже завершено
+                    }
                 }
             };
 

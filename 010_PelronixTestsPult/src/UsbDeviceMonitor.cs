@@ -66,7 +66,10 @@ namespace Pelronix.Tests.Pult
                 if (_timer == null)
                     return;
                 isConnected = IsDeviceConnected(_vid, _pid);
-                _syncContext.Post(_ => { IsConnected = isConnected; }, null);
+                if (_syncContext != null)
+                    _syncContext.Post(_ => { IsConnected = isConnected; }, null);
+                else
+                    IsConnected = isConnected;
             }
         }
         public static bool IsDeviceConnected(string vid,string pid)

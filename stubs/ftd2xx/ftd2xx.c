@@ -6,7 +6,7 @@
  *   and a frame on every change of the buttons or the probe;
  * - at 57600 8E1 the GD32 system bootloader (0x7F sync, 0x01 version, 0x11 read, 0x31 write, 0x44 extended erase)
  *   over the same 128 KB flash.
- * Only the FT_* functions that 009 calls are here. Tests set the desk's inputs and plug it out through desk_*.
+ * Only the FT_* functions that 009 calls are here. Tests set the desk's inputs, plug it out or deafen it through desk_*.
  * Build: gcc -shared -fPIC -pthread -o stubs/ftd2xx/libFTD2XX.dll.so stubs/ftd2xx/ftd2xx.c (see README).
  */
 #include <stdint.h>
@@ -60,6 +60,7 @@ static int cmdlen, synced, bstate;
 static uint32_t baddr;
 static uint64_t t0, last_adc, sweep_start;
 static uint8_t led, sweep, buttons, probe;
+static int deaf; /* 1: the desk drops what it is sent; 2: the chip takes no bytes either (writes time out) */
 static uint16_t adc[4] = { 2048, 2048, 1000, 500 };
 
 static uint64_t now_ms(void)
@@ -331,15 +332,16 @@ uint32_t FT_Read(void *h, uint8_t *buf, uint32_t count, uint32_t *read) LOCKED(
 uint32_t FT_Write(void *h, const uint8_t *buf, uint32_t count, uint32_t *written) LOCKED(
     st = check(h);
     if (st == FT_OK) {
-        int m = mode();
+        int m = deaf ? MODE_NONE : mode();
         for (uint32_t i = 0; i < count; i++) {
             if (m == MODE_DESK) desk_feed(buf[i]);
             else if (m == MODE_BOOT) boot_feed(buf[i]);
         }
-        *written = count;
+        *written = deaf == 2 ? 0 : count;
     })
 
-/* The desk's physical side, for tests: buttons (009's ButtonType bits), the probe, the ADC inputs, the USB cable. */
+/* The desk's physical side, for tests: buttons (009's ButtonType bits), the probe, the ADC inputs, the USB cable,
+ * a desk that does not answer. */
 int desk_set_buttons(int state) LOCKED(
     st = 0;
     if (mode() == MODE_DESK && state != buttons) {
@@ -368,3 +370,5 @@ int desk_set_probe(int state) LOCKED(
 int desk_set_adc(int x, int y, int sr1, int sr2) LOCKED(st = 0; adc[0] = x; adc[1] = y; adc[2] = sr1; adc[3] = sr2)
 
 int desk_set_present(int on) LOCKED(st = 0; present = on; rxlen = cmdlen = 0)
+
+int desk_set_deaf(int level) LOCKED(st = 0; deaf = level)
