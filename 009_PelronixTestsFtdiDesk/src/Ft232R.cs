@@ -140,6 +140,7 @@ namespace Pelronix.Tests.FtdiDesk
             }
             if (buffer == null) { throw new ArgumentNullException("buffer is null"); }
             if ((offset + count) > buffer.Length) { throw new ArgumentOutOfRangeException("Wrong buffer size or offset"); }
+            if (count == 0) { return 0; }
 
             fixed (byte* ptr = &buffer[offset])
             {

@@ -48,6 +48,7 @@ namespace Pelronix.Tests.Pult {
                 stopDataUpdate();
             }
             catch (Exception) {
+                stopDataUpdate();
                 Disconnected?.Invoke(this, new DisconnectedEventArgs() {
                     ExceptionCode = ExceptionsCode.DeviceNotWorking,
                     Exception = new PultException("Ошибка пульта"),

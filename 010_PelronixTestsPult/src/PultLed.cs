@@ -23,6 +23,7 @@ namespace Pelronix.Tests.Pult {
                 WriteCommand(OpCodes.PULT_BIGLED_SET, System.Convert.ToUInt16(state));
             }
             catch {
+                _ledState = !state;
             }
         }
 
