@@ -156,6 +156,13 @@ namespace Pelronix.UnitTests
             workplace.ShowTesteeReports += (s, e) => reports = e.Testee;
             workplace.ShowTesteeReportsCommand.Execute();
             Assert.Same(info, reports);
+
+            // Тот же план, запущенный снова, проходит заново
+            started.Clear();
+            done.Reset();
+            workplace.RunTesting(info, end.TestingPlan);
+            Assert.True(done.Wait(TimeSpan.FromSeconds(30)));
+            Assert.Equal(new[] { (EPFS, 0), (KV, 1) }, started);
         }
 
         [Fact]
@@ -262,6 +269,17 @@ namespace Pelronix.UnitTests
             Assert.Equal(new[] { "G1", "G2" }, saving.Updater.Groups.Select(g => g.TestGroup.GroupKey));
             Assert.Equal(new[] { EPFS, KV }, saving.Updater.Groups.First().TestResults.Select(r => r.Test).ToArray());
             Assert.Empty(saving.Messages.Errors);
+        }
+
+        [Fact]
+        public void ATestTwiceInAGroupCompletesItWithOneRun()
+        {
+            var saving = new Saving();
+            var info = saving.Start(new TestingPlan().AddTestsGroup(new TestGroupRun { GroupKey = "G1" }.AddTest(new TestRun(KV)).AddTest(new TestRun(KV))));
+
+            saving.Complete(info, KV);
+            Assert.Equal(new[] { ("G1", new[] { KV }) }, saving.Stored());
+            Assert.Equal("G1", saving.Updater.Groups.Single().TestGroup.GroupKey);
         }
 
         [Fact]

@@ -46,10 +46,11 @@ namespace Pelronix.Wpf.Master.Modules.Testees
 
             foreach(TestGroupInfo groupInfo in _resultsDictionary[testee.Id].TestGroups)
             {
-                TestInfo test = groupInfo.Tests.Where(t => t.Test == testResults.Test).FirstOrDefault();
-                if (test != null)
+                // Один прогон теста закрывает все его места в группе
+                TestInfo[] tests = groupInfo.Tests.Where(t => t.Test == testResults.Test).ToArray();
+                if (tests.Length != 0)
                 {
-                    test.Results = testResults;
+                    Array.ForEach(tests, t => t.Results = testResults);
 
                     //  Проверяем, что группа тестов еще не сохранена
 

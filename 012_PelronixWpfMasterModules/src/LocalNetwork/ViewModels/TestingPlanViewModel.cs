@@ -19,7 +19,8 @@ namespace Pelronix.Wpf.Master.Modules.LocalNetwork.ViewModels
         public TestingPlanViewModel() { }
 
         //// Свойства
-        public Data.TestingPlan SourceData { get => _sourceData; set => SetProperty(ref _sourceData, value); }
+        // Тот же план, заданный снова (новый запуск), строится заново
+        public Data.TestingPlan SourceData { get => _sourceData; set { if (!SetProperty(ref _sourceData, value)) setupTestPlan(); } }
         public IEnumerable<TestGroupViewModel> TestsGroups { get => _testsGroups; private set => SetProperty(ref _testsGroups, value); }
         public int UniqueTestsCount { get => _uniqueTestsCount; private set => SetProperty(ref _uniqueTestsCount, value); }
 
