@@ -108,7 +108,11 @@ namespace Pelronix.Wpf.Master.Modules.Testees.ViewModels
             try
             {
                 _cancellationSource = new CancellationTokenSource();
-                setSearchResults(await getNamesMatch(SearchPattern, _cancellationSource.Token));
+                CancellationToken ct = _cancellationSource.Token;
+                var results = await getNamesMatch(SearchPattern, ct);
+                // Поиск отменен более новым: его результаты устарели, источник отмены уже не этот
+                ct.ThrowIfCancellationRequested();
+                setSearchResults(results);
                 _cancellationSource = null;
             }
             catch (OperationCanceledException)

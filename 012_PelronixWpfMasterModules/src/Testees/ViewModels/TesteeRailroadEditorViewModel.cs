@@ -142,8 +142,9 @@ namespace Pelronix.Wpf.Master.Modules.Testees.ViewModels
         /// <param name="testee">Данные тестируемого</param>
         public virtual void UpdateEntitie(Testee testee)
         {
-            (testee as TesteeRailroad).ProfessionId = SelectedProfession.Key;
-            (testee as TesteeRailroad).TrafficId = SelectedTraffic.Key;
+            // Не выбранные (нет в списках) профессия и тип движения остаются прежними
+            (testee as TesteeRailroad).ProfessionId = SelectedProfession?.Key ?? (testee as TesteeRailroad).ProfessionId;
+            (testee as TesteeRailroad).TrafficId = SelectedTraffic?.Key ?? (testee as TesteeRailroad).TrafficId;
             (testee as TesteeRailroad).Column = Column;
             (testee as TesteeRailroad).TC = TC;
         }
