@@ -130,15 +130,15 @@ namespace Pelronix.Tests
 
                 public class Keys
                 {
-                    public static readonly string AgressionIndex = "Индекс агрессии";
+                    public static readonly string AggressionIndex = "Индекс агрессии";
                     public static readonly string HostilityIndex = "Индекс враждебности";
-                    public static readonly string PhysicalAgression = "Физическая агрессия";
-                    public static readonly string IndirectAgression = "Косвенная агрессия";
+                    public static readonly string PhysicalAggression = "Физическая агрессия";
+                    public static readonly string IndirectAggression = "Косвенная агрессия";
                     public static readonly string Irritation = "Раздражение";
                     public static readonly string Negativism = "Негативизм";
                     public static readonly string Offense = "Обида";
                     public static readonly string Suspicion = "Подозрительность";
-                    public static readonly string VerbalAgrgression = "Вербальная агрессия";
+                    public static readonly string VerbalAggression = "Вербальная агрессия";
                     public static readonly string Guilt = "Чувство вины";
                 }
             }
@@ -536,7 +536,7 @@ namespace Pelronix.Tests
                 public class Keys
                 {
                     public static readonly string General_internality_Stens = "Общая интернальность";
-                    public static readonly string Internality_in_arhievement_field_Stens = "Интернальность в области достижений";
+                    public static readonly string Internality_in_achievement_field_Stens = "Интернальность в области достижений";
                     public static readonly string Internality_in_a_situation_of_failure_Stens = "Интернальность в ситуации неудачи";
                     public static readonly string Internality_in_family_relations_Stens = "Интернальность в семейных отношениях";
                     public static readonly string Internality_in_industrial_relations_Stens = "Интернальность в области производственных отношений";

@@ -43,7 +43,7 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires
                     new Dictionary<string, int>
                     {
                         { Pelronix.Tests.Metadata.Tests.Тест_Уровень_субъективного_контроля_УСК.Keys.General_internality_Stens, 9 },
-                        { Pelronix.Tests.Metadata.Tests.Тест_Уровень_субъективного_контроля_УСК.Keys.Internality_in_arhievement_field_Stens, 9 },
+                        { Pelronix.Tests.Metadata.Tests.Тест_Уровень_субъективного_контроля_УСК.Keys.Internality_in_achievement_field_Stens, 9 },
                         { Pelronix.Tests.Metadata.Tests.Тест_Уровень_субъективного_контроля_УСК.Keys.Internality_in_a_situation_of_failure_Stens, 9 },
                         { Pelronix.Tests.Metadata.Tests.Тест_Уровень_субъективного_контроля_УСК.Keys.Internality_in_family_relations_Stens, 9 },
                         { Pelronix.Tests.Metadata.Tests.Тест_Уровень_субъективного_контроля_УСК.Keys.Internality_in_industrial_relations_Stens, 9 },
@@ -54,7 +54,7 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires
                     new Dictionary<string, int>()
                     {
                         { Pelronix.Tests.Metadata.Tests.Тест_Уровень_субъективного_контроля_УСК.Keys.General_internality_Stens, 3 },
-                        { Pelronix.Tests.Metadata.Tests.Тест_Уровень_субъективного_контроля_УСК.Keys.Internality_in_arhievement_field_Stens, 3 },
+                        { Pelronix.Tests.Metadata.Tests.Тест_Уровень_субъективного_контроля_УСК.Keys.Internality_in_achievement_field_Stens, 3 },
                         { Pelronix.Tests.Metadata.Tests.Тест_Уровень_субъективного_контроля_УСК.Keys.Internality_in_a_situation_of_failure_Stens, 3 },
                         { Pelronix.Tests.Metadata.Tests.Тест_Уровень_субъективного_контроля_УСК.Keys.Internality_in_family_relations_Stens, 3 },
                         { Pelronix.Tests.Metadata.Tests.Тест_Уровень_субъективного_контроля_УСК.Keys.Internality_in_industrial_relations_Stens, 3 },
@@ -65,7 +65,7 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires
                     new Dictionary<string, int>()
                     {
                         { Pelronix.Tests.Metadata.Tests.Тест_Уровень_субъективного_контроля_УСК.Keys.General_internality_Stens, 5 },
-                        { Pelronix.Tests.Metadata.Tests.Тест_Уровень_субъективного_контроля_УСК.Keys.Internality_in_arhievement_field_Stens, 5 },
+                        { Pelronix.Tests.Metadata.Tests.Тест_Уровень_субъективного_контроля_УСК.Keys.Internality_in_achievement_field_Stens, 5 },
                         { Pelronix.Tests.Metadata.Tests.Тест_Уровень_субъективного_контроля_УСК.Keys.Internality_in_a_situation_of_failure_Stens, 5 },
                         { Pelronix.Tests.Metadata.Tests.Тест_Уровень_субъективного_контроля_УСК.Keys.Internality_in_family_relations_Stens, 5 },
                         { Pelronix.Tests.Metadata.Tests.Тест_Уровень_субъективного_контроля_УСК.Keys.Internality_in_industrial_relations_Stens, 5 },

@@ -23,36 +23,36 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires
             {
                 Max = new Dictionary<string, int>
                 {
-                    [Keys.AgressionIndex]           = 34,
+                    [Keys.AggressionIndex]          = 34,
                     [Keys.HostilityIndex]           = 18,
-                    [Keys.PhysicalAgression]        = 10,
-                    [Keys.IndirectAgression]        = 9,
+                    [Keys.PhysicalAggression]       = 10,
+                    [Keys.IndirectAggression]       = 9,
                     [Keys.Irritation]               = 11,
                     [Keys.Negativism]               = 5,
                     [Keys.Offense]                  = 8,
                     [Keys.Suspicion]                = 10,
-                    [Keys.VerbalAgrgression]        = 13,
+                    [Keys.VerbalAggression]         = 13,
                     [Keys.Guilt]                    = 9
                 },
                 NormalityLow = new Dictionary<string, int>
                 {
-                    [Keys.AgressionIndex]           = 17,
+                    [Keys.AggressionIndex]          = 17,
                     [Keys.HostilityIndex]           = 4
                 },
                 NormalityHigh = new Dictionary<string, int>
                 {
-                    [Keys.AgressionIndex]           = 25,
+                    [Keys.AggressionIndex]          = 25,
                     [Keys.HostilityIndex]           = 10
                 },
                 SubScales = new Dictionary<string, bool>
                 {
-                    [Keys.PhysicalAgression]        = true,
-                    [Keys.IndirectAgression]        = true,
+                    [Keys.PhysicalAggression]       = true,
+                    [Keys.IndirectAggression]       = true,
                     [Keys.Irritation]               = true,
                     [Keys.Negativism]               = true,
                     [Keys.Offense]                  = true,
                     [Keys.Suspicion]                = true,
-                    [Keys.VerbalAgrgression]        = true,
+                    [Keys.VerbalAggression]         = true,
                     [Keys.Guilt]                    = true
                 }
             };
