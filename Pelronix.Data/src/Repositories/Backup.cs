@@ -13,11 +13,11 @@ namespace Pelronix.Data.Repositories
         /// <param name="backupFolder">Путь к папке с резервными копиями.</param>
         public static void Create(string dbFolder, string backupFolder)
         {
-            copyfiles(dbFolder, backupFolder);
+            copyFiles(dbFolder, backupFolder);
             cleanupFolder(backupFolder);
         }
 
-        private static void copyfiles(string dbFolder, string backupFolder)
+        private static void copyFiles(string dbFolder, string backupFolder)
         {
             var files = Directory.GetFiles(dbFolder, "*.db");
             string dateText = DateTime.Now.ToString("yyyy-MM-dd");
@@ -32,13 +32,13 @@ namespace Pelronix.Data.Repositories
         private static void cleanupFolder(string backupFolder)
         {
             // у каждой БД (имя до "-yyyy-MM-dd") остаются 5 самых новых копий
-            var fails = Directory.GetFiles(backupFolder, "*.db").OrderByDescending(f => f).ToArray();
-            foreach (var dbFiles in fails.GroupBy(f => f.Substring(0, Math.Max(0, f.Length - "-yyyy-MM-dd.db".Length))))
+            var files = Directory.GetFiles(backupFolder, "*.db").OrderByDescending(f => f).ToArray();
+            foreach (var dbFiles in files.GroupBy(f => f.Substring(0, Math.Max(0, f.Length - "-yyyy-MM-dd.db".Length))))
                 deleteFiles(dbFiles.ToArray(), 5);
         }
-        private static void deleteFiles(string[] files, int reminingFiles)
+        private static void deleteFiles(string[] files, int remainingFiles)
         {
-            for (int i = reminingFiles; i < files.Length; i++)
+            for (int i = remainingFiles; i < files.Length; i++)
             {
                 File.Delete(files[i]);
             }
