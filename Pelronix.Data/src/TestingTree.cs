@@ -79,10 +79,10 @@ namespace Pelronix.Data
                 if (node.Key == nodeKey)
                     return node;                
 
-                var findedNode = getNode(node.Nodes, nodeKey);
+                var foundNode = getNode(node.Nodes, nodeKey);
 
-                if (findedNode != null)
-                    return findedNode;
+                if (foundNode != null)
+                    return foundNode;
             }
 
             return null;
