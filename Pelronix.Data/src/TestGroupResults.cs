@@ -25,7 +25,7 @@ namespace Pelronix.Data
             {
                 var testResult = TestResults.FirstOrDefault(t => t.Test == testInfo.Test);
 
-                if ((object)testResult == null || testResult.Values.Count == 0)
+                if (testResult == null || testResult.Values.Count == 0)
                     return false;
             }
 

@@ -22,8 +22,7 @@ namespace Pelronix.Data.Commands
             
             if (header.CommandName == CommandNames.EntitieCud)
             {
-                var command = JsonSerializer.Deserialize(buffer, typeof(EntitieCudCommand)) as EntitieCudCommand;
-                return command;
+                return JsonSerializer.Deserialize(buffer, typeof(EntitieCudCommand)) as EntitieCudCommand;
             }
 
             return header;
@@ -46,12 +45,10 @@ namespace Pelronix.Data.Commands
 
         public static EntitieCudCommand Create(object entitie, string operation)
         {
-            var command = new EntitieCudCommand(operation) 
+            return new EntitieCudCommand(operation) 
             { 
                 Payload = EntitieSerializer.Serialize(entitie)
             };
-
-            return command;
         }
 
     }
