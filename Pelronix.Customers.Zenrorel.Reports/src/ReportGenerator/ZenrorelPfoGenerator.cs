@@ -307,7 +307,7 @@ namespace Pelronix.Customers.Zenrorel.Reports.ReportGenerator
 
 
             var professionalGroup = validationResults.ProfessionalGroup.HasValue ? validationResults.ProfessionalGroup.Value.ToString() : string.Empty;
-            var examinationDate = validationResults.ExaminatinDate.ToString("dd.MM.yyyy");
+            var examinationDate = validationResults.ExaminationDate.ToString("dd.MM.yyyy");
             var nextExamDate = validationResults.NextExaminationDate.HasValue ? validationResults.NextExaminationDate.Value.ToString("dd.MM.yyyy") : string.Empty;
             tableGen.AddRow(professionalGroup, failedTestsString, examinationDate, nextExamDate);
 

@@ -9,7 +9,7 @@ namespace Pelronix.Data.Validation
     {
         public TestGroupValidationResults(TestGroupResults groupResults, IEnumerable<TestValidationResult> failedTests)
         {
-            ExaminatinDate = groupResults.TestingDate;
+            ExaminationDate = groupResults.TestingDate;
             GroupResults = groupResults;
             GroupKey = groupResults.GroupKey;
             FailedTests = failedTests;
@@ -19,7 +19,7 @@ namespace Pelronix.Data.Validation
 
         public string GroupKey { get; }
 
-        public DateTime ExaminatinDate { get; internal set; }
+        public DateTime ExaminationDate { get; internal set; }
 
         public DateTime? NextExaminationDate { get; internal set; }
 

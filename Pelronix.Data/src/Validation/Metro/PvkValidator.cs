@@ -72,14 +72,14 @@ namespace Pelronix.Data.Validation.Metro
                 if (failedTestCount == 0)
                 {
                     validationResults.ProfessionalGroup = 1;
-                    validationResults.NextExaminationDate = validationResults.ExaminatinDate.AddYears(2);
+                    validationResults.NextExaminationDate = validationResults.ExaminationDate.AddYears(2);
                     validationResults.Conclusion = "Профессионально-важные качества в норме."
                         + " Переосвидетельствование через 2 года.";
                 }
                 else
                 {
                     validationResults.ProfessionalGroup = 2;
-                    validationResults.NextExaminationDate = validationResults.ExaminatinDate.AddYears(1);
+                    validationResults.NextExaminationDate = validationResults.ExaminationDate.AddYears(1);
                     validationResults.Conclusion = "Показатели профессионально-важных качеств ниже нормы."
                         + " Переосвидетельствование через 1 год.";
                 }

@@ -11,7 +11,7 @@ namespace Pelronix.Data.Validation.Zenrorel
         {
             GroupValidation = results;
             GroupKey = results.GroupKey;
-            ExaminatinDate = results.ExaminatinDate;
+            ExaminationDate = results.ExaminationDate;
             updateValidationResults(results);
         }
 
@@ -20,7 +20,7 @@ namespace Pelronix.Data.Validation.Zenrorel
         /// <summary> Ключ группы тестов. </summary>
         public string GroupKey { get; }
         /// <summary> Дата проведения тестирования. </summary>
-        public DateTime ExaminatinDate { get; internal set; }
+        public DateTime ExaminationDate { get; internal set; }
         /// <summary> Следующая дата обследования. </summary>
         public DateTime? NextExaminationDate { get; internal set; }
         /// <summary> Профгруппа. </summary>
