@@ -55,14 +55,14 @@ namespace Pelronix.Data.Validation.Metro
                 validationResults.ProfessionalGroup = null;
                 validationResults.NextExaminationDate = null;
                 validationResults.Conclusion = string.Empty;
-                bool isTestIdentificator = groupResults.TestResults.Any(t => t.Test == TestType.Готовность_к_тестированию_ЭПФС);
-                bool isTestIdentificator_FailedTest = validationResults.IsFailedTest(TestType.Готовность_к_тестированию_ЭПФС);
-                bool isTestKU = groupResults.TestResults.Any(t => t.Test == TestType.Концентрация_внимания_КВ);
-                bool isTestKU_FailedTest = validationResults.IsFailedTest(TestType.Концентрация_внимания_КВ);
+                bool isTestReadiness = groupResults.TestResults.Any(t => t.Test == TestType.Готовность_к_тестированию_ЭПФС);
+                bool isTestReadiness_FailedTest = validationResults.IsFailedTest(TestType.Готовность_к_тестированию_ЭПФС);
+                bool isTestConcentration = groupResults.TestResults.Any(t => t.Test == TestType.Концентрация_внимания_КВ);
+                bool isTestConcentration_FailedTest = validationResults.IsFailedTest(TestType.Концентрация_внимания_КВ);
 
-                if (isTestIdentificator && isTestKU && !isTestIdentificator_FailedTest && !isTestKU_FailedTest)
+                if (isTestReadiness && isTestConcentration && !isTestReadiness_FailedTest && !isTestConcentration_FailedTest)
                     validationResults.Conclusion = "Достаточные функциональные возможности организма";
-                else if ((isTestIdentificator || isTestKU) && (isTestIdentificator_FailedTest || isTestKU_FailedTest))
+                else if ((isTestReadiness || isTestConcentration) && (isTestReadiness_FailedTest || isTestConcentration_FailedTest))
                     validationResults.Conclusion = "Тенденция к снижению функциональных возможностей " +
                         "организма.Медицинскому психологу рекомендовано: контроль за психофизиологическими" +
                         " показателями РЛБ и его текущим ФС";

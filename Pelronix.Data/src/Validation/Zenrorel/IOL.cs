@@ -22,24 +22,24 @@ namespace Pelronix.Data.Validation.Zenrorel
         {
             try
             {
-                var zdmh = groupResults.TestResults.FirstOrDefault(t => t.Test == TestType.Аддикция_и_аддиктивное_поведение);
+                var addiction = groupResults.TestResults.FirstOrDefault(t => t.Test == TestType.Аддикция_и_аддиктивное_поведение);
 
-                double up = calculateUP(zdmh);
-                double sv = calculateSV(zdmh);
+                double up = calculateUP(addiction);
+                double sv = calculateSV(addiction);
 
-                var multiplil = groupResults.TestResults.FirstOrDefault(t => t.Test == TestType.Адаптивность);
+                var adaptability = groupResults.TestResults.FirstOrDefault(t => t.Test == TestType.Адаптивность);
 
-                double aS = calculateAS(multiplil);
-                double nPU = calculateNPU(multiplil);
-                double kOT = calculateKOT(multiplil);
-                double mN = calculateMN(multiplil);
+                double aS = calculateAS(adaptability);
+                double nPU = calculateNPU(adaptability);
+                double kOT = calculateKOT(adaptability);
+                double mN = calculateMN(adaptability);
 
-                var neselil = groupResults.TestResults.FirstOrDefault(t => t.Test == TestType.Тест_Уровень_субъективного_контроля_УСК);
+                var subjectiveControl = groupResults.TestResults.FirstOrDefault(t => t.Test == TestType.Тест_Уровень_субъективного_контроля_УСК);
 
-                double io = calculateIO(neselil);
-                double iD = calculateID(neselil);
-                double iN = calculateIN(neselil);
-                double iPO = calculateIPO(neselil);
+                double io = calculateIO(subjectiveControl);
+                double iD = calculateID(subjectiveControl);
+                double iN = calculateIN(subjectiveControl);
+                double iPO = calculateIPO(subjectiveControl);
 
                 return (up + sv + aS + nPU + kOT + mN + io + iD + iN + iPO) / 10;
             }
