@@ -55,14 +55,14 @@ namespace Pelronix.Data.Validation.Metro
                 validationResults.ProfessionalGroup = null;
                 validationResults.NextExaminationDate = null;
                 validationResults.Conclusion = string.Empty;
-                bool isTestIdentificator = groupResults.TestResults.Any(t => t.Test == TestType.Готовность_к_тестированию_ЭПФС);
-                bool isTestIdentificator_FailedTest = validationResults.IsFailedTest(TestType.Готовность_к_тестированию_ЭПФС);
-                bool isTestKU = groupResults.TestResults.Any(t => t.Test == TestType.Концентрация_внимания_КВ);
-                bool isTestKU_FailedTest = validationResults.IsFailedTest(TestType.Концентрация_внимания_КВ);
+                bool isTestReadiness = groupResults.TestResults.Any(t => t.Test == TestType.Готовность_к_тестированию_ЭПФС);
+                bool isTestReadiness_FailedTest = validationResults.IsFailedTest(TestType.Готовность_к_тестированию_ЭПФС);
+                bool isTestConcentration = groupResults.TestResults.Any(t => t.Test == TestType.Концентрация_внимания_КВ);
+                bool isTestConcentration_FailedTest = validationResults.IsFailedTest(TestType.Концентрация_внимания_КВ);
 
-                if (isTestIdentificator && isTestKU && !isTestIdentificator_FailedTest && !isTestKU_FailedTest)
+                if (isTestReadiness && isTestConcentration && !isTestReadiness_FailedTest && !isTestConcentration_FailedTest)
                     validationResults.Conclusion = "Достаточные функциональные возможности организма";
-                else if ((isTestIdentificator || isTestKU) && (isTestIdentificator_FailedTest || isTestKU_FailedTest))
+                else if ((isTestReadiness || isTestConcentration) && (isTestReadiness_FailedTest || isTestConcentration_FailedTest))
                     validationResults.Conclusion = "Тенденция к снижению функциональных возможностей " +
                         "организма.Медицинскому психологу рекомендовано: контроль за психофизиологическими" +
                         " показателями РЛБ и его текущим ФС";
@@ -72,14 +72,14 @@ namespace Pelronix.Data.Validation.Metro
                 if (failedTestCount == 0)
                 {
                     validationResults.ProfessionalGroup = 1;
-                    validationResults.NextExaminationDate = validationResults.ExaminatinDate.AddYears(2);
+                    validationResults.NextExaminationDate = validationResults.ExaminationDate.AddYears(2);
                     validationResults.Conclusion = "Профессионально-важные качества в норме."
                         + " Переосвидетельствование через 2 года.";
                 }
                 else
                 {
                     validationResults.ProfessionalGroup = 2;
-                    validationResults.NextExaminationDate = validationResults.ExaminatinDate.AddYears(1);
+                    validationResults.NextExaminationDate = validationResults.ExaminationDate.AddYears(1);
                     validationResults.Conclusion = "Показатели профессионально-важных качеств ниже нормы."
                         + " Переосвидетельствование через 1 год.";
                 }
