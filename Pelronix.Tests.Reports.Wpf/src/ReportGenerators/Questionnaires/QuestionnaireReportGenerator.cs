@@ -6,7 +6,6 @@ using Pelronix.Tests.Reports.Wpf.Views;
 
 namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires;
 
-using Block = System.Windows.Documents.Block;
 internal abstract class QuestionnaireReportGenerator : TestReportGenerator
 {
     protected QuestionnaireMetadata Metadata = null!;

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using Блок = System.Windows.Documents.Block;
+using System.Windows.Documents;
 using Keys = Pelronix.Tests.Metadata.Tests.Сокращенный_многопрофильный_опросник_личности_СМОЛ.Keys;
 using Pelronix.Tests.Reports.Wpf.Controls.BarChartDataGrid;
 
@@ -47,24 +47,24 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires
             }
         }
 
-        protected override IEnumerable<Блок> CreateInterpretations(TestResults results)
+        protected override IEnumerable<Block> CreateInterpretations(TestResults results)
         {
-            var blocks = new List<Блок>();
+            var blocks = new List<Block>();
             var resultL = results[Keys.L];
             var resultF = results[Keys.F];
             var resultK = results[Keys.K];
 
             if (resultL.Int >= 70 && (resultL.Int - resultF.Int >= 7))
             {
-                blocks.Add(Resources.Value[LieTag] as Блок);
+                blocks.Add(Resources.Value[LieTag] as Block);
             }
             if (resultK.Int > 70 && resultF.Int < 70)
             {
-                blocks.Add(Resources.Value[SecrecyTag] as Блок);
+                blocks.Add(Resources.Value[SecrecyTag] as Block);
             }
             if (resultF.Int - resultK.Int > 20)
             {
-                blocks.Add(Resources.Value[IncriminationTag] as Блок);
+                blocks.Add(Resources.Value[IncriminationTag] as Block);
             }
 
             AddInterpretationBlock(Keys.S1, results, blocks);
@@ -78,7 +78,7 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires
 
             if (blocks.All(b => b == null))
             {
-                blocks.Add(Resources.Value[NoResultsTag] as Блок);
+                blocks.Add(Resources.Value[NoResultsTag] as Block);
             }
 
             return blocks;

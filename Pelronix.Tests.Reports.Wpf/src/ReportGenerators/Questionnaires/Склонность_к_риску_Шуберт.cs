@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Keys = Pelronix.Tests.Metadata.Tests.Диагностика_степени_готовности_склонности_к_риску_Шуберт.Keys;
 using Pelronix.Tests.Reports.Wpf.Controls.BarChartDataGrid;
-using Блок = System.Windows.Documents.Block;
+using System.Windows.Documents;
 
 namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires
 {
@@ -27,12 +27,12 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires
         {
         }
 
-        protected override IEnumerable<Блок> CreateInterpretations(TestResults results)
+        protected override IEnumerable<Block> CreateInterpretations(TestResults results)
         { 
-            var blocks = new List<Блок>();
+            var blocks = new List<Block>();
             var conclusionKey = getConclusionKey(results[Keys.RiskAppetite]);
             var resourceName = $"{Keys.RiskAppetite} - {conclusionKey}";
-            var conclusion = Resources.Value[resourceName] as Блок;
+            var conclusion = Resources.Value[resourceName] as Block;
             conclusion.DataContext = $"{conclusionKey} ({results[Keys.RiskAppetite].Int})";
             blocks.Add(conclusion);
 
