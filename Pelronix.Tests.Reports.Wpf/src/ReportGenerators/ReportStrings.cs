@@ -5,7 +5,7 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators
     static class ReportStrings
     {
         public static readonly String NormalityLow = "Ниже нормы";
-        public static readonly String NoralityNormal = "Норма";
+        public static readonly String NormalityNormal = "Норма";
         public static readonly String NormalityHigh = "Выше нормы";
 
         public static readonly String TendentionLow = "Низкий уровень";

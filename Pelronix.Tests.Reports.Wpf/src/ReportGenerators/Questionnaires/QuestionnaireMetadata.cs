@@ -85,7 +85,7 @@ internal class QuestionnaireMetadata
 
         if (result.Int >= num && result.Int <= num2)
         {
-            return getBrush(ReportStrings.NoralityNormal, ReportColors.NormalityNormal);
+            return getBrush(ReportStrings.NormalityNormal, ReportColors.NormalityNormal);
         }
 
         return getBrush(ReportStrings.NormalityHigh, ReportColors.NormalityHigh);
@@ -142,7 +142,7 @@ internal class QuestionnaireMetadata
 
         if (result.Int >= num && result.Int <= num2)
         {
-            return ReportStrings.NoralityNormal;
+            return ReportStrings.NormalityNormal;
         }
 
         return ReportStrings.NormalityHigh;

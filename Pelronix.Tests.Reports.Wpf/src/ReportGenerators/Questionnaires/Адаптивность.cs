@@ -48,7 +48,7 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires
         NormalityAliases = new Dictionary<string, string>
         {
           [ReportStrings.NormalityLow] = "Низкий",
-          [ReportStrings.NoralityNormal] = "Средний",
+          [ReportStrings.NormalityNormal] = "Средний",
           [ReportStrings.NormalityHigh] = "Высокий"
         },
         KeysAliases = new Dictionary<string, string>
@@ -61,7 +61,7 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires
         NormalityBrushes = new Dictionary<string, Brush>
         {
           [ReportStrings.NormalityLow] = Brushes.Blue,
-          [ReportStrings.NoralityNormal] = Brushes.Gray,
+          [ReportStrings.NormalityNormal] = Brushes.Gray,
           [ReportStrings.NormalityHigh] = Brushes.Red
         }
       };

@@ -38,7 +38,7 @@ internal class Аналогии : QuestionnaireReportGenerator
             NormalityAliases = new Dictionary<string, string>
             {
                 [ReportStrings.NormalityLow] = "Низкий",
-                [ReportStrings.NoralityNormal] = "Средний",
+                [ReportStrings.NormalityNormal] = "Средний",
                 [ReportStrings.NormalityHigh] = "Высокий",
             },
         };

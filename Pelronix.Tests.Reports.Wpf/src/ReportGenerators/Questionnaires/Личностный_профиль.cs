@@ -60,7 +60,7 @@ internal class Личностный_профиль : QuestionnaireReportGenerato
             NormalityAliases = new Dictionary<string, string>
             {
                 [ReportStrings.NormalityLow] = "Низкий",
-                [ReportStrings.NoralityNormal] = "Средний",
+                [ReportStrings.NormalityNormal] = "Средний",
                 [ReportStrings.NormalityHigh] = "Высокий",
             },
             SubScales = new Dictionary<string, bool>

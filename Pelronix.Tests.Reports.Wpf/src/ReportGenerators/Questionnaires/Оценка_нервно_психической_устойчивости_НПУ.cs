@@ -68,7 +68,7 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires
                 result.Foreground = Brushes.Red;
                 result.BarTitle = "Низкая";
             }
-            else if (normality == ReportStrings.NoralityNormal)
+            else if (normality == ReportStrings.NormalityNormal)
             {
                 result.Foreground = Brushes.Gray;
                 result.BarTitle = "Средняя";
@@ -110,7 +110,7 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires
             }
             if(value >= 14)
             {
-                return ReportStrings.NoralityNormal;
+                return ReportStrings.NormalityNormal;
             }
 
             return ReportStrings.NormalityHigh;

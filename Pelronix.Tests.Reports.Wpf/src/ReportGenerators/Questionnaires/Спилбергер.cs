@@ -41,7 +41,7 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires
                     new Dictionary<string, string>
                     {
                         { ReportStrings.NormalityLow, "Низкий" },
-                        { ReportStrings.NoralityNormal, "Средний" },
+                        { ReportStrings.NormalityNormal, "Средний" },
                         { ReportStrings.NormalityHigh, "Высокий" }
                     }
             };

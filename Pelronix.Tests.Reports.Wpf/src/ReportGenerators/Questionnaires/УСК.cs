@@ -76,14 +76,14 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires
                     new Dictionary<string, string>
                     {
                         { ReportStrings.NormalityLow, "Низкий" },
-                        { ReportStrings.NoralityNormal, "Средний" },
+                        { ReportStrings.NormalityNormal, "Средний" },
                         { ReportStrings.NormalityHigh, "Высокий" }
                     },
                 NormalityBrushes =
                     new Dictionary<string, Brush>
                     {
                         { ReportStrings.NormalityLow, Brushes.Blue },
-                        { ReportStrings.NoralityNormal, Brushes.Gray },
+                        { ReportStrings.NormalityNormal, Brushes.Gray },
                         { ReportStrings.NormalityHigh, Brushes.Red },
                     }
             };

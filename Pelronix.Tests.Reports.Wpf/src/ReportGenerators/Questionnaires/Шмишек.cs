@@ -71,14 +71,14 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires
                     new Dictionary<string, string>
                     {
                         { ReportStrings.NormalityLow, "" },
-                        { ReportStrings.NoralityNormal, "" },
+                        { ReportStrings.NormalityNormal, "" },
                         { ReportStrings.NormalityHigh, "" },
                     },
                 NormalityBrushes =
                     new Dictionary<string, System.Windows.Media.Brush>
                     {
                         { ReportStrings.NormalityLow, System.Windows.Media.Brushes.Gray },
-                        { ReportStrings.NoralityNormal, System.Windows.Media.Brushes.DeepSkyBlue },
+                        { ReportStrings.NormalityNormal, System.Windows.Media.Brushes.DeepSkyBlue },
                         { ReportStrings.NormalityHigh, System.Windows.Media.Brushes.Red },
                     }
             };
