@@ -15,7 +15,7 @@ namespace Pelronix.Tests.Reports.Wpf
         #region Constructors
         public TestReportsFactory()
         {
-            _reportGererators = new Lazy<List<ITestReportGenerator>>(() => createGeneratorsList());
+            _reportGenerators = new Lazy<List<ITestReportGenerator>>(() => createGeneratorsList());
         }
 
         #endregion
@@ -23,11 +23,11 @@ namespace Pelronix.Tests.Reports.Wpf
         #region Public methods
         public bool CanGenerate(TestType test)
         {
-            return _reportGererators.Value.Any(g => g.TestType == test);
+            return _reportGenerators.Value.Any(g => g.TestType == test);
         }
         public FlowDocument CreateReport(ReportInfo reportInfo, TestResults results)
         {
-            ITestReportGenerator generator = _reportGererators.Value.FirstOrDefault(g => g.TestType == results.Test);
+            ITestReportGenerator generator = _reportGenerators.Value.FirstOrDefault(g => g.TestType == results.Test);
             if (generator == null)
                 generator = _genericReportGenerator;
             return generator.CreateReport(reportInfo, results);
@@ -35,10 +35,10 @@ namespace Pelronix.Tests.Reports.Wpf
 
         public void SetReportGenerator(ITestReportGenerator generator)
         {
-            ITestReportGenerator defaultGenerator = _reportGererators.Value.FirstOrDefault(g => g.TestType == generator.TestType);
+            ITestReportGenerator defaultGenerator = _reportGenerators.Value.FirstOrDefault(g => g.TestType == generator.TestType);
             if (defaultGenerator != null)
-                _reportGererators.Value.Remove(defaultGenerator);
-            _reportGererators.Value.Add(generator);
+                _reportGenerators.Value.Remove(defaultGenerator);
+            _reportGenerators.Value.Add(generator);
         }
         #endregion
 
@@ -107,7 +107,7 @@ namespace Pelronix.Tests.Reports.Wpf
         #endregion
 
         #region Fields
-        private Lazy<List<ITestReportGenerator>> _reportGererators;
+        private Lazy<List<ITestReportGenerator>> _reportGenerators;
         private ITestReportGenerator _genericReportGenerator =
             new ReportGenerators.GenericReportGenerator();
         #endregion

@@ -41,7 +41,7 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires
       _estimationScalesInterpretations = new List<Func<TestResults, Section>>()
       {
         getInterpretationL,
-        getinterpretationF,
+        getInterpretationF,
         getInterpretationK,
         getInterpretationFK,
         getInterpretationLFK,
@@ -156,7 +156,7 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires
       return null;
     }
 
-    private Section getinterpretationF(TestResults testResults)
+    private Section getInterpretationF(TestResults testResults)
     {
       int fValue = testResults[ScaleKeys.F].Int;
 

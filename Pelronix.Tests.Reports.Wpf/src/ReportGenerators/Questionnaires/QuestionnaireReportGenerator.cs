@@ -72,13 +72,13 @@ internal abstract class QuestionnaireReportGenerator : TestReportGenerator
 
     protected virtual IEnumerable<Block> CreateInterpretations(TestResults results)
     {
-        List<Block> interpertations = new();
+        List<Block> interpretations = new();
 
         foreach (string key in _mainScaleKeys.Concat(_subScaleKeys))
         {
-            AddInterpretationBlock(key, results, interpertations);
+            AddInterpretationBlock(key, results, interpretations);
         }
-        return interpertations;
+        return interpretations;
     }
 
     protected virtual void UpdateHeaderViewModel(QuestionnaireReportTemplateViewModel viewModel)

@@ -91,8 +91,8 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires
             var stabilityIntValue = results[Pelronix.Tests.Metadata.Tests.Оценка_нервно_психической_устойчивости_НПУ.Keys.Stability].Int;
             // The key joins the stability scale key, " - " and the band string, so it picks the
             // text for the band shown on the chart.
-            var stabilityResourseKey = Pelronix.Tests.Metadata.Tests.Оценка_нервно_психической_устойчивости_НПУ.Keys.Stability + " - " + getNormality(stabilityIntValue);
-            var stabilitySection = Resources.Value[stabilityResourseKey] as Block;
+            var stabilityResourceKey = Pelronix.Tests.Metadata.Tests.Оценка_нервно_психической_устойчивости_НПУ.Keys.Stability + " - " + getNormality(stabilityIntValue);
+            var stabilitySection = Resources.Value[stabilityResourceKey] as Block;
             stabilitySection.DataContext = string.Format(" ({0}/{1} баллов)", stabilityIntValue, StabilityMax);
 
             return new[] { falsitySection, stabilitySection };

@@ -14,7 +14,7 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires
 {
     class Рокич : QuestionnaireReportGenerator
     {
-        protected class ScaleKyes
+        protected class ScaleKeys
         {
             public static readonly string Шкала1 = "Приоритетные терминальные ценности";
             public static readonly string Шкала2 = "Неприоритетные терминальные ценности";
@@ -29,15 +29,15 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires
             TestType = TestType.Ценностные_ориентации_Рокич;
         }
 
-        protected override IEnumerable<string> GetScaleKeys() => GetScaleKeys<ScaleKyes>();
+        protected override IEnumerable<string> GetScaleKeys() => GetScaleKeys<ScaleKeys>();
 
         protected override IEnumerable<Block> CreateInterpretations(TestResults results)
         {
             var blocks = new List<Block>();
             // createTable is lazy, but AddRange consumes it at once, so both tables are fully
             // built before the list is returned, with the terminal table first.
-            blocks.AddRange(createTable(results[ScaleKyes.Таблица1], "Terminal"));
-            blocks.AddRange(createTable(results[ScaleKyes.Таблица2], "Instrumental"));
+            blocks.AddRange(createTable(results[ScaleKeys.Таблица1], "Terminal"));
+            blocks.AddRange(createTable(results[ScaleKeys.Таблица2], "Instrumental"));
             return blocks;
         }
 

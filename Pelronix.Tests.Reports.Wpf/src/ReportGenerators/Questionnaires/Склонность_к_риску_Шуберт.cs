@@ -8,7 +8,7 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires
     class Склонность_к_риску_Шуберт : QuestionnaireReportGenerator
     {
         #region Resource tags Class
-        class ResourceTagse
+        class ResourceTags
         {
             public static readonly string TooLow = "Слишком низкий";
             public static readonly string Low = "Низкий";
@@ -55,23 +55,23 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires
 
             if (result.Int < -30)
             {
-                conclusion = ResourceTagse.TooLow;
+                conclusion = ResourceTags.TooLow;
             }
             else if (result.Int <= -11)
             {
-                conclusion = ResourceTagse.Low;
+                conclusion = ResourceTags.Low;
             }
             else if (result.Int <= 10)
             {
-                conclusion = ResourceTagse.Medium;
+                conclusion = ResourceTags.Medium;
             }
             else if (result.Int <= 20)
             {
-                conclusion = ResourceTagse.Moderate;
+                conclusion = ResourceTags.Moderate;
             }
             else
             {
-                conclusion = ResourceTagse.High;
+                conclusion = ResourceTags.High;
             }
 
             return conclusion;

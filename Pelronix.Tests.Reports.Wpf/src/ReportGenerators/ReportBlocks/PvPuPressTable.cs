@@ -46,15 +46,15 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.ReportBlocks
       var table = createTable();
       var dataRowGroup = createTableCells(table);
 
-      fillTabeColumn12(dataRowGroup, _columns[0], 1, Color.Black);
-      fillTabeColumn12(dataRowGroup, _columns[1], 2, Color.Red);
+      fillTableColumn12(dataRowGroup, _columns[0], 1, Color.Black);
+      fillTableColumn12(dataRowGroup, _columns[1], 2, Color.Red);
       fillTableColumn34(dataRowGroup, _columns[2], 3, 4);
       fillTableColumn34(dataRowGroup, _columns[3], 5, 6);
 
       return table;
     }
 
-    private void fillTabeColumn12(TableRowGroup dataRowGroup, Column data, int cellIndex, Color targetColor)
+    private void fillTableColumn12(TableRowGroup dataRowGroup, Column data, int cellIndex, Color targetColor)
     {
       for (int i = 0; i < data.Values.Count; i++)
       {
@@ -62,13 +62,13 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.ReportBlocks
 
         if (columnValue.Color == targetColor)
         {
-          var paragaph = new Paragraph(new Run(columnValue.Number.ToString()));
+          var paragraph = new Paragraph(new Run(columnValue.Number.ToString()));
           if (targetColor == Color.Black)
           {
-            paragaph.FontWeight = FontWeights.Bold;
+            paragraph.FontWeight = FontWeights.Bold;
           }
 
-          dataRowGroup.Rows[i].Cells[cellIndex].Blocks.Add(paragaph);
+          dataRowGroup.Rows[i].Cells[cellIndex].Blocks.Add(paragraph);
         }
       }
     }
@@ -79,16 +79,16 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.ReportBlocks
       for (int i = 0; i < data.Values.Count; i++)
       {
         var columnValue = data.Values[i];
-        var paragaph = new Paragraph(new Run(columnValue.Number.ToString()));
+        var paragraph = new Paragraph(new Run(columnValue.Number.ToString()));
 
         if (columnValue.Color == Color.Red)
         {
-          dataRowGroup.Rows[i].Cells[redCellIndex].Blocks.Add(paragaph);
+          dataRowGroup.Rows[i].Cells[redCellIndex].Blocks.Add(paragraph);
         }
         else
         {
-          paragaph.FontWeight = FontWeights.Bold;
-          dataRowGroup.Rows[i].Cells[blackCellIndex].Blocks.Add(paragaph);
+          paragraph.FontWeight = FontWeights.Bold;
+          dataRowGroup.Rows[i].Cells[blackCellIndex].Blocks.Add(paragraph);
         }
       }
     }
