@@ -76,14 +76,14 @@ internal class QuestionnaireMetadata
             return ReportColors.DefaultScale;
         }
 
-        int num = NormalityLow[key];
-        int num2 = NormalityHigh[key];
-        if (result.Int < num)
+        int low = NormalityLow[key];
+        int high = NormalityHigh[key];
+        if (result.Int < low)
         {
             return getBrush(ReportStrings.NormalityLow, ReportColors.NormalityLow);
         }
 
-        if (result.Int >= num && result.Int <= num2)
+        if (result.Int >= low && result.Int <= high)
         {
             return getBrush(ReportStrings.NormalityNormal, ReportColors.NormalityNormal);
         }
@@ -104,20 +104,20 @@ internal class QuestionnaireMetadata
             return ReportColors.DefaultScale;
         }
 
-        int num = NormalityLow[key];
-        int num2 = NormalityMedium[key];
-        int num3 = NormalityHigh[key];
-        if (result.Int < num)
+        int low = NormalityLow[key];
+        int medium = NormalityMedium[key];
+        int high = NormalityHigh[key];
+        if (result.Int < low)
         {
             return ReportColors.TendentionLow;
         }
 
-        if (result.Int >= num && result.Int < num2)
+        if (result.Int >= low && result.Int < medium)
         {
             return ReportColors.TendentionNormal;
         }
 
-        if (result.Int >= num2 && result.Int < num3)
+        if (result.Int >= medium && result.Int < high)
         {
             return ReportColors.TendentionMedium;
         }
@@ -133,14 +133,14 @@ internal class QuestionnaireMetadata
             return string.Empty;
         }
 
-        int num = NormalityLow[key];
-        int num2 = NormalityHigh[key];
-        if (result.Int < num)
+        int low = NormalityLow[key];
+        int high = NormalityHigh[key];
+        if (result.Int < low)
         {
             return ReportStrings.NormalityLow;
         }
 
-        if (result.Int >= num && result.Int <= num2)
+        if (result.Int >= low && result.Int <= high)
         {
             return ReportStrings.NormalityNormal;
         }
@@ -156,20 +156,20 @@ internal class QuestionnaireMetadata
             return string.Empty;
         }
 
-        int num = NormalityLow[key];
-        int num2 = NormalityMedium[key];
-        int num3 = NormalityHigh[key];
-        if (result.Int < num)
+        int low = NormalityLow[key];
+        int medium = NormalityMedium[key];
+        int high = NormalityHigh[key];
+        if (result.Int < low)
         {
             return ReportStrings.TendentionLow;
         }
 
-        if (result.Int >= num && result.Int < num2)
+        if (result.Int >= low && result.Int < medium)
         {
             return ReportStrings.TendentionNormal;
         }
 
-        if (result.Int >= num2 && result.Int < num3)
+        if (result.Int >= medium && result.Int < high)
         {
             return ReportStrings.TendentionMedium;
         }
