@@ -37,11 +37,11 @@ namespace System.Windows.Documents
                     using (var xpsDocument =
                         new XpsDocument(p, CompressionOption.NotCompressed))
                     {
-                        XpsSerializationManager xmlStream = new XpsSerializationManager(new XpsPackagingPolicy(xpsDocument), false);
-                        DocumentPaginator paginator = ((IDocumentPaginatorSource)document).DocumentPaginator;
+                        XpsSerializationManager serializationManager = new XpsSerializationManager(new XpsPackagingPolicy(xpsDocument), false);
+                        DocumentPaginator paginator = document.DocumentPaginator;
 
-                        xmlStream.SaveAsXaml(paginator);
-                        xmlStream.Commit();
+                        serializationManager.SaveAsXaml(paginator);
+                        serializationManager.Commit();
                     }
                 }
             }
