@@ -106,7 +106,7 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires
 
       tresholds.Add(new EysenckTresholdArea("Сангвиник", new SolidColorBrush(san), 17, 8, 9, 8));
 
-      var melanX = new Color
+      var melan = new Color
       {
         A = 128,
         R = 0,
@@ -114,16 +114,16 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires
         B = 255,
       };
 
-      tresholds.Add(new EysenckTresholdArea("Меланхолик", new SolidColorBrush(melanX), 0, 26, 8, 9));
+      tresholds.Add(new EysenckTresholdArea("Меланхолик", new SolidColorBrush(melan), 0, 26, 8, 9));
 
-      var cholK = new Color
+      var chol = new Color
       {
         A = 128,
         R = 255,
         G = 255,
         B = 0,
       };
-      tresholds.Add(new EysenckTresholdArea("Холерик", new SolidColorBrush(cholK), 17, 26, 9, 9));
+      tresholds.Add(new EysenckTresholdArea("Холерик", new SolidColorBrush(chol), 17, 26, 9, 9));
     }
 
     private int getInterpretationIndex(TestResults results)

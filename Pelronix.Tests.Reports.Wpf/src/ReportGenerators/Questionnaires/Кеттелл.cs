@@ -67,7 +67,7 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires
       string lowScores = results[ScaleKeys.Низкие].String;
       for (int i = 0; i < stens.Length; i++)
       {
-        chartData.AddData(createWallScale(_scaleNames[i], stens[i], highScores, lowScores));
+        chartData.AddData(createStenScale(_scaleNames[i], stens[i], highScores, lowScores));
       }
     }
 
@@ -104,7 +104,7 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires
       return result;
     }
 
-    private BarChartDataGridData createWallScale(string title, int value, string highScores, string lowScores)
+    private BarChartDataGridData createStenScale(string title, int value, string highScores, string lowScores)
     {
       Brush foreground = Brushes.Gray;
       if (highScores.Contains(title))
