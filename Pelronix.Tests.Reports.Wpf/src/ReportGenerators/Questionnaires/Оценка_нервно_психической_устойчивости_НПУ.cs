@@ -43,7 +43,7 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires
             {
                 Name = "Неискренность",
                 Value = valueInt,
-                Maximum = 15,
+                Maximum = FalsityMax,
                 ValueFormat = string.Format("({0}/{1})", valueInt, FalsityMax),
                 Foreground = Brushes.Green
             };
@@ -56,7 +56,7 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires
             {
                 Name = "Нервно-психическая устойчивость",
                 Value = valueInt,
-                Maximum = 69,
+                Maximum = StabilityMax,
                 ValueFormat = string.Format("({0}/{1})", valueInt, StabilityMax)
             };
 
