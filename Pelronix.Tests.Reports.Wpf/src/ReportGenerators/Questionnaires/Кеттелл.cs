@@ -44,8 +44,7 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires
 
     protected override QuestionnaireMetadata CreateMetadata()
     {
-      return new QuestionnaireMetadata(
-        );
+      return new QuestionnaireMetadata();
     }
 
     protected override IEnumerable<string> GetScaleKeys()
@@ -125,8 +124,7 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires
 
     private BarChartDataGridData createScale(string title, int value, int max, Brush foreground)
     {
-      return new BarChartDataGridData(
-      )
+      return new BarChartDataGridData()
       {
         Name = title,
         Value = value,

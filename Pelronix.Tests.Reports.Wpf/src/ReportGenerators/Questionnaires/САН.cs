@@ -27,8 +27,7 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires
 
     protected override QuestionnaireMetadata CreateMetadata()
     {
-      return new QuestionnaireMetadata(
-      );
+      return new QuestionnaireMetadata();
     }
 
     protected override IEnumerable<string> GetScaleKeys()
