@@ -90,8 +90,8 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires
         {
             var values = results.Values.Where(v => v.Key != _skipType);
             var interpretations = new List<Block>();
-            var accenturations = values.Where(v => v.Int > _normalityHigh).Select(v => Resources.Value[v.Key] as Section);
-            interpretations.AddRange(accenturations);
+            var accentuations = values.Where(v => v.Int > _normalityHigh).Select(v => Resources.Value[v.Key] as Section);
+            interpretations.AddRange(accentuations);
             if (interpretations.Count == 0)
             {
                 var tendentions = values.Where(v => v.Int >= _normalityLow && v.Int <= _normalityHigh).Select(v => Resources.Value["Tendention - " + v.Key] as Section);
