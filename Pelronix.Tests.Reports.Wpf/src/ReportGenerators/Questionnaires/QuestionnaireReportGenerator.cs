@@ -6,7 +6,6 @@ using Pelronix.Tests.Reports.Wpf.Views;
 
 namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires;
 
-using Block = System.Windows.Documents.Block;
 internal abstract class QuestionnaireReportGenerator : TestReportGenerator
 {
     protected QuestionnaireMetadata Metadata = null!;
@@ -73,13 +72,13 @@ internal abstract class QuestionnaireReportGenerator : TestReportGenerator
 
     protected virtual IEnumerable<Block> CreateInterpretations(TestResults results)
     {
-        List<Block> interpertations = new();
+        List<Block> interpretations = new();
 
         foreach (string key in _mainScaleKeys.Concat(_subScaleKeys))
         {
-            AddInterpretationBlock(key, results, interpertations);
+            AddInterpretationBlock(key, results, interpretations);
         }
-        return interpertations;
+        return interpretations;
     }
 
     protected virtual void UpdateHeaderViewModel(QuestionnaireReportTemplateViewModel viewModel)

@@ -44,8 +44,7 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires
 
     protected override QuestionnaireMetadata CreateMetadata()
     {
-      return new QuestionnaireMetadata(
-        );
+      return new QuestionnaireMetadata();
     }
 
     protected override IEnumerable<string> GetScaleKeys()
@@ -67,7 +66,7 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires
       string lowScores = results[ScaleKeys.Низкие].String;
       for (int i = 0; i < stens.Length; i++)
       {
-        chartData.AddData(createWallScale(_scaleNames[i], stens[i], highScores, lowScores));
+        chartData.AddData(createStenScale(_scaleNames[i], stens[i], highScores, lowScores));
       }
     }
 
@@ -104,7 +103,7 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires
       return result;
     }
 
-    private BarChartDataGridData createWallScale(string title, int value, string highScores, string lowScores)
+    private BarChartDataGridData createStenScale(string title, int value, string highScores, string lowScores)
     {
       Brush foreground = Brushes.Gray;
       if (highScores.Contains(title))
@@ -125,8 +124,7 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires
 
     private BarChartDataGridData createScale(string title, int value, int max, Brush foreground)
     {
-      return new BarChartDataGridData(
-      )
+      return new BarChartDataGridData()
       {
         Name = title,
         Value = value,

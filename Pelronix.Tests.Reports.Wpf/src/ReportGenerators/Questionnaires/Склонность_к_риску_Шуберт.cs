@@ -1,14 +1,14 @@
 using System.Collections.Generic;
 using Keys = Pelronix.Tests.Metadata.Tests.Диагностика_степени_готовности_склонности_к_риску_Шуберт.Keys;
 using Pelronix.Tests.Reports.Wpf.Controls.BarChartDataGrid;
-using Блок = System.Windows.Documents.Block;
+using System.Windows.Documents;
 
 namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires
 {
     class Склонность_к_риску_Шуберт : QuestionnaireReportGenerator
     {
         #region Resource tags Class
-        class ResourceTagse
+        class ResourceTags
         {
             public static readonly string TooLow = "Слишком низкий";
             public static readonly string Low = "Низкий";
@@ -27,12 +27,12 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires
         {
         }
 
-        protected override IEnumerable<Блок> CreateInterpretations(TestResults results)
+        protected override IEnumerable<Block> CreateInterpretations(TestResults results)
         { 
-            var blocks = new List<Блок>();
+            var blocks = new List<Block>();
             var conclusionKey = getConclusionKey(results[Keys.RiskAppetite]);
             var resourceName = $"{Keys.RiskAppetite} - {conclusionKey}";
-            var conclusion = Resources.Value[resourceName] as Блок;
+            var conclusion = Resources.Value[resourceName] as Block;
             conclusion.DataContext = $"{conclusionKey} ({results[Keys.RiskAppetite].Int})";
             blocks.Add(conclusion);
 
@@ -55,23 +55,23 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires
 
             if (result.Int < -30)
             {
-                conclusion = ResourceTagse.TooLow;
+                conclusion = ResourceTags.TooLow;
             }
             else if (result.Int <= -11)
             {
-                conclusion = ResourceTagse.Low;
+                conclusion = ResourceTags.Low;
             }
             else if (result.Int <= 10)
             {
-                conclusion = ResourceTagse.Medium;
+                conclusion = ResourceTags.Medium;
             }
             else if (result.Int <= 20)
             {
-                conclusion = ResourceTagse.Moderate;
+                conclusion = ResourceTags.Moderate;
             }
             else
             {
-                conclusion = ResourceTagse.High;
+                conclusion = ResourceTags.High;
             }
 
             return conclusion;

@@ -43,7 +43,7 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires
             {
                 Name = "Неискренность",
                 Value = valueInt,
-                Maximum = 15,
+                Maximum = FalsityMax,
                 ValueFormat = string.Format("({0}/{1})", valueInt, FalsityMax),
                 Foreground = Brushes.Green
             };
@@ -56,7 +56,7 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires
             {
                 Name = "Нервно-психическая устойчивость",
                 Value = valueInt,
-                Maximum = 69,
+                Maximum = StabilityMax,
                 ValueFormat = string.Format("({0}/{1})", valueInt, StabilityMax)
             };
 
@@ -68,7 +68,7 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires
                 result.Foreground = Brushes.Red;
                 result.BarTitle = "Низкая";
             }
-            else if (normality == ReportStrings.NoralityNormal)
+            else if (normality == ReportStrings.NormalityNormal)
             {
                 result.Foreground = Brushes.Gray;
                 result.BarTitle = "Средняя";
@@ -91,8 +91,8 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires
             var stabilityIntValue = results[Pelronix.Tests.Metadata.Tests.Оценка_нервно_психической_устойчивости_НПУ.Keys.Stability].Int;
             // The key joins the stability scale key, " - " and the band string, so it picks the
             // text for the band shown on the chart.
-            var stabilityResourseKey = Pelronix.Tests.Metadata.Tests.Оценка_нервно_психической_устойчивости_НПУ.Keys.Stability + " - " + getNormality(stabilityIntValue);
-            var stabilitySection = Resources.Value[stabilityResourseKey] as Block;
+            var stabilityResourceKey = Pelronix.Tests.Metadata.Tests.Оценка_нервно_психической_устойчивости_НПУ.Keys.Stability + " - " + getNormality(stabilityIntValue);
+            var stabilitySection = Resources.Value[stabilityResourceKey] as Block;
             stabilitySection.DataContext = string.Format(" ({0}/{1} баллов)", stabilityIntValue, StabilityMax);
 
             return new[] { falsitySection, stabilitySection };
@@ -110,7 +110,7 @@ namespace Pelronix.Tests.Reports.Wpf.ReportGenerators.Questionnaires
             }
             if(value >= 14)
             {
-                return ReportStrings.NoralityNormal;
+                return ReportStrings.NormalityNormal;
             }
 
             return ReportStrings.NormalityHigh;
