@@ -5,7 +5,7 @@ namespace Pelronix.Data.SqliteMapper
     /// <summary>
     /// 类型转换器接口
     /// </summary>
-    public interface	IPropertyConverter
+    public interface IPropertyConverter
     {
         /// <summary>
         /// 将对象值转换为数据库支持的格式
