@@ -49,13 +49,13 @@ namespace Pelronix.Data.Repositories.Sqlite
 
         public void RemovePin(int testeeId)
         {
-            var pinPair = getPinPair(testeeId);
+            var pinPair = GetPinPair(testeeId);
             if (pinPair != null) ((IRepository)this).Remove(pinPair);
         }
 
         public int? GetTesteePin(int testeeId)
         {
-            var pairPin = getPinPair(testeeId);
+            var pairPin = GetPinPair(testeeId);
             return pairPin == null ? default(int?) : (pairPin.TesteeId1 == testeeId ? pairPin.TesteeId2 : pairPin.TesteeId1);
         }
 
@@ -77,7 +77,7 @@ namespace Pelronix.Data.Repositories.Sqlite
             this.DataChanged?.Invoke(this, new RepositoryDataChangedEventArgs(entitie, RepositoryDataChangedOperation.Update));
         }
 
-        public TesteePinPair getPinPair(int testeeId)
+        public TesteePinPair GetPinPair(int testeeId)
         {
             var filter = $"TesteeId1 = {testeeId} or TesteeId2 = {testeeId}";
             return this._database.Get<TesteePinPair>(filter).FirstOrDefault();
