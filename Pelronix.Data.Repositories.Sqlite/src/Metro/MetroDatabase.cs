@@ -67,7 +67,7 @@ namespace Pelronix.Data.Repositories.Sqlite.Metro
             });
         }
 
-        private void addTestee(string fullName, string birthDate, int professionId, int traficId,
+        private void addTestee(string fullName, string birthDate, int professionId, int trafficId,
             bool removed = false)
         {
             var testee = new MetroTestee
@@ -75,7 +75,7 @@ namespace Pelronix.Data.Repositories.Sqlite.Metro
                 FullName = fullName,
                 BirthDate = DateTime.Parse(birthDate),
                 ProfessionId = professionId,
-                TrafficId = traficId,
+                TrafficId = trafficId,
                 RegistrationDate = DateTime.Parse("2000.01.01"),
                 Column = "6А",
                 TC = "2"
