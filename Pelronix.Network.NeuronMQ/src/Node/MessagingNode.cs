@@ -86,7 +86,7 @@ namespace Pelronix.Network.NeuronMQ.Node
 
         private void messagesLoop(CancellationToken ct)
         {
-            _servceProxy = createServiceProxy();
+            _serviceProxy = createServiceProxy();
             if (openSession())
             {
                 try
@@ -95,16 +95,16 @@ namespace Pelronix.Network.NeuronMQ.Node
                     while (!ct.IsCancellationRequested &&
                                 (message = MessageQueue.GetFirst(MessageDirection.Outgoing)) is object)
                     {
-                        _servceProxy.ServiceChannel.PostMessage(message);
+                        _serviceProxy.ServiceChannel.PostMessage(message);
                         MessageQueue.RemoveFirst(MessageDirection.Outgoing);
                     }
 
                     message = null;
                     while (!ct.IsCancellationRequested &&
-                                (message = _servceProxy.ServiceChannel.GetFirst()) is object)
+                                (message = _serviceProxy.ServiceChannel.GetFirst()) is object)
                     {
                         MessageQueue.Add(message, MessageDirection.Incoming);
-                        _servceProxy.ServiceChannel.RemoveFirst();
+                        _serviceProxy.ServiceChannel.RemoveFirst();
                     }
                 }
                 catch (Exception) { }
@@ -132,37 +132,37 @@ namespace Pelronix.Network.NeuronMQ.Node
             }
         }
 
-        private BrokerServiceProxy _servceProxy;
+        private BrokerServiceProxy _serviceProxy;
 
         private bool openSession()
         {
-            if (_servceProxy is object)
+            if (_serviceProxy is object)
             {
                 try
                 {
-                    _servceProxy.Open();
-                    _servceProxy.ServiceChannel.StartSession(Configuration.Name);
+                    _serviceProxy.Open();
+                    _serviceProxy.ServiceChannel.StartSession(Configuration.Name);
                 }
 
                 catch (Exception) { }
             }
-            return _servceProxy?.State == CommunicationState.Opened;
+            return _serviceProxy?.State == CommunicationState.Opened;
         }
 
         private void closeSession()
         {
-            if (_servceProxy is object)
+            if (_serviceProxy is object)
             {
-                if (_servceProxy.State == CommunicationState.Opened)
+                if (_serviceProxy.State == CommunicationState.Opened)
                 {
                     try
                     {
-                        _servceProxy.ServiceChannel.SessionComplete();
+                        _serviceProxy.ServiceChannel.SessionComplete();
                     }
                     catch (Exception) { }
                 }
-                _servceProxy.Abort();
-                _servceProxy = null;
+                _serviceProxy.Abort();
+                _serviceProxy = null;
             }
             IsBusy = false;
         }
