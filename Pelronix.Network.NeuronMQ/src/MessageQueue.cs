@@ -13,7 +13,7 @@ namespace Pelronix.Network.NeuronMQ
         private object _syncRoot = new object();
 
         private LinkedList<Message> _incomingMessages = new LinkedList<Message>();
-        private LinkedList<Message> _outgoingMessgaes = new LinkedList<Message>();
+        private LinkedList<Message> _outgoingMessages = new LinkedList<Message>();
 
         #endregion Private Fields
 
@@ -101,7 +101,7 @@ namespace Pelronix.Network.NeuronMQ
         private LinkedList<Message> getQueue(MessageDirection direction)
         {
             return direction == MessageDirection.Incoming ?
-                                _incomingMessages : _outgoingMessgaes;
+                                _incomingMessages : _outgoingMessages;
         }
 
         private void onMessageAdded(MessageDirection direction)
