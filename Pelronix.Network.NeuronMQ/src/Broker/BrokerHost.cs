@@ -15,13 +15,13 @@ namespace Pelronix.Network.NeuronMQ.Broker
 
         private void addEndpoint(int port)
         {
-            var mexEndpoint = string.Format("net.tcp://localhost:{0}/{1}", port,
+            var endpointAddress = string.Format("net.tcp://localhost:{0}/{1}", port,
                 typeof(IMessageBrokerServiceContract).Name);
 
             var tcpBinding = new NetTcpBinding();
             tcpBinding.HostNameComparisonMode = HostNameComparisonMode.WeakWildcard;
             tcpBinding.Security.Mode = SecurityMode.None;
-            this.AddServiceEndpoint(typeof(IMessageBrokerServiceContract), tcpBinding, mexEndpoint);
+            this.AddServiceEndpoint(typeof(IMessageBrokerServiceContract), tcpBinding, endpointAddress);
         }
     }
 }
