@@ -8,7 +8,7 @@ namespace Pelronix.Network.NeuronMQ
         {
         }
 
-        public Message(string to, string from) : this(to, from, (byte[]) null)
+        public Message(string to, string from) : this(to, from, null)
         {
         }
 
