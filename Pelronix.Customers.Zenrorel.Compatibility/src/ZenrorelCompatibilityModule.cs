@@ -37,7 +37,7 @@ namespace Pelronix.Customers.Zenrorel.Compatibility
         protected override void RegisterReportGenerator(IContainerRegistry containerRegistry)
         {
             containerRegistry.RegisterSingleton<CompatibilityReportGenerator>();
-            containerRegistry.RegisterSingleton<ICompatibilityListReportGenerator, ZenrorelCompatibilityListRepoprtGenerator>();
+            containerRegistry.RegisterSingleton<ICompatibilityListReportGenerator, ZenrorelCompatibilityListReportGenerator>();
         }
 
         protected override void InitializeReportGenerator(IContainerProvider containerProvider)

@@ -17,14 +17,14 @@ using Pelronix.Wpf.Master.Modules.Compatibility.ViewModels;
 
 namespace Pelronix.Customers.Zenrorel.Compatibility
 {
-    public class ZenrorelCompatibilityListRepoprtGenerator : ICompatibilityListReportGenerator
+    public class ZenrorelCompatibilityListReportGenerator : ICompatibilityListReportGenerator
     {
         private ICompatibilityViewer _compatibilityViewer;
         private IAutorizationManager _autorizationManager;
         private Dictionary<int, string> _professions;
         private Dictionary<int, string> _traffic;
 
-        public ZenrorelCompatibilityListRepoprtGenerator(ITestingTreeFactory testingTreeFactory, 
+        public ZenrorelCompatibilityListReportGenerator(ITestingTreeFactory testingTreeFactory, 
             ICompatibilityViewer compatibilityViewer,
             IAutorizationManager autorizationManager) 
         {
