@@ -113,13 +113,10 @@ namespace Pelronix.Customers.Zenrorel.Compatibility
 
         public TestParameter[] CreateTestParameters(Testee testee, TestType test)
         {
-            var machinist = 1;
-            var assistant = 2;
-
             var zenrorelTestee = testee as ZenrorelTestee;
 
-            if (zenrorelTestee.ProfessionId != machinist && 
-                zenrorelTestee.ProfessionId != assistant)
+            if (zenrorelTestee.ProfessionId != CompatibilityCondition.Machinist && 
+                zenrorelTestee.ProfessionId != CompatibilityCondition.Assistant)
             {
                 return null;
             }
@@ -129,7 +126,7 @@ namespace Pelronix.Customers.Zenrorel.Compatibility
             var title = new TestParameter()
             {
                 Key = "Title",
-                StringValue = targetId == machinist ? "Машинисты" : "Помощники машинистов"
+                StringValue = targetId == CompatibilityCondition.Machinist ? "Машинисты" : "Помощники машинистов"
             };
 
             var targets = _testeesRepository.Get(false)
