@@ -82,11 +82,9 @@ namespace Pelronix.Customers.Zenrorel.Compatibility
 
         protected override void RegisterRegions(IContainerRegistry containerRegistry)
         {
-            var region = RegionKeys.PsychoTabRegion;
-
             containerRegistry.RegisterSingleton<ICompatibilityViewer, ZenrorelCompatibilityViewModel>();
 
-            ViewModelLocator.Current.Register<ICompatibilityViewer, CompatibilityView>(region);
+            ViewModelLocator.Current.Register<ICompatibilityViewer, CompatibilityView>(RegionKeys.PsychoTabRegion);
         }
 
         protected override void RegisterDataLayer(IContainerRegistry containerRegistry, AppManager appManager, MasterConfiguration masterConfiguration)
