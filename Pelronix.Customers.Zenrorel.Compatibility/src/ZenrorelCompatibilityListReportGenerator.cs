@@ -115,15 +115,15 @@ namespace Pelronix.Customers.Zenrorel.Compatibility
 
             var professionText = _professions[zenrorelTestee.ProfessionId];
             var trafficText = zenrorelTestee.ProfessionId == 5 || zenrorelTestee.ProfessionId == 6 ? "-" : _traffic[zenrorelTestee.TrafficId];
-            var assoctiatedText = attachedTestee != null ? attachedTestee.FullName : "-";
+            var associatedText = attachedTestee != null ? attachedTestee.FullName : "-";
 
             tableGen.AddRow("Ф.И.О.", zenrorelTestee.FullName);
             tableGen.AddRow("Дата рождения", zenrorelTestee.BirthDate.ToString("dd.MM.yyyy"));
             tableGen.AddRow("Табельный номер", zenrorelTestee.PersonnalNumber);
-            tableGen.AddRow("Стаж", getExpirience(zenrorelTestee.StartExperienceDate));
+            tableGen.AddRow("Стаж", getExperience(zenrorelTestee.StartExperienceDate));
             tableGen.AddRow("Должность", professionText);
             tableGen.AddRow("Вид движения", trafficText);
-            tableGen.AddRow("Прикреплен", assoctiatedText);            
+            tableGen.AddRow("Прикреплен", associatedText);            
 
             return new Section()
             {
@@ -131,7 +131,7 @@ namespace Pelronix.Customers.Zenrorel.Compatibility
             };
         }
 
-        private string getExpirience(System.DateTime? startDate)
+        private string getExperience(System.DateTime? startDate)
         {
             if (!startDate.HasValue) return string.Empty;
 
