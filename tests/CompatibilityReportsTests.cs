@@ -218,7 +218,7 @@ namespace Pelronix.UnitTests
             Assert.True(selection.MessageSelected);
 
             selection.SetSelectedMessages(new[] { hiddenConclusion });
-            Assert.Same(hiddenConclusion, selection.Conclusions.SelectedMessage.Entite);
+            Assert.Same(hiddenConclusion, selection.Conclusions.SelectedMessage.Entitie);
             Assert.False(selection.Conclusions.UnselectMessage.IsSelected);
             Assert.Same(selection.Goals.UnselectMessage, selection.Goals.SelectedMessage);
         }

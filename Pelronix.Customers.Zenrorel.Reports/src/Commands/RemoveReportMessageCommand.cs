@@ -54,7 +54,7 @@ namespace Pelronix.Customers.Zenrorel.Reports.Commands
             {
                 // The editor keeps the copies it loaded when first opened; the stored row tells
                 // whether the message has been locked since.
-                var selectedMessage = _editorViewModel.SelectedViewModel.SelectedMessage.Entite;
+                var selectedMessage = _editorViewModel.SelectedViewModel.SelectedMessage.Entitie;
                 var reportMessage = _messagesRepository.GetMessages().FirstOrDefault(m => m.Id == selectedMessage.Id) ?? selectedMessage;
 
                 // Locked is set by SelectReportMessagesCommand once a message is attached to a

@@ -116,7 +116,7 @@ namespace Pelronix.Customers.Zenrorel.Reports.Commands
             if (messageViewModel == null || !messageViewModel.IsValid)
                 return;
 
-            var reportMessage = messageViewModel.Entite;
+            var reportMessage = messageViewModel.Entitie;
              
             AppLog.Current.Info($"Attach report message: TestGroup {testGroupId}, ReportMessage {reportMessage.Id}");
 

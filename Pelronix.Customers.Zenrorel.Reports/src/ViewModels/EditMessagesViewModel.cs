@@ -88,10 +88,10 @@ namespace Pelronix.Customers.Zenrorel.Reports.ViewModels
 
         public void RemoveMessage(int messageId)
         {
-            // Items without an entity (IsValid false) are skipped, so their null Entite is never
+            // Items without an entity (IsValid false) are skipped, so their null Entitie is never
             // read; only the first item with this id is removed, and an unknown id changes
             // nothing.
-            var message = Messages.FirstOrDefault(vm => vm.IsValid && vm.Entite.Id == messageId);
+            var message = Messages.FirstOrDefault(vm => vm.IsValid && vm.Entitie.Id == messageId);
             if (message != null)
             {
                 Messages.Remove(message);

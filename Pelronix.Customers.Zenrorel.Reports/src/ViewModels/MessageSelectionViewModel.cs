@@ -81,9 +81,9 @@ namespace Pelronix.Customers.Zenrorel.Reports.ViewModels
 
         public void SetSelectedMessage(ReportMessage entitie)
         {
-            // The placeholder is skipped because its Entite is null; a message not found in the
+            // The placeholder is skipped because its Entitie is null; a message not found in the
             // list is appended so it can still be marked as chosen.
-            MessageViewModel messageViewModel = Messages.FirstOrDefault(m => m != UnselectMessage && m.Entite.Id == entitie.Id);
+            MessageViewModel messageViewModel = Messages.FirstOrDefault(m => m != UnselectMessage && m.Entitie.Id == entitie.Id);
             if (messageViewModel == null)
             {
                 messageViewModel = new MessageViewModel(entitie);

@@ -18,16 +18,16 @@ namespace Pelronix.Customers.Zenrorel.Reports.ViewModels
 
         public MessageViewModel(ReportMessage entitie)
         {
-            Entite = entitie;
+            Entitie = entitie;
             Text = entitie.Text;
         }
 
-        public ReportMessage Entite { get; set; }
+        public ReportMessage Entitie { get; set; }
         /// <summary>
         /// False for items made by the text-only constructor, so callers check it before reading
-        /// Entite.Id.
+        /// Entitie.Id.
         /// </summary>
-        public bool IsValid => Entite != null;
+        public bool IsValid => Entitie != null;
         public string Text { get; }
 
         public bool IsSelected
