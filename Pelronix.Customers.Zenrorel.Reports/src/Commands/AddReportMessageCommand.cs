@@ -22,11 +22,11 @@ namespace Pelronix.Customers.Zenrorel.Reports.Commands
         private EditReportMessagesViewModel _editorViewModel;
 
         public AddReportMessageCommand(IReportMessagesRepository messagesRepository, 
-                                       EditReportMessagesViewModel editorVieModel)
+                                       EditReportMessagesViewModel editorViewModel)
             : base()
         {
             _messagesRepository = messagesRepository;
-            _editorViewModel = editorVieModel;
+            _editorViewModel = editorViewModel;
 
             // Listening to both lists as well as the editor lets CanExecute be re-evaluated
             // whether the user switches lists or edits the text in either one.

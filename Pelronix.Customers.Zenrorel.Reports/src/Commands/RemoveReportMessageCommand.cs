@@ -25,11 +25,11 @@ namespace Pelronix.Customers.Zenrorel.Reports.Commands
         private EditReportMessagesViewModel _editorViewModel;
 
         public RemoveReportMessageCommand(IReportMessagesRepository messagesRepository, 
-                                          EditReportMessagesViewModel editorVieModel) 
+                                          EditReportMessagesViewModel editorViewModel) 
             : base()
         {
             _messagesRepository = messagesRepository;
-            _editorViewModel = editorVieModel;
+            _editorViewModel = editorViewModel;
 
             _editorViewModel.PropertyChanged += new PropertyChangedEventHandler(onEditorPropertyChanged);
             _editorViewModel.Goals.PropertyChanged += new PropertyChangedEventHandler(onMessagesEditorPropertyChanged);

@@ -55,10 +55,10 @@ namespace Pelronix.Customers.Zenrorel.Reports.ReportGenerator
             p.Inlines.Add(new Run("Цель обследования: ") { FontWeight = FontWeights.Bold });
             p.Inlines.Add(new Run(goal));
 
-            return new Section() { Blocks = { createOrganizationBlock(organization), createHederBlock(title), p } };
+            return new Section() { Blocks = { createOrganizationBlock(organization), createHeaderBlock(title), p } };
         }
 
-        private Block createHederBlock(string title)
+        private Block createHeaderBlock(string title)
         {
             return new BlockUIContainer
             {

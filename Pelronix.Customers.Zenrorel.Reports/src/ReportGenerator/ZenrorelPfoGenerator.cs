@@ -124,14 +124,14 @@ namespace Pelronix.Customers.Zenrorel.Reports.ReportGenerator
             tableGen.AddRow("Дата рождения", zenrorelTestee.BirthDate.ToString("dd.MM.yyyy"));
             tableGen.AddRow("Табельный номер", zenrorelTestee.PersonnalNumber);
 
-            tableGen.AddRow("Стаж", getExpirience(zenrorelTestee.StartExperienceDate));
+            tableGen.AddRow("Стаж", getExperience(zenrorelTestee.StartExperienceDate));
             tableGen.AddRow("Должность", professionString);
             tableGen.AddRow("Вид движения", trafficString);
 
             return new Section() { Blocks = { tableGen.CreateTable() } };
         }
 
-        private string getExpirience(DateTime? startDate)
+        private string getExperience(DateTime? startDate)
         {
             if (!startDate.HasValue)
             {

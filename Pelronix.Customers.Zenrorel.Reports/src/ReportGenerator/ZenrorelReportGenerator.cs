@@ -93,7 +93,7 @@ namespace Pelronix.Customers.Zenrorel.Reports.ReportGenerator
             var defaultGoal = getDefaultGoal(results);
             // The null-conditional lets a null validation result fall through to the IOL or
             // fallback text.
-            var defaultConclusion = getDefualtConclusion(validationResults?.Conclusion, results);
+            var defaultConclusion = getDefaultConclusion(validationResults?.Conclusion, results);
             // Stored messages are looked up by group id, while the defaults depend on the group
             // key.
             IEnumerable<ReportMessage> messages = _reportMessagesRepository.GetMessages(results.GroupId);
@@ -121,7 +121,7 @@ namespace Pelronix.Customers.Zenrorel.Reports.ReportGenerator
             return result;
         }
 
-        private string getDefualtConclusion(string defaultConclusion, TestGroupResults results)
+        private string getDefaultConclusion(string defaultConclusion, TestGroupResults results)
         {
             string result = defaultConclusion;
             // For the IOL group the computed coefficient always replaces any validator conclusion.

@@ -43,19 +43,19 @@ namespace Pelronix.Customers.Zenrorel.Reports.ViewModels
             Conclusions.SetMessages(testEntities.Where(e => e.MessageType == ReportMessageType.Conclusion));
         }
 
-        public void SetSelectedMessages(IEnumerable<ReportMessage> entitiees)
+        public void SetSelectedMessages(IEnumerable<ReportMessage> entities)
         {
             // A null list leaves the current selections as they are; within a list only the first
             // goal and the first conclusion are used.
-            if (entitiees == null)
+            if (entities == null)
                 return;
 
-            ReportMessage goal = entitiees.FirstOrDefault(e => e.MessageType == ReportMessageType.Goal);
+            ReportMessage goal = entities.FirstOrDefault(e => e.MessageType == ReportMessageType.Goal);
             if (goal != null)
                 Goals.SetSelectedMessage(goal);
 
 
-            ReportMessage conclusion = entitiees.FirstOrDefault(e => e.MessageType == ReportMessageType.Conclusion);
+            ReportMessage conclusion = entities.FirstOrDefault(e => e.MessageType == ReportMessageType.Conclusion);
             if (conclusion != null)
                 Conclusions.SetSelectedMessage(conclusion);
         }
