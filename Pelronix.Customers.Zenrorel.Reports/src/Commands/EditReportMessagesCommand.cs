@@ -83,10 +83,10 @@ namespace Pelronix.Customers.Zenrorel.Reports.Commands
             // A removed message leaves the list, and so does an update that sets CanBeSet to
             // false, as RemoveReportMessageCommand does for a locked message. Other updates, such
             // as the Locked flag set by SelectReportMessagesCommand, keep the message in place.
-            var savedItem =  e.Operation == RepositoryDataChangedOperation.Remove;
-            var unsetedItem =  e.Operation == RepositoryDataChangedOperation.Update && !reportMessage.CanBeSet;
+            var removedItem =  e.Operation == RepositoryDataChangedOperation.Remove;
+            var hiddenItem =  e.Operation == RepositoryDataChangedOperation.Update && !reportMessage.CanBeSet;
 
-            if (savedItem || unsetedItem)
+            if (removedItem || hiddenItem)
                 _editorViewModel.Value.RemoveMessage(reportMessage.Id);
         }
     }

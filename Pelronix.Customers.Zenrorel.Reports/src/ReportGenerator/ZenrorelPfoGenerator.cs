@@ -212,19 +212,19 @@ namespace Pelronix.Customers.Zenrorel.Reports.ReportGenerator
 
                 if (results.Test == TestType.Переключение_внимания_и_помехоустойчивость_ПВПУ)
                 {
-                    var sprom = "?";
+                    var pvNorma = "?";
                     if (validation.IsPvNorma.HasValue)
                     {
-                        sprom = (validation.IsPvNorma.Value) ? Strings.Normal : Strings.Low;
+                        pvNorma = (validation.IsPvNorma.Value) ? Strings.Normal : Strings.Low;
                     }
 
-                    var vnd = "?";
+                    var puNorma = "?";
                     if (validation.IsPuNorma.HasValue)
                     {
-                        vnd = (validation.IsPuNorma.Value) ? Strings.Normal : Strings.Low;
+                        puNorma = (validation.IsPuNorma.Value) ? Strings.Normal : Strings.Low;
                     }
 
-                    testInfoParagraphFailed.Inlines.Add(new Run("ПВ - " + sprom + ", ПУ - " + vnd));
+                    testInfoParagraphFailed.Inlines.Add(new Run("ПВ - " + pvNorma + ", ПУ - " + puNorma));
                 }
                 else
                 {

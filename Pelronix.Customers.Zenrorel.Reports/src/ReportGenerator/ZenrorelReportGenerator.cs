@@ -88,8 +88,8 @@ namespace Pelronix.Customers.Zenrorel.Reports.ReportGenerator
         private ZenrorelReportInfo createReportInfo(ReportInfo headerInfo, TestGroupResults results)
         {
             // The cast uses as, so a testee entity of another type reaches the validator as null.
-            var htestee = headerInfo.Testee.Entitie as ZenrorelTestee;
-            var validationResults = _validator.Validate(results, htestee);
+            var testee = headerInfo.Testee.Entitie as ZenrorelTestee;
+            var validationResults = _validator.Validate(results, testee);
             var defaultGoal = getDefaultGoal(results);
             // The null-conditional lets a null validation result fall through to the IOL or
             // fallback text.

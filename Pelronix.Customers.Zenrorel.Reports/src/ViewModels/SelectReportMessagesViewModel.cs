@@ -38,9 +38,9 @@ namespace Pelronix.Customers.Zenrorel.Reports.ViewModels
         {
             // Only entities with CanBeSet pass; the query is lazy and is enumerated separately by
             // each selector.
-            var testEntities = entities.Where(e => e.CanBeSet);
-            Goals.SetMessages(testEntities.Where(e => e.MessageType == ReportMessageType.Goal));
-            Conclusions.SetMessages(testEntities.Where(e => e.MessageType == ReportMessageType.Conclusion));
+            var settableEntities = entities.Where(e => e.CanBeSet);
+            Goals.SetMessages(settableEntities.Where(e => e.MessageType == ReportMessageType.Goal));
+            Conclusions.SetMessages(settableEntities.Where(e => e.MessageType == ReportMessageType.Conclusion));
         }
 
         public void SetSelectedMessages(IEnumerable<ReportMessage> entities)
