@@ -116,7 +116,7 @@ namespace Pelronix.Customers.Zenrorel.Reports.ReportGenerator
                 var testName = Metadata.GetTestName(results.Test);
                 testInfoParagraph.Inlines.Add(new Run(testName) { FontWeight = FontWeights.Medium });
 
-                var testTable = new Pelronix.Tests.Reports.Wpf.ReportGenerators.ReportBlocks.ResultsTable() { Results = results };
+                var testTable = new ResultsTable() { Results = results };
 
                 var section = new Section();
                 section.Blocks.Add(testInfoParagraph);

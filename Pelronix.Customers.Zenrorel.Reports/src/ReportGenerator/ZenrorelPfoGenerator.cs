@@ -38,7 +38,7 @@ namespace Pelronix.Customers.Zenrorel.Reports.ReportGenerator
             _validator = new PvkValidator(testingTreeFactory);
         }
 
-        public System.Windows.Documents.FlowDocument CreateReport(ZenrorelReportInfo reportInfo)
+        public FlowDocument CreateReport(ZenrorelReportInfo reportInfo)
         {
 
             var testee = reportInfo.Header.Testee.Entitie as ZenrorelTestee;

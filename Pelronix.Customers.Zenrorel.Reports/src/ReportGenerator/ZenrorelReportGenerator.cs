@@ -63,9 +63,9 @@ namespace Pelronix.Customers.Zenrorel.Reports.ReportGenerator
         public bool CanGenerate(TestGroupResults results)
         {
             return results.GroupKey.StartsWith("G") || results.GroupKey.StartsWith("272") || results.GroupKey.StartsWith("957") ||
-                results.GroupKey == ZenrorelReportGenerator.DynControlKey || results.GroupKey == ZenrorelReportGenerator.ExtControlKey || 
-                results.GroupKey == ZenrorelReportGenerator.AdditionalKey || results.GroupKey == ZenrorelReportGenerator.RecreationKey ||
-                results.GroupKey == ZenrorelReportGenerator.IOLKey;
+                results.GroupKey == DynControlKey || results.GroupKey == ExtControlKey || 
+                results.GroupKey == AdditionalKey || results.GroupKey == RecreationKey ||
+                results.GroupKey == IOLKey;
         }
 
         public FlowDocument CreateReport(ReportInfo headerInfo, TestGroupResults results)
@@ -97,7 +97,7 @@ namespace Pelronix.Customers.Zenrorel.Reports.ReportGenerator
             // Stored messages are looked up by group id, while the defaults depend on the group
             // key.
             IEnumerable<ReportMessage> messages = _reportMessagesRepository.GetMessages(results.GroupId);
-            var reportInfo = new ZenrorelReportInfo
+            return new ZenrorelReportInfo
             {
                 Header = headerInfo,
                 ValidationResults = validationResults,
@@ -105,7 +105,6 @@ namespace Pelronix.Customers.Zenrorel.Reports.ReportGenerator
                 Goal = getReportMessage(messages, defaultGoal, ReportMessageType.Goal),
                 Conclusion = getReportMessage(messages, defaultConclusion, ReportMessageType.Conclusion)
             };
-            return reportInfo;
         }
 
         private string getDefaultGoal(TestGroupResults results)
