@@ -48,7 +48,7 @@ namespace Pelronix.Customers.Zenrorel.Master
             catch (Exception ex)
             {
                 InteractionService.Current.ShowErrorMessage("Не удалось открыть или создать БД");
-                AppLog.Current.Error($"ZenrorelBootstrapper.CreateDataLayer()");
+                AppLog.Current.Error("ZenrorelBootstrapper.CreateDataLayer()");
                 throw ex;
             }
         }
