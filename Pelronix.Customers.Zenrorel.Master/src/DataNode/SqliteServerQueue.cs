@@ -12,10 +12,10 @@ namespace Pelronix.Customers.Zenrorel.Master.DataNode
         private SynchronizationContext _syncContext;
         private object _syncRoot = new object();
 
-        public SqliteServerQueue(string dbPath, bool syncronizeWithCurrentContext = true)
+        public SqliteServerQueue(string dbPath, bool synchronizeWithCurrentContext = true)
         {
             _database = createDatabase(dbPath);
-            if (syncronizeWithCurrentContext)
+            if (synchronizeWithCurrentContext)
             {
                 _syncContext = SynchronizationContext.Current;               
             }
