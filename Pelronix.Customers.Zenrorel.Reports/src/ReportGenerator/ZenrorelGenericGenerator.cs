@@ -24,9 +24,9 @@ namespace Pelronix.Customers.Zenrorel.Reports.ReportGenerator
 
         public ZenrorelGenericGenerator(ITestingTreeFactory testingTreeFactory)
         {
-            var tree = testingTreeFactory.GetMetadata();
-            _professions = tree.GetProperty("ProfessionTypes") as Dictionary<int, string>;
-            _traffic = tree.GetProperty("TrafficTypes") as Dictionary<int, string>;
+            var metadata = testingTreeFactory.GetMetadata();
+            _professions = metadata.GetProperty("ProfessionTypes") as Dictionary<int, string>;
+            _traffic = metadata.GetProperty("TrafficTypes") as Dictionary<int, string>;
         }
 
         public FlowDocument CreateReport(ZenrorelReportInfo reportInfo)
@@ -108,9 +108,9 @@ namespace Pelronix.Customers.Zenrorel.Reports.ReportGenerator
         }
 
 
-        private IEnumerable<Block> createResultsSections(TestGroupResults TestGroup)
+        private IEnumerable<Block> createResultsSections(TestGroupResults testGroup)
         {
-            foreach (TestResults results in TestGroup.TestResults)
+            foreach (TestResults results in testGroup.TestResults)
             {
                 var testInfoParagraph = new Paragraph { FontSize = 14d };
                 var testName = Metadata.GetTestName(results.Test);

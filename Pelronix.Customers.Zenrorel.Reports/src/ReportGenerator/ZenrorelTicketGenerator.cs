@@ -24,9 +24,9 @@ namespace Pelronix.Customers.Zenrorel.Reports.ReportGenerator
 
         public ZenrorelTicketGenerator(ITestingTreeFactory testingTreeFactory)
         {
-            var tree = testingTreeFactory.GetMetadata();
-            _professions = tree.GetProperty("ProfessionTypes") as Dictionary<int, string>;
-            _traffic = tree.GetProperty("TrafficTypes") as Dictionary<int, string>;
+            var metadata = testingTreeFactory.GetMetadata();
+            _professions = metadata.GetProperty("ProfessionTypes") as Dictionary<int, string>;
+            _traffic = metadata.GetProperty("TrafficTypes") as Dictionary<int, string>;
         }
 
 
