@@ -196,17 +196,17 @@ namespace Pelronix.Customers.Zenrorel.Reports.ReportGenerator
 
                     continue;
                 }
-                var testInfoParagraphFailed = new Paragraph
+                var validatedTestParagraph = new Paragraph
                 {
                     FontSize = 16d,
                     FontWeight = FontWeights.Bold
                 };
 
-                section.Blocks.Add(testInfoParagraphFailed);
+                section.Blocks.Add(validatedTestParagraph);
 
                 if (results.Values == null || results.Values.Count == 0)
                 {
-                    testInfoParagraphFailed.Inlines.Add(new Run(testInfo.TestShortName + " - НЕТ РЕЗУЛЬТАТОВ ТЕСТИРОВАНИЯ"));
+                    validatedTestParagraph.Inlines.Add(new Run(testInfo.TestShortName + " - НЕТ РЕЗУЛЬТАТОВ ТЕСТИРОВАНИЯ"));
                     continue;
                 }
 
@@ -224,14 +224,14 @@ namespace Pelronix.Customers.Zenrorel.Reports.ReportGenerator
                         puNorma = (validation.IsPuNorma.Value) ? Strings.Normal : Strings.Low;
                     }
 
-                    testInfoParagraphFailed.Inlines.Add(new Run("ПВ - " + pvNorma + ", ПУ - " + puNorma));
+                    validatedTestParagraph.Inlines.Add(new Run("ПВ - " + pvNorma + ", ПУ - " + puNorma));
                 }
                 else
                 {
                     var norma = (!validation.GroupValidation.IsFailedTest(results.Test)) ? Strings.Normal : Strings.Low;
 
 
-                    testInfoParagraphFailed.Inlines.Add(new Run(testInfo.TestShortName + " - " + norma));
+                    validatedTestParagraph.Inlines.Add(new Run(testInfo.TestShortName + " - " + norma));
                 }
 
                 var tableGen = new TableGenerator(2);
