@@ -37,7 +37,7 @@ namespace Pelronix.Customers.Zenrorel.Compatibility
         protected override void RegisterReportGenerator(IContainerRegistry containerRegistry)
         {
             containerRegistry.RegisterSingleton<CompatibilityReportGenerator>();
-            containerRegistry.RegisterSingleton<ICompatibilityListReportGenerator, ZenrorelCompatibilityListRepoprtGenerator>();
+            containerRegistry.RegisterSingleton<ICompatibilityListReportGenerator, ZenrorelCompatibilityListReportGenerator>();
         }
 
         protected override void InitializeReportGenerator(IContainerProvider containerProvider)
@@ -82,11 +82,9 @@ namespace Pelronix.Customers.Zenrorel.Compatibility
 
         protected override void RegisterRegions(IContainerRegistry containerRegistry)
         {
-            var region = RegionKeys.PsychoTabRegion;
-
             containerRegistry.RegisterSingleton<ICompatibilityViewer, ZenrorelCompatibilityViewModel>();
 
-            ViewModelLocator.Current.Register<ICompatibilityViewer, CompatibilityView>(region);
+            ViewModelLocator.Current.Register<ICompatibilityViewer, CompatibilityView>(RegionKeys.PsychoTabRegion);
         }
 
         protected override void RegisterDataLayer(IContainerRegistry containerRegistry, AppManager appManager, MasterConfiguration masterConfiguration)
@@ -113,13 +111,10 @@ namespace Pelronix.Customers.Zenrorel.Compatibility
 
         public TestParameter[] CreateTestParameters(Testee testee, TestType test)
         {
-            var machinist = 1;
-            var assistant = 2;
-
             var zenrorelTestee = testee as ZenrorelTestee;
 
-            if (zenrorelTestee.ProfessionId != machinist && 
-                zenrorelTestee.ProfessionId != assistant)
+            if (zenrorelTestee.ProfessionId != CompatibilityCondition.Machinist && 
+                zenrorelTestee.ProfessionId != CompatibilityCondition.Assistant)
             {
                 return null;
             }
@@ -129,7 +124,7 @@ namespace Pelronix.Customers.Zenrorel.Compatibility
             var title = new TestParameter()
             {
                 Key = "Title",
-                StringValue = targetId == machinist ? "Машинисты" : "Помощники машинистов"
+                StringValue = targetId == CompatibilityCondition.Machinist ? "Машинисты" : "Помощники машинистов"
             };
 
             var targets = _testeesRepository.Get(false)

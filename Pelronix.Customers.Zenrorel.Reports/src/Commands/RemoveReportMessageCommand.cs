@@ -25,11 +25,11 @@ namespace Pelronix.Customers.Zenrorel.Reports.Commands
         private EditReportMessagesViewModel _editorViewModel;
 
         public RemoveReportMessageCommand(IReportMessagesRepository messagesRepository, 
-                                          EditReportMessagesViewModel editorVieModel) 
+                                          EditReportMessagesViewModel editorViewModel) 
             : base()
         {
             _messagesRepository = messagesRepository;
-            _editorViewModel = editorVieModel;
+            _editorViewModel = editorViewModel;
 
             _editorViewModel.PropertyChanged += new PropertyChangedEventHandler(onEditorPropertyChanged);
             _editorViewModel.Goals.PropertyChanged += new PropertyChangedEventHandler(onMessagesEditorPropertyChanged);
@@ -54,7 +54,7 @@ namespace Pelronix.Customers.Zenrorel.Reports.Commands
             {
                 // The editor keeps the copies it loaded when first opened; the stored row tells
                 // whether the message has been locked since.
-                var selectedMessage = _editorViewModel.SelectedViewModel.SelectedMessage.Entite;
+                var selectedMessage = _editorViewModel.SelectedViewModel.SelectedMessage.Entitie;
                 var reportMessage = _messagesRepository.GetMessages().FirstOrDefault(m => m.Id == selectedMessage.Id) ?? selectedMessage;
 
                 // Locked is set by SelectReportMessagesCommand once a message is attached to a

@@ -24,9 +24,9 @@ namespace Pelronix.Customers.Zenrorel.Reports.ReportGenerator
 
         public ZenrorelGenericGenerator(ITestingTreeFactory testingTreeFactory)
         {
-            var tree = testingTreeFactory.GetMetadata();
-            _professions = tree.GetProperty("ProfessionTypes") as Dictionary<int, string>;
-            _traffic = tree.GetProperty("TrafficTypes") as Dictionary<int, string>;
+            var metadata = testingTreeFactory.GetMetadata();
+            _professions = metadata.GetProperty("ProfessionTypes") as Dictionary<int, string>;
+            _traffic = metadata.GetProperty("TrafficTypes") as Dictionary<int, string>;
         }
 
         public FlowDocument CreateReport(ZenrorelReportInfo reportInfo)
@@ -55,10 +55,10 @@ namespace Pelronix.Customers.Zenrorel.Reports.ReportGenerator
             p.Inlines.Add(new Run("Цель обследования: ") { FontWeight = FontWeights.Bold });
             p.Inlines.Add(new Run(goal));
 
-            return new Section() { Blocks = { createOrganizationBlock(organization), createHederBlock(title), p } };
+            return new Section() { Blocks = { createOrganizationBlock(organization), createHeaderBlock(title), p } };
         }
 
-        private Block createHederBlock(string title)
+        private Block createHeaderBlock(string title)
         {
             return new BlockUIContainer
             {
@@ -108,15 +108,15 @@ namespace Pelronix.Customers.Zenrorel.Reports.ReportGenerator
         }
 
 
-        private IEnumerable<Block> createResultsSections(TestGroupResults TestGroup)
+        private IEnumerable<Block> createResultsSections(TestGroupResults testGroup)
         {
-            foreach (TestResults results in TestGroup.TestResults)
+            foreach (TestResults results in testGroup.TestResults)
             {
                 var testInfoParagraph = new Paragraph { FontSize = 14d };
                 var testName = Metadata.GetTestName(results.Test);
                 testInfoParagraph.Inlines.Add(new Run(testName) { FontWeight = FontWeights.Medium });
 
-                var testTable = new Pelronix.Tests.Reports.Wpf.ReportGenerators.ReportBlocks.ResultsTable() { Results = results };
+                var testTable = new ResultsTable() { Results = results };
 
                 var section = new Section();
                 section.Blocks.Add(testInfoParagraph);

@@ -32,13 +32,13 @@ namespace Pelronix.Customers.Zenrorel.Reports.ReportGenerator
 
         public ZenrorelPfoGenerator(ITestingTreeFactory testingTreeFactory)
         {
-            var tree = testingTreeFactory.GetMetadata();
-            _professions = tree.GetProperty("ProfessionTypes") as Dictionary<int, string>;
-            _traffic = tree.GetProperty("TrafficTypes") as Dictionary<int, string>;
+            var metadata = testingTreeFactory.GetMetadata();
+            _professions = metadata.GetProperty("ProfessionTypes") as Dictionary<int, string>;
+            _traffic = metadata.GetProperty("TrafficTypes") as Dictionary<int, string>;
             _validator = new PvkValidator(testingTreeFactory);
         }
 
-        public System.Windows.Documents.FlowDocument CreateReport(ZenrorelReportInfo reportInfo)
+        public FlowDocument CreateReport(ZenrorelReportInfo reportInfo)
         {
 
             var testee = reportInfo.Header.Testee.Entitie as ZenrorelTestee;
@@ -124,14 +124,14 @@ namespace Pelronix.Customers.Zenrorel.Reports.ReportGenerator
             tableGen.AddRow("Дата рождения", zenrorelTestee.BirthDate.ToString("dd.MM.yyyy"));
             tableGen.AddRow("Табельный номер", zenrorelTestee.PersonnalNumber);
 
-            tableGen.AddRow("Стаж", getExpirience(zenrorelTestee.StartExperienceDate));
+            tableGen.AddRow("Стаж", getExperience(zenrorelTestee.StartExperienceDate));
             tableGen.AddRow("Должность", professionString);
             tableGen.AddRow("Вид движения", trafficString);
 
             return new Section() { Blocks = { tableGen.CreateTable() } };
         }
 
-        private string getExpirience(DateTime? startDate)
+        private string getExperience(DateTime? startDate)
         {
             if (!startDate.HasValue)
             {
@@ -196,42 +196,42 @@ namespace Pelronix.Customers.Zenrorel.Reports.ReportGenerator
 
                     continue;
                 }
-                var testInfoParagraphFailed = new Paragraph
+                var validatedTestParagraph = new Paragraph
                 {
                     FontSize = 16d,
                     FontWeight = FontWeights.Bold
                 };
 
-                section.Blocks.Add(testInfoParagraphFailed);
+                section.Blocks.Add(validatedTestParagraph);
 
                 if (results.Values == null || results.Values.Count == 0)
                 {
-                    testInfoParagraphFailed.Inlines.Add(new Run(testInfo.TestShortName + " - НЕТ РЕЗУЛЬТАТОВ ТЕСТИРОВАНИЯ"));
+                    validatedTestParagraph.Inlines.Add(new Run(testInfo.TestShortName + " - НЕТ РЕЗУЛЬТАТОВ ТЕСТИРОВАНИЯ"));
                     continue;
                 }
 
                 if (results.Test == TestType.Переключение_внимания_и_помехоустойчивость_ПВПУ)
                 {
-                    var sprom = "?";
+                    var pvNorma = "?";
                     if (validation.IsPvNorma.HasValue)
                     {
-                        sprom = (validation.IsPvNorma.Value) ? Strings.Normal : Strings.Low;
+                        pvNorma = (validation.IsPvNorma.Value) ? Strings.Normal : Strings.Low;
                     }
 
-                    var vnd = "?";
+                    var puNorma = "?";
                     if (validation.IsPuNorma.HasValue)
                     {
-                        vnd = (validation.IsPuNorma.Value) ? Strings.Normal : Strings.Low;
+                        puNorma = (validation.IsPuNorma.Value) ? Strings.Normal : Strings.Low;
                     }
 
-                    testInfoParagraphFailed.Inlines.Add(new Run("ПВ - " + sprom + ", ПУ - " + vnd));
+                    validatedTestParagraph.Inlines.Add(new Run("ПВ - " + pvNorma + ", ПУ - " + puNorma));
                 }
                 else
                 {
                     var norma = (!validation.GroupValidation.IsFailedTest(results.Test)) ? Strings.Normal : Strings.Low;
 
 
-                    testInfoParagraphFailed.Inlines.Add(new Run(testInfo.TestShortName + " - " + norma));
+                    validatedTestParagraph.Inlines.Add(new Run(testInfo.TestShortName + " - " + norma));
                 }
 
                 var tableGen = new TableGenerator(2);

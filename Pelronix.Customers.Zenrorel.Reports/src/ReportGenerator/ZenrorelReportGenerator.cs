@@ -63,9 +63,9 @@ namespace Pelronix.Customers.Zenrorel.Reports.ReportGenerator
         public bool CanGenerate(TestGroupResults results)
         {
             return results.GroupKey.StartsWith("G") || results.GroupKey.StartsWith("272") || results.GroupKey.StartsWith("957") ||
-                results.GroupKey == ZenrorelReportGenerator.DynControlKey || results.GroupKey == ZenrorelReportGenerator.ExtControlKey || 
-                results.GroupKey == ZenrorelReportGenerator.AdditionalKey || results.GroupKey == ZenrorelReportGenerator.RecreationKey ||
-                results.GroupKey == ZenrorelReportGenerator.IOLKey;
+                results.GroupKey == DynControlKey || results.GroupKey == ExtControlKey || 
+                results.GroupKey == AdditionalKey || results.GroupKey == RecreationKey ||
+                results.GroupKey == IOLKey;
         }
 
         public FlowDocument CreateReport(ReportInfo headerInfo, TestGroupResults results)
@@ -88,16 +88,16 @@ namespace Pelronix.Customers.Zenrorel.Reports.ReportGenerator
         private ZenrorelReportInfo createReportInfo(ReportInfo headerInfo, TestGroupResults results)
         {
             // The cast uses as, so a testee entity of another type reaches the validator as null.
-            var htestee = headerInfo.Testee.Entitie as ZenrorelTestee;
-            var validationResults = _validator.Validate(results, htestee);
+            var testee = headerInfo.Testee.Entitie as ZenrorelTestee;
+            var validationResults = _validator.Validate(results, testee);
             var defaultGoal = getDefaultGoal(results);
             // The null-conditional lets a null validation result fall through to the IOL or
             // fallback text.
-            var defaultConclusion = getDefualtConclusion(validationResults?.Conclusion, results);
+            var defaultConclusion = getDefaultConclusion(validationResults?.Conclusion, results);
             // Stored messages are looked up by group id, while the defaults depend on the group
             // key.
             IEnumerable<ReportMessage> messages = _reportMessagesRepository.GetMessages(results.GroupId);
-            var reportInfo = new ZenrorelReportInfo
+            return new ZenrorelReportInfo
             {
                 Header = headerInfo,
                 ValidationResults = validationResults,
@@ -105,7 +105,6 @@ namespace Pelronix.Customers.Zenrorel.Reports.ReportGenerator
                 Goal = getReportMessage(messages, defaultGoal, ReportMessageType.Goal),
                 Conclusion = getReportMessage(messages, defaultConclusion, ReportMessageType.Conclusion)
             };
-            return reportInfo;
         }
 
         private string getDefaultGoal(TestGroupResults results)
@@ -121,7 +120,7 @@ namespace Pelronix.Customers.Zenrorel.Reports.ReportGenerator
             return result;
         }
 
-        private string getDefualtConclusion(string defaultConclusion, TestGroupResults results)
+        private string getDefaultConclusion(string defaultConclusion, TestGroupResults results)
         {
             string result = defaultConclusion;
             // For the IOL group the computed coefficient always replaces any validator conclusion.
