@@ -20,12 +20,12 @@ namespace Pelronix.Network.NeuronMQ
         /// <summary>
         /// Initializes a new instance of the <see cref="MessageQueue"/> class.
         /// </summary>
-        /// <param name="syncronizeWithCurrentContext">If true, when adding a message raises an
+        /// <param name="synchronizeWithCurrentContext">If true, when adding a message raises an
         /// event, it will be performed in current SynchronizationContext; if false, event  will
         /// be performed in caller tread.</param>
-        public MessageQueue(bool syncronizeWithCurrentContext = true)
+        public MessageQueue(bool synchronizeWithCurrentContext = true)
         {
-            if (syncronizeWithCurrentContext)
+            if (synchronizeWithCurrentContext)
             {
                 _syncContext = SynchronizationContext.Current;
             }
