@@ -17,7 +17,7 @@ namespace Pelronix.Tests.FtdiDesk
 
         private const int SR_MAX = 3722;
 
-        private int _srMax = 3722;
+        private int _srMax = SR_MAX;
         private int _srMin = NOISE_RANGE;
 
         private AdcConverter() {}

@@ -54,12 +54,12 @@ namespace Pelronix.Tests.FtdiDesk
         internal static UCI1 ToStructure(DeskCalibrationInfo info)
         {
             var serial = info.SerialNumber ?? DefaultSerialNumber;
-            if (serial.Length > 16)
-                serial = serial.Substring(0, 16);
+            if (serial.Length > UCI1.SERIAL_NUMBER_LENGTH)
+                serial = serial.Substring(0, UCI1.SERIAL_NUMBER_LENGTH);
 
             var uci = new UCI1()
             {
-                VersionTag = 826884949,
+                VersionTag = UCI1.VERSION_TAG,
                 SerialNumber = Encoding.ASCII.GetBytes(serial.PadRight(UCI1.SERIAL_NUMBER_LENGTH, '\0')),
                 XMin = info.XMin,
                 XMax = info.XMax,
@@ -100,7 +100,7 @@ namespace Pelronix.Tests.FtdiDesk
                 IntPtr ptrSrc = (IntPtr)pBuffer;
                 var uci = Marshal.PtrToStructure<UCI1>(ptrSrc);
 
-                if (uci.VersionTag != 826884949)
+                if (uci.VersionTag != UCI1.VERSION_TAG)
                     return null;
 
                 return Create(ref uci);

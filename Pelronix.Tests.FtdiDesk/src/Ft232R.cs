@@ -405,9 +405,9 @@ namespace Pelronix.Tests.FtdiDesk
             public UInt32 Type;
             public UInt32 ID;
             public UInt32 LocId;
-            [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 16)]
+            [MarshalAs(UnmanagedType.ByValTStr, SizeConst = SERIAL_NUMBER_LENGTH)]
             public String SerialNumber;
-            [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 64)]
+            [MarshalAs(UnmanagedType.ByValTStr, SizeConst = DESCRIPTION_LENGTH)]
             public String Description;
             public UInt64 ftHandle;
 

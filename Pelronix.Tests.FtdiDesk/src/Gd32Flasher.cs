@@ -5,9 +5,9 @@ namespace Pelronix.Tests.FtdiDesk
 {
     public class Gd32Flasher : IDisposable
     {
-        public const int FIRMWARE_ORIGIN = 0x08000000;
-        public const int DATA_ORIGIN = 0x0801F800;
-        public const int FLASH_PAGE_SIZE = 2048;
+        public const int FIRMWARE_ORIGIN = Gd32Bootloader.FLASH_ORIGIN;
+        public const int DATA_ORIGIN = Gd32Bootloader.FLASH_DATA_ORIGIN;
+        public const int FLASH_PAGE_SIZE = Gd32Bootloader.FLASH_PAGE_SIZE;
 
         private Gd32Bootloader _bootloader;
 
