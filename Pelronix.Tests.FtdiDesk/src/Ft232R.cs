@@ -217,7 +217,7 @@ namespace Pelronix.Tests.FtdiDesk
                     {
                         continue;
                     }
-                    ret.Add(createDeskLinkInfo(i));
+                    ret.Add(createFtdiInfo(i));
                 }
                 return ret;
             }
@@ -276,7 +276,7 @@ namespace Pelronix.Tests.FtdiDesk
             }
         }
 
-        private unsafe static FtdiInfo createDeskLinkInfo(uint deviceIndex)
+        private unsafe static FtdiInfo createFtdiInfo(uint deviceIndex)
         {
             FT_STATUS status = FT_STATUS.FT_OK;
             void* ftHandle = null;
