@@ -5,7 +5,7 @@ namespace Pelronix.Tests.Pult
 {
     public interface IGsr : IPult, IStartStop
     {
-        event EventHandler<GsrValueCgangedEventArgs> GsrValueChanged;
+        event EventHandler<GsrValueChangedEventArgs> GsrValueChanged;
 
         uint GsrValue { get; }
     }

@@ -76,7 +76,7 @@ namespace Pelronix.Tests.Pult {
 
         private FileStream createStream(NcomUsbPipe.Descriptor descriptor, NcomUsbPipe.AccessType access) {
             SafeFileHandle hnd = NcomUsbPipe.OpenDevice(descriptor, access);
-            Check.OperationRequirements(!hnd.IsInvalid, ExceptionsMessages.FaildToOpenDevice);
+            Check.OperationRequirements(!hnd.IsInvalid, ExceptionsMessages.FailedToOpenDevice);
 
             return new FileStream(hnd, access == NcomUsbPipe.AccessType.Write ? FileAccess.Write : FileAccess.Read, bufferSize: 1024, isAsync: true);
         }

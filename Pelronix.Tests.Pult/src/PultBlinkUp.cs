@@ -1,8 +1,8 @@
 using System;
 
 namespace Pelronix.Tests.Pult {
-    public class BlinkUpButtonPressedEvevntArgs : EventArgs {
-        public BlinkUpButtonPressedEvevntArgs(int stopFrequency) {
+    public class BlinkUpButtonPressedEventArgs : EventArgs {
+        public BlinkUpButtonPressedEventArgs(int stopFrequency) {
             StopFrequency = stopFrequency;
         }
 
@@ -13,7 +13,7 @@ namespace Pelronix.Tests.Pult {
     public class PultBlinkUp : PultBase {
         public PultBlinkUp(IDataTransport transport) : base(transport) { }
 
-        public event EventHandler<BlinkUpButtonPressedEvevntArgs> ButtonPressed;
+        public event EventHandler<BlinkUpButtonPressedEventArgs> ButtonPressed;
 
         public override void Start() {
             Start(OpCodes.PULT_BIGLED_UP, 0);
@@ -24,7 +24,7 @@ namespace Pelronix.Tests.Pult {
                 return;
 
             if (ButtonPressed != null)
-                ButtonPressed(this, new BlinkUpButtonPressedEvevntArgs(Buffer[index + 2]));
+                ButtonPressed(this, new BlinkUpButtonPressedEventArgs(Buffer[index + 2]));
         }
 
         private static class OpCodes {

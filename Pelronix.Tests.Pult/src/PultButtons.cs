@@ -3,7 +3,7 @@ using System.Windows.Threading;
 
 namespace Pelronix.Tests.Pult {
     public class PultButtons : PultBase, IButtons {
-        private const int _pressTreshold = 200;
+        private const int _pressThreshold = 200;
         private bool _isPressed;
         public bool IsPressed {
             get {

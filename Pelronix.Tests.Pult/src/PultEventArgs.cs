@@ -14,8 +14,8 @@ namespace Pelronix.Tests.Pult {
         public int Time { get; private set; }
     }
 
-    public class GsrValueCgangedEventArgs : EventArgs {
-        public GsrValueCgangedEventArgs(uint oldValue, uint newValue) {
+    public class GsrValueChangedEventArgs : EventArgs {
+        public GsrValueChangedEventArgs(uint oldValue, uint newValue) {
             OldValue = oldValue;
             NewValue = newValue;
         }

@@ -14,7 +14,7 @@ namespace Pelronix.Tests.Pult {
         public PultGsr(IDataTransport transport) : base(transport) {
             UpdateInterval = TimeSpan.FromMilliseconds(25);
         }
-        public event EventHandler<GsrValueCgangedEventArgs> GsrValueChanged;
+        public event EventHandler<GsrValueChangedEventArgs> GsrValueChanged;
 
         public uint GsrValue {
             get {
@@ -42,7 +42,7 @@ namespace Pelronix.Tests.Pult {
 
         protected void OnGsrValueChanged(uint oldValue, uint newValue) {
             if (GsrValueChanged != null)
-                GsrValueChanged(this, new GsrValueCgangedEventArgs(oldValue, newValue));
+                GsrValueChanged(this, new GsrValueChangedEventArgs(oldValue, newValue));
         }
 
         private static class OpCodes {

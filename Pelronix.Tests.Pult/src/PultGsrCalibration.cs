@@ -19,7 +19,7 @@ namespace Pelronix.Tests.Pult {
             Stop();
             WriteCommand(OpCodes.PULT_GSR_GETCALIBRATE, 0);
 
-            Check.OperationRequirements(Transport.Read(Buffer, _gsrCalibrationValuesSize) == _gsrCalibrationValuesSize, ExceptionsMessages.FaildToGetData);
+            Check.OperationRequirements(Transport.Read(Buffer, _gsrCalibrationValuesSize) == _gsrCalibrationValuesSize, ExceptionsMessages.FailedToGetData);
 
             var result = GsrCalibrationValues.Zeros;
             result.Min = BitConverter.ToUInt16(Buffer, 0);

@@ -2,7 +2,7 @@ using System;
 
 namespace Pelronix.Tests.Pult {
     public class PultResistors : PultBase, IResistors {
-        private const int _resistorsLowTreshold = 4;
+        private const int _resistorsLowThreshold = 4;
         private static readonly int[] _resistorsValuesUndefined = new int[] { -1, 1 };
 
         private int[] _resistorsValues = _resistorsValuesUndefined;
@@ -46,9 +46,9 @@ namespace Pelronix.Tests.Pult {
                 return;
 
             byte lvalue = Buffer[index + 2];
-            if (lvalue < _resistorsLowTreshold) lvalue = 0;
+            if (lvalue < _resistorsLowThreshold) lvalue = 0;
             byte rvalue = Buffer[index + 3];
-            if (rvalue < _resistorsLowTreshold) rvalue = 0;
+            if (rvalue < _resistorsLowThreshold) rvalue = 0;
 
             ResistorsValues = new int[] { lvalue, rvalue };
         }

@@ -38,7 +38,7 @@ namespace Pelronix.Tests.Pult {
             Stop();
             WriteCommand(OpCodes.PULT_RESISTORS_GETCALIBRATE, 0);
 
-            Check.OperationRequirements(Transport.Read(Buffer, _resistorsCalibrationValuesSize) == _resistorsCalibrationValuesSize, ExceptionsMessages.FaildToGetData);
+            Check.OperationRequirements(Transport.Read(Buffer, _resistorsCalibrationValuesSize) == _resistorsCalibrationValuesSize, ExceptionsMessages.FailedToGetData);
 
             var result = ResistorsCalibrationValues.Zeros;
             result.Lmn = BitConverter.ToUInt16(Buffer, 0);

@@ -17,7 +17,7 @@ namespace Pelronix.Tests.Pult {
             protected set {
                 if (value != _teppingValue) {
                     _teppingValue = value;
-                    OnTeppingValudChanged(value);
+                    OnTeppingValueChanged(value);
                 }
             }
         }
@@ -33,7 +33,7 @@ namespace Pelronix.Tests.Pult {
             TeppingValue = Buffer[index + 5] > 0;
         }
 
-        protected void OnTeppingValudChanged(bool value) {
+        protected void OnTeppingValueChanged(bool value) {
             if (TeppingValueChanged != null)
                 TeppingValueChanged(this, new TeppingChangedEventArgs(value));
         }

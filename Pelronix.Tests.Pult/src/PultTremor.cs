@@ -55,7 +55,7 @@ namespace Pelronix.Tests.Pult
 				if (_inSilo != value)
 				{
 					_inSilo = value;
-					OnInSiloChnaged(value);
+					OnInSiloChanged(value);
 				}
 			}
 		}
@@ -132,7 +132,7 @@ namespace Pelronix.Tests.Pult
 			}
 		}
 
-		protected void OnInSiloChnaged(bool value)
+		protected void OnInSiloChanged(bool value)
 		{
 			if (this.InSiloChanged != null)
 			{

@@ -54,7 +54,7 @@ namespace Pelronix.Tests.Pult {
 		public TremorCalibrationValues GetTremorCalibrationValues() {
 			Stop();
 			WriteCommand(15, 0);
-			Check.OperationRequirements(base.Transport.Read(base.Buffer, _tremorCalibrationValuesSize) == _tremorCalibrationValuesSize, ExceptionsMessages.FaildToGetData);
+			Check.OperationRequirements(base.Transport.Read(base.Buffer, _tremorCalibrationValuesSize) == _tremorCalibrationValuesSize, ExceptionsMessages.FailedToGetData);
 			TremorCalibrationValues result = TremorCalibrationValues.Zeros;
 			result.X1Mx = BitConverter.ToUInt16(base.Buffer, 0);
 			result.X1Mn = BitConverter.ToUInt16(base.Buffer, 2);

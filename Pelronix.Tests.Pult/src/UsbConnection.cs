@@ -4,8 +4,8 @@ namespace Pelronix.Tests.Pult
     {
         public UsbConnection(string vid, string pid)
         {
-            Check.StringNotEmpty(vid, ExceptionsMessages.EmtpyString);
-            Check.StringNotEmpty(pid, ExceptionsMessages.EmtpyString);
+            Check.StringNotEmpty(vid, ExceptionsMessages.EmptyString);
+            Check.StringNotEmpty(pid, ExceptionsMessages.EmptyString);
             Vid = vid;
             Pid = pid;
             VidPid = vid + '&' + pid;
