@@ -2,7 +2,7 @@ using System;
 using System.Windows;
 namespace Pelronix.Tests.Pult
 {
-	public class PultTremor : PultBase, ITremor, IPult, IStartStop
+	public class PultTremor : PultBase, ITremor
 	{
 		private static class OpCodes
 		{
@@ -78,65 +78,65 @@ namespace Pelronix.Tests.Pult
 
 		public override void Start()
 		{
-			Start(6, 0);
+			Start(OpCodes.PULT_TREMOR_START, 0);
 		}
 
 		protected override void HandlePacket(int index)
 		{
-			if (base.Buffer[index + 1] != 6)
+			if (Buffer[index + 1] != OpCodes.PULT_TREMOR_START)
 			{
 				return;
 			}
 			Point position = TremorPosition;
-			double num = base.Buffer[index + 2];
-			if (num >= 2.0 && num <= 12.0)
+			double rawX = Buffer[index + 2];
+			if (rawX >= 2.0 && rawX <= 12.0)
 			{
-				position.X = -(num - 7.5) / 5.5;
+				position.X = -(rawX - 7.5) / 5.5;
 			}
-			double num2 = base.Buffer[index + 3];
-			if (num2 >= 2.0 && num2 <= 12.0)
+			double rawY = Buffer[index + 3];
+			if (rawY >= 2.0 && rawY <= 12.0)
 			{
-				position.Y = (num2 - 7.5) / 5.5;
+				position.Y = (rawY - 7.5) / 5.5;
 			}
-			InSilo = base.Buffer[index + 4] > 0;
-			Tepping = base.Buffer[index + 5] > 0;
+			InSilo = Buffer[index + 4] > 0;
+			Tepping = Buffer[index + 5] > 0;
 			Point oldPosition = TremorPosition;
 			TremorPosition = position;
-			Point rawCoords = new Point(num, num2);
+			Point rawCoords = new Point(rawX, rawY);
 			OnTremorChanged(oldPosition, position, rawCoords, InSilo, Tepping);
 		}
 
 		protected void OnTremorChanged(Point oldPoint, Point newPoint, Point rawCoords, bool silo, bool tep)
 		{
-			if (this.TremorChanged != null)
+			if (TremorChanged != null)
 			{
 				TremorChangedEventArgs e = new TremorChangedEventArgs(oldPoint, newPoint, silo, tep);
 				e.NewPosDirty = rawCoords;
-				this.TremorChanged(this, e);
+				TremorChanged(this, e);
 			}
 		}
 
 		protected void OnTremorPositionChanged(Point position)
 		{
-			if (this.TremorPositionChanged != null)
+			if (TremorPositionChanged != null)
 			{
-				this.TremorPositionChanged(this, new TremorPositionChangedEventArgs(position));
+				TremorPositionChanged(this, new TremorPositionChangedEventArgs(position));
 			}
 		}
 
 		protected void OnTeppingChanged(bool tepping)
 		{
-			if (this.TeppingChanged != null)
+			if (TeppingChanged != null)
 			{
-				this.TeppingChanged(this, new TeppingChangedEventArgs(tepping));
+				TeppingChanged(this, new TeppingChangedEventArgs(tepping));
 			}
 		}
 
 		protected void OnInSiloChanged(bool value)
 		{
-			if (this.InSiloChanged != null)
+			if (InSiloChanged != null)
 			{
-				this.InSiloChanged(this, new InSiloChangedEventArgs(value));
+				InSiloChanged(this, new InSiloChangedEventArgs(value));
 			}
 		}
 	}

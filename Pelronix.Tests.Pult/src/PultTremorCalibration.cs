@@ -47,23 +47,23 @@ namespace Pelronix.Tests.Pult {
 		}
 
 		public override void Start() {
-			WriteCommand(14, CalibrationMode);
-			base.IsRunning = true;
+			WriteCommand(OpCodes.PULT_TREMOR_CALIBRATE, CalibrationMode);
+			IsRunning = true;
 		}
 
 		public TremorCalibrationValues GetTremorCalibrationValues() {
 			Stop();
-			WriteCommand(15, 0);
-			Check.OperationRequirements(base.Transport.Read(base.Buffer, _tremorCalibrationValuesSize) == _tremorCalibrationValuesSize, ExceptionsMessages.FailedToGetData);
+			WriteCommand(OpCodes.PULT_TREMOR_GETCALIBRATE, 0);
+			Check.OperationRequirements(Transport.Read(Buffer, _tremorCalibrationValuesSize) == _tremorCalibrationValuesSize, ExceptionsMessages.FailedToGetData);
 			TremorCalibrationValues result = TremorCalibrationValues.Zeros;
-			result.X1Mx = BitConverter.ToUInt16(base.Buffer, 0);
-			result.X1Mn = BitConverter.ToUInt16(base.Buffer, 2);
-			result.X2Mx = BitConverter.ToUInt16(base.Buffer, 4);
-			result.X2Mn = BitConverter.ToUInt16(base.Buffer, 6);
-			result.Y1Mx = BitConverter.ToUInt16(base.Buffer, 8);
-			result.Y1Mn = BitConverter.ToUInt16(base.Buffer, 10);
-			result.Y2Mx = BitConverter.ToUInt16(base.Buffer, 12);
-			result.Y2Mn = BitConverter.ToUInt16(base.Buffer, 14);
+			result.X1Mx = BitConverter.ToUInt16(Buffer, 0);
+			result.X1Mn = BitConverter.ToUInt16(Buffer, 2);
+			result.X2Mx = BitConverter.ToUInt16(Buffer, 4);
+			result.X2Mn = BitConverter.ToUInt16(Buffer, 6);
+			result.Y1Mx = BitConverter.ToUInt16(Buffer, 8);
+			result.Y1Mn = BitConverter.ToUInt16(Buffer, 10);
+			result.Y2Mx = BitConverter.ToUInt16(Buffer, 12);
+			result.Y2Mn = BitConverter.ToUInt16(Buffer, 14);
 			return result;
 		}
 
