@@ -10,7 +10,7 @@ namespace Pelronix.Tests.Pult
 
 		public IDataTransport Transport { get; set; }
 
-		protected readonly byte[] Buffer = new byte[64];
+		protected readonly byte[] Buffer = new byte[MaxDataSize];
 
 		public UsbDevice(IDataTransport transport)
 		{
@@ -59,7 +59,7 @@ namespace Pelronix.Tests.Pult
 			Buffer[2] = (byte)((parameter >> 8) & 0xFF);
 			Buffer[3] = (byte)(parameter & 0xFF);
 			Buffer[4] = 0;
-			Transport.Write(Buffer, 5);
+			Transport.Write(Buffer, CommandSize);
 		}
 	}
 }

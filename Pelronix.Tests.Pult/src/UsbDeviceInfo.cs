@@ -36,17 +36,17 @@ namespace Pelronix.Tests.Pult {
         }
 
 		private static string getDeviceName(byte[] buffer, IDataTransport transport) {
-			sendInformationRequest(0, buffer, transport);
+			sendInformationRequest(OpCodes.DeviceNameRequest, buffer, transport);
 			return readString(buffer, transport);
 		}
 
 		private static string getSerialNumber(byte[] buffer, IDataTransport transport) {
-			sendInformationRequest(3, buffer, transport);
+			sendInformationRequest(OpCodes.SerialNumberRequest, buffer, transport);
 			return readString(buffer, transport);
 		}
 
 		private static int getFirmwareVersion(byte[] buffer, IDataTransport transport) {
-			sendInformationRequest(1, buffer, transport);
+			sendInformationRequest(OpCodes.FirmwareVersionRequest, buffer, transport);
 			if (transport.Read(buffer, 2) != 2) {
 				return 0;
 			}
