@@ -145,7 +145,7 @@ namespace Pelronix.Tests.Pult {
         public static SafeFileHandle OpenDevice(Descriptor descriptor, AccessType access)
             => NativeMethods.CreateFile(
                 descriptor.DevicePath,
-                (uint)(access == AccessType.Read ? NativeMethods.GENERIC_READ : NativeMethods.GENERIC_WRITE),
+                access == AccessType.Read ? NativeMethods.GENERIC_READ : NativeMethods.GENERIC_WRITE,
                 0U,
                 IntPtr.Zero,
                 NativeMethods.OPEN_EXISTING,

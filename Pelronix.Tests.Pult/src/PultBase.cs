@@ -120,7 +120,7 @@ namespace Pelronix.Tests.Pult {
                 
             }
             catch (UnauthorizedAccessException ex) {
-                Pelronix.Wpf.AppLog.Current.Error(ex.ToString());
+                AppLog.Current.Error(ex.ToString());
                 Transport.Close();
                 Disconnected?.Invoke(this, new DisconnectedEventArgs() {
                     ExceptionCode = ExceptionsCode.DevideNotConnected,
@@ -128,7 +128,7 @@ namespace Pelronix.Tests.Pult {
                 } );
             }
             catch (IOException ex) {
-                Pelronix.Wpf.AppLog.Current.Error(ex.ToString());
+                AppLog.Current.Error(ex.ToString());
                 Transport.Close();
                 Disconnected?.Invoke(this, new DisconnectedEventArgs() {
                     ExceptionCode = ExceptionsCode.DeviceNotWorking,
@@ -136,7 +136,7 @@ namespace Pelronix.Tests.Pult {
                 } );
             }
             catch (Exception ex) {
-                Pelronix.Wpf.AppLog.Current.Error(ex.ToString());
+                AppLog.Current.Error(ex.ToString());
                 Transport.Close();
                 Disconnected?.Invoke(this, new DisconnectedEventArgs() {
                     ExceptionCode = ExceptionsCode.None,

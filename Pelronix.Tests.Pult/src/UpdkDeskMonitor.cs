@@ -22,7 +22,7 @@ namespace Pelronix.Tests.Pult
             _ftdiMonitor = new DeskLinkMonitor(_ftdiLink);
             _ftdiMonitor.IsConnectedChanged += onIsConnectedChanged;
            
-            _usbMonitor = new NcomUsbTransportMonitor(Pelronix.Tests.Pult.UsbConnection.CreateUpdkConnection());
+            _usbMonitor = new NcomUsbTransportMonitor(UsbConnection.CreateUpdkConnection());
             _usbMonitor.IsConnectedChanged += onIsConnectedChanged;
         }
         public event EventHandler IsConnectedChanged;
