@@ -235,7 +235,7 @@ namespace Pelronix.UnitTests
             {
                 var info = new TesteeShortInfo(Testee);
                 Events.GetEvent<StartTestingEvent>().Publish(new StartTestingEventData { TestingInfo = new TestingInfo(Workplace, info, plan) });
-                Events.GetEvent<TestStartedEevnt>().Publish(new TestStartedEventData(new TestStartedInfo(info, plan.TestsGroups.First().Tests.First(), Workplace)));
+                Events.GetEvent<TestStartedEvent>().Publish(new TestStartedEventData(new TestStartedInfo(info, plan.TestsGroups.First().Tests.First(), Workplace)));
                 return info;
             }
 

@@ -133,7 +133,7 @@ namespace Pelronix.Wpf.Master.Modules.LocalNetwork.ViewModels
 				e.TestRun,
                 workplace.GetWorkplaceInfo());
 
-			_eventAggregator.GetEvent<TestStartedEevnt>().Publish(new TestStartedEventData(testStartedInfo));
+			_eventAggregator.GetEvent<TestStartedEvent>().Publish(new TestStartedEventData(testStartedInfo));
         }
 
 		void onWorkplaceTestComplete(object sender, WorkplaceViewModel.TestCompleteEventArgs e)

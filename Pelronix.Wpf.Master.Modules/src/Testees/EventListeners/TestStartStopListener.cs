@@ -43,7 +43,7 @@ namespace Pelronix.Wpf.Master.Modules.Testees.EventListeners
         public void Subscribe(IEventAggregator eventAggregator)
         {
             eventAggregator.GetEvent<StartTestingEvent>().Subscribe(onStartTesting);
-            eventAggregator.GetEvent<TestStartedEevnt>().Subscribe(onTestStarted);
+            eventAggregator.GetEvent<TestStartedEvent>().Subscribe(onTestStarted);
             eventAggregator.GetEvent<TestCompleteEvent>().Subscribe(onTestComplete);
 
             eventAggregator.GetEvent<TestingPlanCompleteEvent>().Subscribe(onTestingPlanComplete);

@@ -3,7 +3,7 @@ using Prism.Events;
 namespace Pelronix.Wpf.Master.Assets.Events
 {
     /// <summary> На рабочем месте начат тест. </summary>
-    public class TestStartedEevnt : PubSubEvent<TestStartedEventData>
+    public class TestStartedEvent : PubSubEvent<TestStartedEventData>
     {
     }
 
