@@ -62,7 +62,7 @@ namespace Pelronix.Wpf.Master.Modules
     /// </summary>
     private void registerInteractions()
     {
-      InteractionService.Current.Register<ChnageUserProfileInteraction, ChangeUserProfileView>();
+      InteractionService.Current.Register<ChangeUserProfileInteraction, ChangeUserProfileView>();
     }
 
     /// <summary>

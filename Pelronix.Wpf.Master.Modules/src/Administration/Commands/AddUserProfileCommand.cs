@@ -34,7 +34,7 @@ namespace Pelronix.Wpf.Master.Modules.Administration.Commands
             AppLog.Current.Info($"{nameof(AddUserProfileCommand)}");
 
             // Создаём взаимодействие.
-            var interaction = new ChnageUserProfileInteraction();
+            var interaction = new ChangeUserProfileInteraction();
 
             // Показываем взаимодействие.
             InteractionService.Current.ShowInteractionModel(interaction, () =>

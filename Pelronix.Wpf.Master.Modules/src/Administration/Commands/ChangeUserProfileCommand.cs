@@ -43,7 +43,7 @@ namespace Pelronix.Wpf.Master.Modules.Administration.Commands
             AppLog.Current.Info($"{nameof(ChangeUserProfileCommand)}");
 
             // Создаём взаимодействие.
-            var interaction = new ChnageUserProfileInteraction();
+            var interaction = new ChangeUserProfileInteraction();
             // The dialog starts from the selected user, and after confirmation its SourceData is
             // the object that gets updated.
             interaction.InteractionData.SourceData = _userSelection.SelectedUser;

@@ -10,11 +10,11 @@ using Pelronix.Wpf.Master.Modules.Administration.ViewModels;
 
 namespace Pelronix.Wpf.Master.Modules.Administration.Interaction
 {
-    public class ChnageUserProfileInteraction : ConfirmationInteraction
+    public class ChangeUserProfileInteraction : ConfirmationInteraction
     {
         public UserProfileEditorViewModel InteractionData { get;} = new UserProfileEditorViewModel();
 
-        public ChnageUserProfileInteraction()
+        public ChangeUserProfileInteraction()
         {
             InteractionData.PropertyChanged += onInteractionDataChanged;
         }
