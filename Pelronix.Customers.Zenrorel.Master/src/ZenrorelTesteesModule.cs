@@ -25,7 +25,7 @@ namespace Pelronix.Customers.Zenrorel.Master
             controller.RegisterEditor(new ZenrorelTesteeCustomEditorViewModel(treeFactory), new ZenrorelTesteeCustomEditorView());
         }
 
-        protected override void RegisterTesteeSlelectionView(IContainerRegistry containerRegistry, string regionKey)
+        protected override void RegisterTesteeSelectionView(IContainerRegistry containerRegistry, string regionKey)
         {
             containerRegistry.RegisterSingleton<ITesteeSelection, ZenrorelTesteeSelectionViewModel>();
             ViewModelLocator.Current.Register<ITesteeSelection, ZenrorelTesteeSelectionView>(regionKey);

@@ -78,7 +78,7 @@ namespace Pelronix.Wpf.Master.Modules
     /// <summary>
     /// Регистрация компонента редактирования исследуемого
     /// </summary>
-    protected abstract void RegisterTesteeSlelectionView( IContainerRegistry containerRegistry, string regionKey );
+    protected abstract void RegisterTesteeSelectionView( IContainerRegistry containerRegistry, string regionKey );
 
     /// <summary>
     /// Регистрация пользовательского редактора
@@ -175,7 +175,7 @@ namespace Pelronix.Wpf.Master.Modules
         .Register<TesteesViewModel, TesteesView>(regionKey)
         .Register<ITesteeEditorController, TesteeEditorControllerView>();
 
-      RegisterTesteeSlelectionView(containerRegistry, RegionKeys.TesteeSelectionRegion);
+      RegisterTesteeSelectionView(containerRegistry, RegionKeys.TesteeSelectionRegion);
       RegisterTesteesToolbar(containerRegistry, RegionKeys.TesteesToolbarRegion);
       RegisterArchiveTesteeSelectionView(containerRegistry);
     }
