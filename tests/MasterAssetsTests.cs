@@ -85,17 +85,17 @@ namespace Pelronix.UnitTests
             var db = new ZenrorelDatabase(Path.Combine(newFolder(), "Data.db"));
             db.Open();
             var users = new UsersRepository(db.Data);
-            var manager = new AutorizationManager(users);
+            var manager = new AuthorizationManager(users);
 
             Assert.False(manager.SignIn("Администратор", "321"));
-            Assert.Null(manager.AutorizedUser);
+            Assert.Null(manager.AuthorizedUser);
 
             Assert.True(manager.SignIn("Администратор", "123"));
-            Assert.Equal("Администратор", manager.AutorizedUser.FullName);
+            Assert.Equal("Администратор", manager.AuthorizedUser.FullName);
 
             var archived = new User { FullName = "Психолог", Role = UserRoles.Psycho, Password = "1", Removed = true };
             users.Add(archived);
-            Assert.False(new AutorizationManager(users).SignIn("Психолог", "1"));
+            Assert.False(new AuthorizationManager(users).SignIn("Психолог", "1"));
         }
 
         class Rows : TesteeCollectionViewModel<TesteeCollectionRowViewModel>

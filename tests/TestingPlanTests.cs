@@ -225,10 +225,10 @@ namespace Pelronix.UnitTests
                 db.Open();
                 new ZenrorelTesteesRepository(db.Data, null).Add(Testee);
                 Results = new TestResultsRepository(db.Data);
-                var autorization = new AutorizationManager(new UsersRepository(db.Data));
-                autorization.SignIn("Администратор", "123");
+                var authorization = new AuthorizationManager(new UsersRepository(db.Data));
+                authorization.SignIn("Администратор", "123");
 
-                new TestStartStopListener(Selection, new TestResultsSaveStrategy(Results, autorization), Updater, Messages).Subscribe(Events);
+                new TestStartStopListener(Selection, new TestResultsSaveStrategy(Results, authorization), Updater, Messages).Subscribe(Events);
             }
 
             public TesteeShortInfo Start(TestingPlan plan)

@@ -94,10 +94,10 @@ namespace Pelronix.UnitTests
             var users = new UsersRepository(db.Data);
             var repositories = new UpdkRepositories(new ZenrorelTesteesRepository(db.Data, new TesteesPhotoRepository(db.Photos)),
                 new TestResultsRepository(db.Data), users);
-            var autorization = new AutorizationManager(users);
-            Assert.True(autorization.SignIn("Администратор", "123"));
+            var authorization = new AuthorizationManager(users);
+            Assert.True(authorization.SignIn("Администратор", "123"));
             var treeFactory = new ZenrorelTestingTreeFactory();
-            var updater = new ZenrorelPvkUpdater(treeFactory, autorization, repositories);
+            var updater = new ZenrorelPvkUpdater(treeFactory, authorization, repositories);
 
             var worker = testee(1, 9);
             worker.Column = worker.TC = worker.PersonnalNumber = "1";
@@ -128,7 +128,7 @@ namespace Pelronix.UnitTests
             Assert.Equal(2, stored.PVKGroup);
             Assert.Equal(date, stored.ExaminationDate);
             Assert.Equal(date.AddYears(1), stored.NextExaminationDate);
-            Assert.Equal(autorization.AutorizedUser.Id, stored.ExaminationUserId);
+            Assert.Equal(authorization.AuthorizedUser.Id, stored.ExaminationUserId);
             Assert.Equal("КН", stored.VulnerablePVK);
 
             // Ошибка (испытуемый не Зенрорел) записывается в журнал и не выходит наружу
@@ -240,10 +240,10 @@ namespace Pelronix.UnitTests
         public void UsersAreAddedAndDeactivatedButNotTheSignedInOne()
         {
             var users = new UsersRepository(openDatabase().Data);
-            var autorization = new AutorizationManager(users);
-            autorization.SignIn("Администратор", "123");
+            var authorization = new AuthorizationManager(users);
+            authorization.SignIn("Администратор", "123");
             var list = new UserSelectionViewModel(users);
-            var status = new ChangeUserStatusCommand(autorization, list, users);
+            var status = new ChangeUserStatusCommand(authorization, list, users);
 
             var editor = new UserProfileEditorViewModel();
             Assert.Equal("Не задано имя пользователя", editor.LastError);
@@ -260,7 +260,7 @@ namespace Pelronix.UnitTests
 
             Assert.True(users.GetById(list.SelectedUser.Id).Removed);
             Assert.Equal(2, list.Users.Count);
-            Assert.False(autorization.SignIn("Психолог", "1"));
+            Assert.False(authorization.SignIn("Психолог", "1"));
         }
     }
 }

@@ -20,16 +20,16 @@ namespace Pelronix.Customers.Zenrorel.Compatibility
     public class ZenrorelCompatibilityListRepoprtGenerator : ICompatibilityListReportGenerator
     {
         private ICompatibilityViewer _compatibilityViewer;
-        private IAutorizationManager _autorizationManager;
+        private IAuthorizationManager _authorizationManager;
         private Dictionary<int, string> _professions;
         private Dictionary<int, string> _traffic;
 
         public ZenrorelCompatibilityListRepoprtGenerator(ITestingTreeFactory testingTreeFactory, 
             ICompatibilityViewer compatibilityViewer,
-            IAutorizationManager autorizationManager) 
+            IAuthorizationManager authorizationManager) 
         {
             _compatibilityViewer = compatibilityViewer;
-            _autorizationManager = autorizationManager;
+            _authorizationManager = authorizationManager;
             var metadata = testingTreeFactory.GetMetadata();
 
             _professions = metadata.GetProperty("ProfessionTypes") as Dictionary<int, string>;
@@ -40,7 +40,7 @@ namespace Pelronix.Customers.Zenrorel.Compatibility
         {
             var zenrorelTestee = _compatibilityViewer.Testee as ZenrorelTestee;
             var organization = AppStrings.GetString("Organization");
-            var writerName = _autorizationManager.AutorizedUser.FullName;
+            var writerName = _authorizationManager.AuthorizedUser.FullName;
 
             var document = ReportHelper.CreateBlankDocument();
 

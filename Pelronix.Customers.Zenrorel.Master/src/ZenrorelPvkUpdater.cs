@@ -10,15 +10,15 @@ namespace Pelronix.Customers.Zenrorel.Master
 {
     public class ZenrorelPvkUpdater : ITesteeDataUpdater
     {
-        private IAutorizationManager _autorizationManager;
+        private IAuthorizationManager _authorizationManager;
         private UpdkRepositories _updkRepositories;
         private PvkValidator _validator;
 
-        public ZenrorelPvkUpdater(ITestingTreeFactory testingTreeFactory, IAutorizationManager autorizationManager, UpdkRepositories updkRepositories)
+        public ZenrorelPvkUpdater(ITestingTreeFactory testingTreeFactory, IAuthorizationManager authorizationManager, UpdkRepositories updkRepositories)
         {
             _validator = new PvkValidator(testingTreeFactory);
             _updkRepositories = updkRepositories;
-            _autorizationManager = autorizationManager;
+            _authorizationManager = authorizationManager;
         }
 
         public void UpdateTesteeData(TestGroupInfo savedGroupInfo)
@@ -38,7 +38,7 @@ namespace Pelronix.Customers.Zenrorel.Master
 
                 //Обновляем запись о группе ПВК для этого тестируемого
                 testee.ExaminationDate = savedGroupInfo.TestingDate;
-                testee.ExaminationUserId = _autorizationManager.AutorizedUser.Id;
+                testee.ExaminationUserId = _authorizationManager.AuthorizedUser.Id;
 
                 testee.PVKGroup = results.ProfessionalGroup;
                 testee.NextExaminationDate = results.NextExaminationDate;

@@ -54,7 +54,7 @@ namespace Pelronix.Wpf.Master
                 .RegisterInstance(AppManager)
                 .RegisterInstance(Configuration)
                 .RegisterInstance(InteractionService.Current)
-                .RegisterSingleton<IAutorizationManager, AutorizationManager>()
+                .RegisterSingleton<IAuthorizationManager, AuthorizationManager>()
                 .RegisterSingleton<ITestsParametersFactory, TestsParametersFactory>()
                 .RegisterSingleton<RutokenMonitor>()
                 // Создается при первом обращении (модуль LocalNetwork, поток UI): события рабочих мест приходят в поток UI.

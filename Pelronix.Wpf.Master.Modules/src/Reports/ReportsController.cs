@@ -30,7 +30,7 @@ namespace Pelronix.Wpf.Master.Modules.Reports
     public ReportsController( UpdkRepositories dataRepositories,
       ReportsFactory reportsFactory,
       ITestingTreeFactory testingTreeFactory,
-      IAutorizationManager autorizationManager,
+      IAuthorizationManager authorizationManager,
       IReportsTesteeInfo testeeInfo,
       IReportsTree reportsTree,
       IReportsBrowser reportsBrowser )
@@ -39,7 +39,7 @@ namespace Pelronix.Wpf.Master.Modules.Reports
 
       _reportsFactory = reportsFactory;
       _testingTreeFactory = testingTreeFactory;
-      _autorizationManager = autorizationManager;
+      _authorizationManager = authorizationManager;
       _testeeInfo = testeeInfo;
       _reportsBrowser = reportsBrowser;
 
@@ -150,7 +150,7 @@ namespace Pelronix.Wpf.Master.Modules.Reports
     private ReportInfo createReportInfo( TesteeShortInfo testee )
     {
       var reportInfo = new ReportInfo {
-        UserName = _autorizationManager.AutorizedUser?.FullName,
+        UserName = _authorizationManager.AuthorizedUser?.FullName,
         OrganizationTitle = AppStrings.GetString("Organization")
       };
 
@@ -183,7 +183,7 @@ namespace Pelronix.Wpf.Master.Modules.Reports
     /// <summary>
     /// Вошедший пользователь
     /// </summary>
-    private IAutorizationManager _autorizationManager = null;
+    private IAuthorizationManager _authorizationManager = null;
 
     /// <summary>
     /// Информация об испытуемом

@@ -13,16 +13,16 @@ namespace Pelronix.Wpf.Master.Modules.Testees
     public class TestResultsSaveStrategy : ITestResultsSaveStrategy
     {
         private ITestResultsRepository _resultsRepository;
-        private IAutorizationManager _autorizationManager;
+        private IAuthorizationManager _authorizationManager;
 
         private Dictionary<int, TestingProgressInfo> _resultsDictionary = new Dictionary<int, TestingProgressInfo>();
 
         public event EventHandler<Pelronix.Wpf.Master.Assets.TestGroupInfo> TestGroupSaved;
 
-        public TestResultsSaveStrategy(ITestResultsRepository resultsRepository, IAutorizationManager autorizationManager)
+        public TestResultsSaveStrategy(ITestResultsRepository resultsRepository, IAuthorizationManager authorizationManager)
         {
             _resultsRepository = resultsRepository;
-            _autorizationManager = autorizationManager;
+            _authorizationManager = authorizationManager;
         }
 
         public void InitializeData(Testee testee, Data.TestingPlan testingPlan)
@@ -88,7 +88,7 @@ namespace Pelronix.Wpf.Master.Modules.Testees
                 GroupKey = groupInfo.SourceData.GroupKey,
                 TestingDate = testingDate,
                 TesteeId = testee.Id,
-                UserId = _autorizationManager.AutorizedUser.Id
+                UserId = _authorizationManager.AuthorizedUser.Id
             };
 
             _resultsRepository.Add(groupEntity);

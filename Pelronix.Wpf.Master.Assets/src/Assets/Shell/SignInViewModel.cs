@@ -10,14 +10,14 @@ namespace Pelronix.Wpf.Master.Assets.Shell
     /// </summary>
     public class SignInViewModel : BindableBase
     {
-        private IAutorizationManager _autorizationManager;
+        private IAuthorizationManager _authorizationManager;
         private NavigationController _navigationController;
         private string _userName;
         private string _errorMessage;
 
-        public SignInViewModel(IUsersRepository usersRepository, IAutorizationManager autorizationManager, NavigationController navigationController)
+        public SignInViewModel(IUsersRepository usersRepository, IAuthorizationManager authorizationManager, NavigationController navigationController)
         {
-            _autorizationManager = autorizationManager;
+            _authorizationManager = authorizationManager;
             _navigationController = navigationController;
 
             UserNames = usersRepository.Get(false).Select(u => u.FullName).ToArray();
@@ -43,13 +43,13 @@ namespace Pelronix.Wpf.Master.Assets.Shell
         /// </summary>
         public void SignIn(string password)
         {
-            if (!_autorizationManager.SignIn(UserName, password))
+            if (!_authorizationManager.SignIn(UserName, password))
             {
                 ErrorMessage = AppStrings.GetString("SignInFailed");
                 return;
             }
 
-            AppLog.Current.Info($"Вход пользователя {_autorizationManager.AutorizedUser.Id}");
+            AppLog.Current.Info($"Вход пользователя {_authorizationManager.AuthorizedUser.Id}");
             _navigationController.NavigateToPage(NavigationTargetPage.WorkspacePage);
         }
     }

@@ -7,10 +7,10 @@ namespace Pelronix.Wpf.Master.Assets.Shell
     /// </summary>
     public class WorkspaceViewModel
     {
-        public WorkspaceViewModel(IAutorizationManager autorizationManager)
+        public WorkspaceViewModel(IAuthorizationManager authorizationManager)
         {
-            UserName = autorizationManager.AutorizedUser.FullName;
-            IsAdministrator = autorizationManager.AutorizedUser.Role == UserRoles.Admin;
+            UserName = authorizationManager.AuthorizedUser.FullName;
+            IsAdministrator = authorizationManager.AuthorizedUser.Role == UserRoles.Admin;
         }
 
         public string UserName { get; }

@@ -14,13 +14,13 @@ namespace Pelronix.Wpf.Master.Modules.Administration.Commands
 {
     public class ChangeUserStatusCommand : CommandBase
     {
-        IAutorizationManager _autorizationManager;
+        IAuthorizationManager _authorizationManager;
         IUsersRepository _usersRepository;
         IUserSelection _userSelection;
 
-        public ChangeUserStatusCommand(IAutorizationManager autorizationManager, IUserSelection userSelection, IUsersRepository usersRepository)
+        public ChangeUserStatusCommand(IAuthorizationManager authorizationManager, IUserSelection userSelection, IUsersRepository usersRepository)
         {
-            _autorizationManager = autorizationManager;
+            _authorizationManager = authorizationManager;
             _usersRepository = usersRepository;
             _userSelection = userSelection;
             _userSelection.PropertyChanged += onUserSelectionPropertyChanged;
@@ -30,7 +30,7 @@ namespace Pelronix.Wpf.Master.Modules.Administration.Commands
         /// Disabled when there is no selection and for the account of the currently authorized
         /// user, so the signed-in operator cannot deactivate their own account.
         /// </summary>
-        public override bool CanExecute(object parameter) => _userSelection.SelectedUser is not null && _userSelection.SelectedUser.Id != _autorizationManager.AutorizedUser.Id;
+        public override bool CanExecute(object parameter) => _userSelection.SelectedUser is not null && _userSelection.SelectedUser.Id != _authorizationManager.AuthorizedUser.Id;
 
         /// <summary>
         /// Действие при выполнении команды.

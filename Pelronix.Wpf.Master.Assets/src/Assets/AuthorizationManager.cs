@@ -7,16 +7,16 @@ namespace Pelronix.Wpf.Master.Assets
     /// <summary>
     /// Вход по пользователям из <see cref="IUsersRepository"/>.
     /// </summary>
-    public class AutorizationManager : IAutorizationManager
+    public class AuthorizationManager : IAuthorizationManager
     {
         private IUsersRepository _usersRepository;
 
-        public AutorizationManager(IUsersRepository usersRepository)
+        public AuthorizationManager(IUsersRepository usersRepository)
         {
             _usersRepository = usersRepository;
         }
 
-        public User AutorizedUser { get; private set; }
+        public User AuthorizedUser { get; private set; }
 
         public bool SignIn(string userName, string password)
         {
@@ -26,7 +26,7 @@ namespace Pelronix.Wpf.Master.Assets
             if (user == null)
                 return false;
 
-            AutorizedUser = user;
+            AuthorizedUser = user;
             return true;
         }
     }

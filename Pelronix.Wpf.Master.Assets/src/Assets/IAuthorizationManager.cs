@@ -5,10 +5,10 @@ namespace Pelronix.Wpf.Master.Assets
     /// <summary>
     /// Вход пользователя в программу.
     /// </summary>
-    public interface IAutorizationManager
+    public interface IAuthorizationManager
     {
         /// <summary> Вошедший пользователь. </summary>
-        User AutorizedUser { get; }
+        User AuthorizedUser { get; }
 
         /// <summary>
         /// Входит под действующим пользователем с этим именем и паролем.
