@@ -30,9 +30,9 @@ namespace Pelronix.Customers.Zenrorel.Compatibility.ViewModels
 
             var targetProfessionId = CompatibilityCondition.GetTargetProfessionId(testee.ProfessionId);
 
-            var comparisionData = LoadCompatibilityComparisionData(testee, targetProfessionId);
+            var comparisonData = LoadCompatibilityComparisonData(testee, targetProfessionId);
 
-            CompatibilityTable.SetData(comparisionData);
+            CompatibilityTable.SetData(comparisonData);
 
             IsEmpty = CompatibilityTable.ItemsCount == 0;
         }

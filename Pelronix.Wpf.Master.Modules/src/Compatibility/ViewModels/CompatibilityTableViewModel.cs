@@ -33,7 +33,7 @@ namespace Pelronix.Wpf.Master.Modules.Compatibility.ViewModels
             Items.Clear();
         }
 
-        public void SetData(CompatibilityComparisionData data)
+        public void SetData(CompatibilityComparisonData data)
         {
             Clear();
 

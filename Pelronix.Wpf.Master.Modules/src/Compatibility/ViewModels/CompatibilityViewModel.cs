@@ -1,7 +1,7 @@
 /*
  * Shows a testee's compatibility with the candidates of the paired profession. SetTestee takes the
  * testee and the employee pinned to them and empties the table; the customer's view model fills
- * it from LoadCompatibilityComparisionData, which reads each person's latest Leary results and
+ * it from LoadCompatibilityComparisonData, which reads each person's latest Leary results and
  * compatibility poll answers. The pinned employee follows the pinned testees repository, so the
  * link and unlink commands only write there.
  */
@@ -95,13 +95,13 @@ namespace Pelronix.Wpf.Master.Modules.Compatibility.ViewModels
         /// <summary>
         /// Данные для сравнения испытуемого с действующими сотрудниками целевой профессии того же вида движения
         /// </summary>
-        protected CompatibilityComparisionData LoadCompatibilityComparisionData(TesteeRailroad testee, int targetProfessionId)
+        protected CompatibilityComparisonData LoadCompatibilityComparisonData(TesteeRailroad testee, int targetProfessionId)
         {
             var candidates = _repositories.Testees.Get(false)
                 .OfType<TesteeRailroad>()
                 .Where(t => t.ProfessionId == targetProfessionId && t.TrafficId == testee.TrafficId);
 
-            return new CompatibilityComparisionData
+            return new CompatibilityComparisonData
             {
                 Testee = loadGroupResults(testee),
                 Candidates = candidates.Select(loadGroupResults).ToArray()

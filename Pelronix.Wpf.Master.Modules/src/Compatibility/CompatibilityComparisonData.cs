@@ -9,12 +9,12 @@ using Pelronix.Tests.ResultParsers.Compatibility;
 
 namespace Pelronix.Wpf.Master.Modules.Compatibility
 {
-    public class CompatibilityComparisionData
+    public class CompatibilityComparisonData
     {
         /// <summary>
         /// All properties start null, and nothing here checks that they are assigned before use.
         /// </summary>
-        public CompatibilityComparisionData()
+        public CompatibilityComparisonData()
         {
         }
 
