@@ -14,9 +14,9 @@ namespace Pelronix.Wpf.Master.Modules.LocalNetwork.EventListeners
     {
         private IWorkplacesController _workplacesController;
 
-        public ShutdownRequestListener(IWorkplacesController workpkacesController)
+        public ShutdownRequestListener(IWorkplacesController workplacesController)
         {
-            _workplacesController = workpkacesController;
+            _workplacesController = workplacesController;
         }
 
         public void Subscribe(IEventAggregator eventAggregator)

@@ -53,7 +53,7 @@ namespace Pelronix.Wpf.Master.Modules.LocalNetwork.ViewModels
 			get => _clientProxy;
 			set
 			{
-				unscribeFromProxyEvents(_clientProxy);
+				unsubscribeFromProxyEvents(_clientProxy);
 				subscribeToProxyEvents(value);
 				SetProperty(ref _clientProxy, value);
 			}
@@ -318,7 +318,7 @@ namespace Pelronix.Wpf.Master.Modules.LocalNetwork.ViewModels
 			}
 		}
 
-		void unscribeFromProxyEvents(UpdkClientProxy clientProxy)
+		void unsubscribeFromProxyEvents(UpdkClientProxy clientProxy)
 		{
 			if (clientProxy != null)
 			{

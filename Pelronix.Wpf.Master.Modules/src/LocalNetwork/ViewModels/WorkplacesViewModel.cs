@@ -93,11 +93,11 @@ namespace Pelronix.Wpf.Master.Modules.LocalNetwork.ViewModels
 				workplace.ClientProxy = null;
                 workplace.BreakTesting();
 
-				unscribeFromWorkplaceEvents(workplace);
+				unsubscribeFromWorkplaceEvents(workplace);
 
 				_workplaces.Remove(workplace);
 
-				raiseWorplaceDisconnectEvent(workplace, isBusy);
+				raiseWorkplaceDisconnectEvent(workplace, isBusy);
 
 				WorkplacesCollectionView.Refresh();
 
@@ -105,7 +105,7 @@ namespace Pelronix.Wpf.Master.Modules.LocalNetwork.ViewModels
 			}
 		}
 
-		void raiseWorplaceDisconnectEvent(WorkplaceViewModel workplace, bool isBusy)
+		void raiseWorkplaceDisconnectEvent(WorkplaceViewModel workplace, bool isBusy)
 		{
 			var eventData = new WorkplaceDisconnectedEventData();
 
@@ -169,7 +169,7 @@ namespace Pelronix.Wpf.Master.Modules.LocalNetwork.ViewModels
 			workplace.TestingPlanComplete += onWorkplaceTestingPlanComplete;
 		}
 
-		void unscribeFromWorkplaceEvents(WorkplaceViewModel workplace)
+		void unsubscribeFromWorkplaceEvents(WorkplaceViewModel workplace)
 		{
 			workplace.PropertyChanged -= onWorkplacePropertyChanged;
 			workplace.ShowTesteeReports -= onWorkplaceShowTesteeReports;
