@@ -17,7 +17,7 @@ namespace Pelronix.Wpf.Master.Modules.Testees.ViewModels
     {
         #region Закрытые поля
 
-        private ITesteesRepository _testeesReposiotry;
+        private ITesteesRepository _testeesRepository;
 
         private Testee _selectedTestee;
 
@@ -27,10 +27,10 @@ namespace Pelronix.Wpf.Master.Modules.Testees.ViewModels
 
         public TesteeArchiveSelectionViewModel(ITesteesRepository testeesRepository)
         {
-            _testeesReposiotry = testeesRepository;
-            _testeesReposiotry.DataChanged += onTesteesReposiotryDataChanged;
+            _testeesRepository = testeesRepository;
+            _testeesRepository.DataChanged += onTesteesRepositoryDataChanged;
 
-            SetTestees(_testeesReposiotry.Get(true));
+            SetTestees(_testeesRepository.Get(true));
         }
 
         #endregion Конструктор
@@ -69,7 +69,7 @@ namespace Pelronix.Wpf.Master.Modules.Testees.ViewModels
 
         #region Обработчики событий модели
 
-        private void onTesteesReposiotryDataChanged(object sender, RepositoryDataChangedEventArgs e)
+        private void onTesteesRepositoryDataChanged(object sender, RepositoryDataChangedEventArgs e)
         {
             Testee testee = e.Entity as Testee;
             if (e.Operation == RepositoryDataChangedOperation.Remove || !testee.Removed)

@@ -176,7 +176,7 @@ namespace Pelronix.Wpf.Master.Modules.Testees.ViewModels
             (
                 nameof(Patronymic),
                 () => !string.IsNullOrEmpty(Patronymic) ? Patronymic.Length < MaxStringLength : true,
-                ErrorsMessages.PatronimicTooLong
+                ErrorsMessages.PatronymicTooLong
             );
 
             ErrorsContainer.AddValidationRule
@@ -207,7 +207,7 @@ namespace Pelronix.Wpf.Master.Modules.Testees.ViewModels
 
             public static readonly string FirstNameTooLong = "Имя слишком длинное";
             public static readonly string LastNameTooLong = "Фамилия слишком длинная";
-            public static readonly string PatronimicTooLong = "Отчество слишком длинное";
+            public static readonly string PatronymicTooLong = "Отчество слишком длинное";
         }
 
         #endregion Служебные классы
