@@ -35,7 +35,7 @@ namespace Pelronix.Wpf.Master.Modules.Compatibility.ViewModels
             ColumnNumber = Candidate.Column;
 
             CompatibleByPvk = Candidate.PVKGroup.HasValue;
-            CompatibleByExpirience = hasExpirience(testee.Testee) || hasExpirience(Candidate);
+            CompatibleByExpirience = hasExperience(testee.Testee) || hasExperience(Candidate);
             CompatibleByLeary = isLearyInNorm(testee) && isLearyInNorm(candidate);
 
             var answers = testee.Poll.Where(a => a.TesteeId == Candidate.Id)
@@ -72,7 +72,7 @@ namespace Pelronix.Wpf.Master.Modules.Compatibility.ViewModels
         /// </summary>
         public int Score { get; }
 
-        private static bool hasExpirience(TesteeRailroad testee)
+        private static bool hasExperience(TesteeRailroad testee)
         {
             return testee.EmploymentDate.HasValue && testee.EmploymentDate.Value.AddYears(1) <= DateTime.Today;
         }
