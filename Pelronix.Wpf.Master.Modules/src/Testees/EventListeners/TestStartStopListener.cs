@@ -107,8 +107,7 @@ namespace Pelronix.Wpf.Master.Modules.Testees.EventListeners
         {
             if (testee != null)
             {
-                Person person = (Person)testee;
-                _testeeSelection.SetTesteeUnderTest(person.Id, false);
+                _testeeSelection.SetTesteeUnderTest(testee.Id, false);
                 _resultsSaveStrategy.TestingComplete(testee);
             }
         }
