@@ -24,8 +24,8 @@ namespace Pelronix.Wpf.Master.Modules.Testees.ViewModels
         /// </summary>
         /// <param name="professionTypes">Типы профессийID->ProfType</param>
         /// <param name="trafficTypes">Типы движения ID->TrafficType</param>
-        public TesteeRailroadEditorViewModel(System.Collections.Generic.Dictionary<int, string> professionTypes,
-                                             System.Collections.Generic.Dictionary<int, string> trafficTypes)
+        public TesteeRailroadEditorViewModel(Dictionary<int, string> professionTypes,
+                                             Dictionary<int, string> trafficTypes)
         {
             SetConfiguration(professionTypes, trafficTypes);
             setupValidationRules();
